@@ -1,0 +1,244 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Linq;
+using System.Text;
+using System.Web;
+using System.Xml;
+using System.Xml.Linq;
+using System.Text.RegularExpressions;
+using Calraro.PTD;
+
+namespace TALVERIO
+{
+    class Downloader
+    {
+        public static void Run(CommQueue<Command> dispQ, CommQueue<ExtCommand> downQ)
+        {
+            // This loop never exits, and a command other than a download ends the process through
+            // Deb.die.
+            while (true) {
+                ExtCommand p = downQ.Dequeue();
+
+                // interpretuj komende
+                if (p.IsDownload())
+                    Downloader.ForceDownload(dispQ, p.AsDownload());
+                else
+                    Deb.die("ERROR w Downloader jest nie właściwa komenta");
+            }
+        }
+        static void ForceDownload(CommQueue<Command> dispQ, ExtCommand.download df)
+        {
+            Deb.print("force download file " + df.GetFile().GetSource() + " to " + df.GetFile().GetDest(), "I");
+            try
+            {
+                // For a local slice the source has the form "path;offset;length". Exactly three
+                // parts selects the slice branch, and any other count goes to the web branch.
+                string[] address = df.GetFile().GetSource().ToString().Split(';');
+                string dpath = df.GetFile().GetDest();
+                Directory.CreateDirectory(Path.GetDirectoryName(dpath));
+
+                if (df.GetFile().GetState().IsRss())
+                {
+                    DownloadFile df0 = df.GetFile();
+                    string fsource = df0.GetSource();
+
+                    string rss0 = null;
+                    // If the file on disk differs from the stored state, the dispatcher is told
+                    // the disk content first.
+                    if (File.Exists(dpath))
+                        using (StreamReader sr = new StreamReader(dpath))
+                        {
+                            rss0 = sr.ReadToEnd();
+                            if (rss0 != df0.GetState().AsRss().ToString())
+                            {
+                                dispQ.Enqueue(Command.MkDownload(df0.SetState(DownloadFile_state.MkRss(rss0))));
+                            }
+                        }
+                    string rss1 = LoadRss(fsource);
+                    Deb.print("pobral rss o dlugosci: " + rss1.Length, ((rss1.Length == 0) ? "I" : "E"));
+                    // The fetched text is reported only if it is new to both the stored state and
+                    // the disk copy.
+                    if (rss1 != df0.GetState().AsRss().ToString() && rss1 != rss0)
+                    {
+                        dispQ.Enqueue(Command.MkDownload(df0.SetState(DownloadFile_state.MkRss(rss1))));
+                    }
+                    if (rss0 != rss1)
+                    {
+                        // The feed is written to ".tmp" and then moved over the old file, so the
+                        // destination never holds a partly written feed.
+                        if (File.Exists(dpath + ".tmp")) File.Delete(dpath + ".tmp");
+                        using (StreamWriter sr = new StreamWriter(dpath + ".tmp"))
+                        {
+                            sr.Write(rss1);
+                        }
+                        if (File.Exists(dpath)) File.Delete(dpath);
+                        File.Move(dpath + ".tmp", dpath);
+                    }
+                }
+                else
+                    if (address.Length == 3)
+                    {
+                        if (!File.Exists(dpath))
+                        {
+                            if (File.Exists(dpath + ".tmp")) File.Delete(dpath + ".tmp");
+                            int ind = int.Parse(address[1]);
+                            int len = int.Parse(address[2]);
+
+                            using (Stream input = File.Open(address[0], FileMode.Open, FileAccess.Read))
+                            {
+                                using (Stream output = File.Open(dpath + ".tmp", FileMode.OpenOrCreate, FileAccess.Write))
+                                {
+                                    input.Seek(ind, SeekOrigin.Begin);
+
+                                    // Copies len bytes from offset ind in chunks of up to 1000.
+                                    // For example, offset 2000 and length 3500 gives reads of
+                                    // 1000, 1000, 1000 and 500.
+                                    int toread = 0;
+                                    int toreaddef = 1000;
+                                    byte[] bytes = new byte[toreaddef];
+                                    while (toread < len)
+                                    {
+                                        if (toreaddef > len - toread) toreaddef = len - toread;
+                                        int readed = input.Read(bytes, 0, toreaddef);
+                                        output.Write(bytes, 0, readed);
+                                        toread += readed;
+                                        // A zero-byte read before len bytes are copied would
+                                        // otherwise loop forever.
+                                        if (readed == 0) Deb.die("przy aktualizacji OffLine przeczytal zero materialy z pliku: " + df);
+                                    }
+                                }
+                            }
+                            // The move happens only after both streams are closed, so the
+                            // destination appears only when the copy is complete.
+                            File.Move(dpath + ".tmp", dpath);
+                            Deb.print("File Saved offline. (" + dpath + ")", "I");
+                        }
+                        // Marks the file ready with the archive path as its source.
+                        dispQ.Enqueue(Command.MkDownload(df.GetFile().SetState(DownloadFile_state.MkReady()).SetSource(address[0])));
+                        return;
+                    }
+                    else
+                    {
+                        WebClient myWebClient = new WebClient();
+                        string post_request = "id=" + df.GetLogin().GetId() + "&installation=" + df.GetLogin().GetInstallation();
+                        post_request += "&download_file=" + df.GetFile().GetSource();
+
+                        if (!File.Exists(dpath))
+                        {
+                            // Picks the first server whose count is below 10.
+                            int wsk = -1;
+                            for (int i = 0; i < df.GetLogin().GetServers().Length; ++i)
+                            {
+                                Address w = df.GetLogin().GetServers()[i];
+                                if (w.GetCount() < 10)
+                                {
+                                    wsk = i;
+                                    break;
+                                }
+                            }
+                            // If every server is at 10 or more, nothing is downloaded and only the
+                            // finally message is sent.
+                            if (wsk == -1) return;
+
+                            if (File.Exists(dpath + ".tmp")) File.Delete(dpath + ".tmp");
+                            myWebClient.DownloadFile(df.GetLogin().GetServers()[wsk].GetUrl() + "/download.php?" + post_request, dpath + ".tmp");
+                            File.Move(dpath + ".tmp", dpath);
+                        }
+                        Deb.print("File Saved. (" + dpath + ")", "I");
+                        dispQ.Enqueue(Command.MkDownload(DownloadFile.Mk(df.GetFile().GetSource(), df.GetFile().GetDest(), df.GetFile().GetId(), DownloadFile_state.MkReady())));
+                    }
+            }
+            catch (WebException w)
+            {
+                Deb.print("\n df.GetAddress()= " + df.GetLogin(), "I");
+
+                Deb.print(w.Message.ToString() + "\n" + w.Status.ToString(), "W");
+            }
+            catch (Exception e)
+            {
+                Deb.print(e);
+                Deb.print("błąd przy pobieraniu pliku: " + df, "E");
+            }
+            finally
+            {
+                dispQ.Enqueue(Command.MkDownload(df.GetFile().SetState(DownloadFile_state.MkDownload())));
+            }
+        }
+        /// <summary>
+        /// Strips CDATA markers first so their text survives the tag removal below. It decodes
+        /// twice so doubly escaped markup also ends up as tags, e.g. "&amp;amp;lt;b&amp;amp;gt;"
+        /// becomes "&amp;lt;b&amp;gt;" and then "&lt;b&gt;", which the last regex then removes.
+        /// Newlines are removed before tag stripping, so a tag split across lines is still matched.
+        /// </summary>
+        public static String RssToString(String text)
+        {
+            text = Regex.Replace(text, "<!\\[CDATA\\[", String.Empty);
+            text = Regex.Replace(text, "\\]\\]>", String.Empty);
+
+            text = HttpUtility.HtmlDecode(text);
+            text = HttpUtility.HtmlDecode(text);
+            text = text.Replace("\n", "").Replace("\r", "");
+            text = Regex.Replace(text, "<(.|\\n)*?>", String.Empty);
+            return text;
+        }
+        /// <summary>
+        /// Builds one plain-text string from a feed, with entries joined by "  * * *  ". DTDs are
+        /// ignored and the resolver is null, so no external entities or DTDs are fetched while
+        /// parsing.
+        /// </summary>
+        public static String LoadRss(String sourse)
+        {
+            StringBuilder final = new StringBuilder();
+            XmlReaderSettings settings = new XmlReaderSettings();
+            settings.DtdProcessing = DtdProcessing.Ignore;
+            settings.XmlResolver = null;
+            XElement xelement;
+            using (XmlReader reader = XmlReader.Create(sourse, settings))
+            {
+                xelement = XElement.Load(reader);
+            }
+
+            // A root with a "channel" child is read as RSS, using each item's description. Any
+            // other root is searched by element name instead.
+            if (xelement.Element("channel") != null)
+            {
+                var news0 = from item in xelement.Elements("channel").Elements("item").Elements("description")
+                            select item;
+
+                foreach (var v in news0)
+                {
+                    final.Append(RssToString(v.ToString()));
+                    final.Append("  * * *  ");
+                }
+            }
+            else
+            {
+                // Name.ToString() includes the namespace, e.g. "{ns}summary", so Contains matches
+                // namespaced elements as well.
+                var news0 = from item in xelement.Descendants()
+                            where item.Name.ToString().Contains("summary")
+                            select item.Value;
+                foreach (var v in news0)
+                {
+                    final.Append(RssToString(v.ToString()));
+                    final.Append("  * * *  ");
+                }
+                // The content elements are appended only when the summaries give fewer than 1000
+                // characters of text.
+                if (final.Length < 1000)
+                {
+                    news0 = from item in xelement.Descendants()
+                            where item.Name.ToString().Contains("content")
+                            select item.Value;
+                    foreach (var v in news0)
+                    {
+                        final.Append(RssToString(v.ToString()));
+                        final.Append("  * * *  ");
+                    }
+                }
+            }
+            return final.ToString();
+        }
+    }
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Windows.Forms;
+
+using TALVERIO_A.Properties;
+using TALVERIO_L;
+
+namespace TALVERIO
+{
+    /// <summary>
+    /// Entry point: installs crash handlers before starting the log loop, so any failure ends the
+    /// process instead of leaving it hung on an error dialog.
+    /// </summary>
+    static class Program
+    {
+        /// <summary>
+        /// Punkt wejścia głównego dla aplikacji.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            try
+            {
+                // Must be set before any form or control exists; it routes UI thread exceptions to
+                // ThreadException instead of the default dialog.
+                Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
+                AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
+                Application.ThreadException += Application_ThreadException;
+
+                LogMenager.Run();
+            }
+            catch (Exception e)
+            {
+                // Any exception escaping the loop exits with code 0, so the exit code never
+                // signals a failure.
+                Environment.Exit(0);
+            }
+        }
+
+        static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
+        {
+            try
+            {
+                var sb = (Exception)e.ExceptionObject;
+                // Exception text is concatenated first, then the source tag, before the process
+                // exits in the finally block.
+                Deb.die(sb + "Program:CurrentDomain_UnhandledException");
+            }
+            finally
+            {
+                Environment.Exit(0);
+            }
+        }
+
+        public static void Application_ThreadException(object sender, System.Threading.ThreadExceptionEventArgs e)
+        {
+            try
+            {
+                Deb.die(e.Exception + "Program:Application_ThreadException");
+            }
+            finally
+            {
+                Environment.Exit(0);
+            }
+        }
+
+
+
+    }
+}

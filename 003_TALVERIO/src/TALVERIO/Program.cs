@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using System.Threading;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.IO.Pipes;
+
+namespace TALVERIO
+{
+    static class Program
+    {
+        /// <summary>
+        /// Główny punkt wejścia dla aplikacji.
+        /// </summary>
+        [STAThread]
+        static void Main(string[] args)
+        {
+            try
+            {
+                if ( args.Length < 1 )
+                    args = new string[] { "" };
+
+				Application.SetUnhandledExceptionMode( UnhandledExceptionMode.CatchException );
+				AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(CurrentDomain_UnhandledException);
+				Application.ThreadException += new System.Threading.ThreadExceptionEventHandler(Application_ThreadException);
+
+				string appBase = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "TALVERIO");
+				Directory.CreateDirectory(appBase);
+				string debugdir = Path.Combine(appBase,"debug");
+				Directory.CreateDirectory(debugdir);
+				debugdir+="\\TALVERIO_C_"+DateTime.Now.ToString("yyyy-MM-dd_HH;mm;ss_")+System.Diagnostics.Process.GetCurrentProcess().Id+".log";
+				Deb.file = new StreamWriter(System.IO.File.Open(debugdir, System.IO.FileMode.Append, System.IO.FileAccess.Write, System.IO.FileShare.ReadWrite));
+
+				Application.EnableVisualStyles();
+				Application.SetCompatibleTextRenderingDefault(false);
+
+				MainForm f = new MainForm();
+				f.Show();
+				Thread pipeThread = new Thread(()=> Run(f,args[0]));
+				pipeThread.Start();
+				Application.Run();
+
+				pipeThread.Join();
+            }
+			catch(Exception ex)
+            {
+				Console.WriteLine(ex);
+				System.Environment.Exit(0);
+            }
+        }
+
+		public static void Run(MainForm f, string hIn)
+        {
+			if ( hIn == "" )
+            {
+				ExtCommandpipe c = ExtCommandpipe.MkCabinets(
+							ExtCommandpipecabinets.Mk( TALVERIO.Cabinets.Mk(new Cabinets_PTDArray[] {
+													Cabinets_PTDArray.Mk( new Calraro.PTD.PTDDouble[] { (Calraro.PTD.PTDDouble)1 } ) } ),
+											TALVERIO.Coordinate.Mk( (Calraro.PTD.PTDInt)400, (Calraro.PTD.PTDInt)400 ),
+											(Calraro.PTD.PTDDouble)1 )
+							);
+				Deb.print("odebrano wiadomość: " + c);
+				f.executeExtCommand( c );
+
+				Dictionary<string, Calraro.PTD.PTDString> mat = new Dictionary<string, Calraro.PTD.PTDString>();
+				mat.Add("filename1", (Calraro.PTD.PTDString)"#000000");
+				mat.Add("plik1", (Calraro.PTD.PTDString)"#FF0000");
+				mat.Add("plik2", (Calraro.PTD.PTDString)"Arial");
+				mat.Add("szerokosc3", (Calraro.PTD.PTDString)"70");
+				mat.Add("wysokosc3", (Calraro.PTD.PTDString)"100");
+				mat.Add("szerokosc2", (Calraro.PTD.PTDString)"1");
+				mat.Add("wysokosc2", (Calraro.PTD.PTDString)"1");
+				mat.Add("szerokosc1", (Calraro.PTD.PTDString)"80");
+				mat.Add("wysokosc1", (Calraro.PTD.PTDString)"10");
+				c = ExtCommandpipe.MkRss( ExtCommandpiperss.Mk( (Calraro.PTD.PTDBool)false,
+												(Calraro.PTD.PTDString)"11223344556677889900aabbccddeeffgghhiijjkkllmmnnooppqqrrssttuuvvwwxxyyzzAABBCCDDEEFFGGHHIIJJKKLLMMNNOOPPQQRRSSTTUUVVWWXXYYZZ",
+												rss_entity.MkContent( rss_entitycontent.Mk( (Calraro.PTD.PTDInt)1, (Calraro.PTD.PTDInt)1, (Calraro.PTD.PTDDouble)10) ),
+												material.Mk(mat) )
+							);
+				Deb.print("odebrano wiadomość: " + c);
+				f.executeExtCommand( c );
+				Thread.Sleep(1000);
+			}
+			else
+            {
+				try
+				{
+					PipeStream pipe = new AnonymousPipeClientStream(PipeDirection.In, hIn);
+					try
+					{
+						BinaryFormatter b = new BinaryFormatter();
+
+						while (true)
+						{
+							ExtCommandpipe c = ExtCommandpipe.FromImm((Calraro.Imm)b.Deserialize(pipe));
+							ExtCommandpipe.Ensure2(c.ToImm());
+							Deb.print("odebrano wiadomość: " + c);
+							f.executeExtCommand(c);
+						}
+					}
+					finally
+					{
+						if (pipe != null) ((IDisposable)pipe).Dispose();
+					}
+				}
+				catch (Exception)
+                {
+					Environment.Exit(0);
+				}
+			}
+        }
+
+		static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
+		{
+			try
+			{
+				Exception eo = (Exception)e.ExceptionObject;
+				TALVERIO.Deb.die(eo + "Program:CurrentDomain_UnhandledException");
+			}
+			finally
+			{
+				System.Environment.Exit(0);
+			}
+		}
+		public static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
+		{
+			try
+			{
+				TALVERIO.Deb.die(e.Exception + "Program:Application_ThreadException");
+			}
+			finally
+			{
+				System.Environment.Exit(0);
+			}
+		}
+	}
+}

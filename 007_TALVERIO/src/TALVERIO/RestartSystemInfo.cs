@@ -1,0 +1,228 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Collections.Generic;
+
+using System.Net;
+using System.Security.AccessControl;
+using System.Security.Policy;
+using System.Security.Principal;
+using System.Threading;
+
+
+namespace TALVERIO
+{
+    class RestartSystemInfo
+    {
+        private static Process CurrentlyRunning(String sProcessName)
+        {
+            Process[] pname = Process.GetProcesses();
+            foreach (Process process in pname)
+            {
+                if (process.ProcessName == sProcessName)
+                {
+                    return process;
+
+                }
+            }
+
+            return null;
+        }
+
+
+        public static void Run()
+        {
+
+
+            string old_ProcessStatus = null;
+            
+            Dictionary<String,String> curlparams = new Dictionary<String,String>();
+
+
+
+            Process crrp;
+
+
+            String currentlyRunning = "TALVERIO";
+
+            while (true)
+            {
+                try
+                {
+
+                    GC.GetTotalMemory(true); //method for garbage collection
+                     crrp = CurrentlyRunning(currentlyRunning);
+
+                    curlparams["ProcessName"] = currentlyRunning;
+
+                    curlparams["ProcessStatus"] = "Not Started";
+                    curlparams["WorkingSetMemory"] = "";
+                    curlparams["WorkingSetPrivateMemory"] = "";
+                    curlparams["WorkingSetPeakMemory"] = "";
+                    curlparams["ThreadCount"] = "";
+                    curlparams["HandleCount"] = "";
+
+                    curlparams["TotalProcessorTime"] = "";
+                    curlparams["UserProcessorTime"] = "";
+                    curlparams["PrivilegedProcessorTime"] = "";
+
+                    curlparams["TotalProcessorTimeForm"] = "";
+                    curlparams["UserProcessorTimeForm"] = "";
+                    curlparams["PrivilegedProcessorTimeForm"] = "";
+
+                    curlparams["TotalProcessorTimeTotal"] = "";
+                    curlparams["UserProcessorTimeTotal"] = "";
+                    curlparams["PrivilegedProcessorTimeTotal"] = "";
+
+
+                    if (crrp != null)
+                    {
+
+                        crrp.Refresh();
+                        String processStatus;
+                        if (crrp.Responding)
+                        {
+                            processStatus = "Running";
+                        }
+                        else
+                        {
+                            processStatus = "Not Responding";
+                        }
+
+
+                        PerformanceCounter processorTime = new PerformanceCounter("Process", "% Processor Time", crrp.ProcessName);
+                        PerformanceCounter userTime = new PerformanceCounter("Process", "% User Time", crrp.ProcessName);
+                        PerformanceCounter privilegedTime = new PerformanceCounter("Process", "% Privileged Time", crrp.ProcessName);
+
+
+
+                        PerformanceCounter wsetMemory = new PerformanceCounter("Process", "Working Set", crrp.ProcessName);
+                        PerformanceCounter wsetMemoryPeak = new PerformanceCounter("Process", "Working Set Peak", crrp.ProcessName);
+                        PerformanceCounter threadCount = new PerformanceCounter("Process", "Thread Count", crrp.ProcessName);
+                        PerformanceCounter handleCount = new PerformanceCounter("Process", "Handle Count", crrp.ProcessName);
+
+                        
+                        processorTime.NextValue();
+                        userTime.NextValue();
+                        privilegedTime.NextValue();
+
+
+
+
+                        PerformanceCounter processorTimeForm = new PerformanceCounter("Process", "% Processor Time", "FENTATO");
+                        PerformanceCounter userTimeForm = new PerformanceCounter("Process", "% User Time", "FENTATO");
+                        PerformanceCounter privilegedTimeForm = new PerformanceCounter("Process", "% Privileged Time", "FENTATO");
+
+                        try
+                        {
+                            processorTimeForm.NextValue();
+                            userTimeForm.NextValue();
+                            privilegedTimeForm.NextValue();
+                        }
+                        catch(Exception e)
+                        {
+                            Deb.print("nie ma FENTATO","W");
+                        }
+
+
+
+                        PerformanceCounter processorTimeTotal = new PerformanceCounter("Process", "% Processor Time", "_Total");
+                        PerformanceCounter userTimeTotal = new PerformanceCounter("Process", "% User Time", "_Total");
+                        PerformanceCounter privilegedTimeTotal = new PerformanceCounter("Process", "% Privileged Time", "_Total");
+
+                        try
+                        {
+                            processorTimeTotal.NextValue();
+                            userTimeTotal.NextValue();
+                            privilegedTimeTotal.NextValue();
+                        }
+                        catch(Exception e)
+                        {
+                            Deb.print("nie ma Total","W");
+                        }
+
+
+
+
+                        System.Threading.Thread.Sleep(1000);
+                    
+
+                        curlparams["ProcessName"] = crrp.ProcessName;
+
+                        curlparams["ProcessStatus"] = processStatus;
+
+                        curlparams["WorkingSetMemory"] = (wsetMemory.NextValue() / 1024).ToString();
+                        curlparams["WorkingSetPrivateMemory"] = "0";
+                        curlparams["WorkingSetPeakMemory"] = (wsetMemoryPeak.NextValue() / 1024).ToString();
+                        curlparams["ThreadCount"] = threadCount.NextValue().ToString();
+                        curlparams["HandleCount"] = handleCount.NextValue().ToString();
+
+                        curlparams["TotalProcessorTime"] = processorTime.NextValue().ToString();
+                        curlparams["UserProcessorTime"] = userTime.NextValue().ToString();
+                        curlparams["PrivilegedProcessorTime"] = privilegedTime.NextValue().ToString();
+
+
+                        try
+                        {
+                            curlparams["TotalProcessorTimeForm"] = processorTimeForm.NextValue().ToString();
+                            curlparams["UserProcessorTimeForm"] = userTimeForm.NextValue().ToString();
+                            curlparams["PrivilegedProcessorTimeForm"] = privilegedTimeForm.NextValue().ToString();
+                        }
+                        catch(Exception e)
+                        {
+                            Deb.print("nie ma FENTATO", "W");
+                        }
+
+
+
+
+                        try
+                        {
+                            curlparams["TotalProcessorTimeTotal"] = processorTimeTotal.NextValue().ToString();
+                            curlparams["UserProcessorTimeTotal"] = userTimeTotal.NextValue().ToString();
+                            curlparams["PrivilegedProcessorTimeTotal"] = privilegedTimeTotal.NextValue().ToString();
+                        }
+                        catch(Exception e)
+                        {
+                            Deb.print("nie ma Total", "W");
+                        }
+
+                    }
+                
+                
+
+                    TimeSpan t = DateTime.Now.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, 0);
+
+                    curlparams["timestamp"] = ((long)Math.Round(t.TotalSeconds)).ToString();
+    
+                    try
+                    {
+                        Deb.print(Common.post(Common.encodeDictToUrl(curlparams), ref Program.login, "system.php"));
+                    }
+                    catch (WebException e)
+                    {
+                        Deb.print("blad z siecia: " + e.ToString(),"W");
+                    }
+                    catch (IOException e)
+                    {
+                        Deb.print("blad z IO: " + e.ToString(), "W");
+                    }
+
+                    
+                }
+                catch(Exception e)
+                {
+                    Deb.print("while: " + e.ToString(),"E");
+                }
+
+
+                System.Threading.Thread.Sleep(59000);
+            }
+
+
+
+        }
+
+        
+    }
+}

@@ -1,0 +1,119 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Microsoft.Win32;
+
+namespace TALVERIO
+{
+	/// <summary>
+	/// Static logging helper. It writes to the console and, when set, to a shared text writer. The
+	/// debug level comes from the per-user registry.
+	/// </summary>
+	public class Deb
+    {
+		public static TextWriter file;
+		public static bool DebugMode = false;
+
+		/// <summary>
+		/// Runs once, before the first use of Deb. If the "debug" value is missing, DebugMode stays
+		/// false. A stored string other than "True" or "False" makes Boolean.Parse throw here.
+		/// </summary>
+		static Deb()
+		{
+			var reg = RegistryKey.OpenRemoteBaseKey(RegistryHive.CurrentUser, "");
+			var reg2 = reg.CreateSubKey(@"Software\VelmeZo\TALVERIO\Settings");
+			Object dm = reg2.GetValue("debug");
+			if (dm != null)
+			{
+				DebugMode = Boolean.Parse((String)dm);
+			}
+		}
+
+        //Debug mode only
+        public static void debug(String m)
+        {
+			if (DebugMode == false) { return; }
+			print_log(m, "D");
+        }
+
+		public static void print(string m, String typ)
+		{
+			print_log(m, typ);
+		}
+
+        public static void print(string m)
+        {
+			print_log(m, "I");
+        }
+
+        public static void print(Exception m)
+        {
+			print_log(m.ToString(), "W");
+        }
+
+		private static void print_log(String l, String t)
+		{
+			// Stack frame 4 is used as the caller tag. If the trace has five lines or fewer, the
+			// tag stays empty.
+			var s = Environment.StackTrace.Split('\n');
+			var f = "";
+			if (s.Length > 4)
+			{
+				f = s[4];
+			}
+			// Only a 19-character slice near the end of the frame is kept. For a 50-character
+			// frame that is characters 30 to 48.
+			if (f.Length > 20)
+			{
+				f = f.Substring(f.Length - 20, 19);
+			}
+			var message = "[" + t + "][" + DateTime.Now.ToString() + "]{" + f + "}" + "\n          " + l + "\n";
+			// Debug ("D") lines go only to the file, never to the console.
+			if (t != "D")
+			{
+				Console.WriteLine(message);
+			}
+			if (file != null)
+			{
+				// The lock keeps messages from concurrent threads from interleaving in the file.
+				lock (file)
+				{
+					if (file != null)
+					{
+						file.Write(message);
+						file.Flush();
+					}
+				}
+			}
+		}
+
+		//Kill 
+		public static void die(String m)
+		{
+			// Logs the message with the full stack trace as an error, then ends the process with
+			// exit code 0.
+			print_log(m + "\n" + Environment.StackTrace, "E");
+			Environment.Exit(0);
+		}
+        
+		public static void die(Exception m)
+		{
+			die(m.ToString());
+		}
+
+		internal static void die(String p, String p_2)
+		{
+			die(p + p_2.ToString());
+		}
+
+		internal static void die(String p, Exception p_2)
+		{
+			die(p + p_2.ToString());
+		}
+
+		internal static void die(Exception p, String p_2)
+		{
+			die(p_2 + p.ToString());
+		}
+	}
+}
