@@ -27,7 +27,7 @@ namespace TALVERIO
                     Deb.die("ERROR w Downloader jest nie właściwa komenta");
             }
         }
-        static void ForceDownload(CommQueue<Command> dispQ, ExtCommand.download df)
+        static void ForceDownload(CommQueue<Command> dispQ, ExtCommanddownload df)
         {
             Deb.print("force download file " + df.GetFile().GetSource() + " to " + df.GetFile().GetDest(), "I");
             try

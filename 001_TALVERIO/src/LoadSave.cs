@@ -25,7 +25,7 @@ namespace TALVERIO
         {
             while (true)
             {
-                RegistryKey startup = Microsoft.Win32.RegistryKey.OpenRemoteBaseKey(RegistryHive.CurrentUser, "");
+                RegistryKey startup = Microsoft.Win32.Registry.CurrentUser;
                 string sPath = @"Software\VelmeZo\TALVERIO\State";
                 RegistryKey myApp = startup.CreateSubKey(sPath);
                 var com = LoSeQ.Dequeue();

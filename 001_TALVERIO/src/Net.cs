@@ -150,7 +150,7 @@ namespace TALVERIO
                 else
                 {
                     var a = new JArray();
-                    foreach (var x in sendData.AsStatistic().AsAdd())
+                    foreach (Statistic_row x in sendData.AsStatistic().AsAdd())
                     {
                         var o = new JObject();
                         o.Add("list_id", (int)x.GetL());

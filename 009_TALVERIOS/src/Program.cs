@@ -119,7 +119,7 @@ namespace TALVERIO_S
                     return -1;
                 }
                 var path1 = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "TALVERIO");
-                var key = Microsoft.Win32.RegistryKey.OpenRemoteBaseKey(RegistryHive.CurrentUser, "");
+                var key = Microsoft.Win32.Registry.CurrentUser;
                 var rKey = key.CreateSubKey(@"Software\VelmeZo\TALVERIO\State");
                 var setup = TALVERIO.Setup.Mk(TALVERIO.Setup_numbers.Mk((PTDInt)stats, (PTDInt)stats, (PTDInt)0), (PTDString)path1); 
                 BinaryFormatter formatter = new BinaryFormatter();
@@ -272,7 +272,7 @@ namespace TALVERIO_S
         //ustaw flagę autoplay na false w rejestrach dowolnej wersji pp
         public static void pptFlags()
         {
-            var key = Microsoft.Win32.RegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.ClassesRoot,"");
+            var key = Microsoft.Win32.Registry.ClassesRoot;
             for (int i = 0; i <= 20; ++i)
             {
                 try

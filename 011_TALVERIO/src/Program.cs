@@ -76,7 +76,7 @@ namespace TALVERIO
         Deb.print("Watchdog tworzy plik " + logfile);
         // https://msdn.microsoft.com/en-us/library/microsoft.win32.registry.currentuser(v=vs.71).aspx?f=255&MSPPError=-2147217396
 
-        var registryKey = RegistryKey.OpenRemoteBaseKey(RegistryHive.CurrentUser, "");
+        var registryKey = Registry.CurrentUser;
         var settings = registryKey.CreateSubKey(@"Software\VelmeZo\TALVERIO\Settings");
         object deb = settings.GetValue("debug");
         // Anything other than "True" or "False", in any case, throws and ends the watchdog

@@ -239,7 +239,7 @@ same_login = true;
             Dictionary<string, DownloadFile> files = new Dictionary<string,
                 DownloadFile>();
             play play = play.Mk(ScheduleIndex.MkNew(), entity.MkNone(),
-                play_files.Mk(files), play_next_schedules.Mk(new schedule[0
+                TALVERIO.play_files.Mk(files), TALVERIO.play_next_schedules.Mk(new schedule[0
                 ]), ScheduleIndex.MkNew(), schedule_var.MkNone(),
                 play_cache.Mk(new Cache_entity[0]));
             // Known files are copied into a new dictionary so additions here do not change the

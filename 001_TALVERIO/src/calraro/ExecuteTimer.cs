@@ -92,7 +92,7 @@ namespace TALVERIO.calraro {
           // the list is shorter than the elapsed time.
           double secondsFromStart = function.getSecondFromStart(time_now);
           Deb.print("secondsFromStart:" + secondsFromStart + "s.GetRss().Length" + sch.GetRss().Length);
-          foreach (var rss_entiti in sch.GetRss()) {
+          foreach (rss_entity rss_entiti in sch.GetRss()) {
             if (rss_entiti.IsBlack()) {
               secondsFromStart -= (Double)rss_entiti.AsBlack();
             } else {
@@ -179,7 +179,7 @@ namespace TALVERIO.calraro {
       // The last point is copied one day earlier (minus 86400 s) so that a time before the first
       // point of the day still has a left neighbour.
       lpoints.Add(new KeyValuePair<double, double>(function.getSecondFromStart((String)points[points.Length - 1].GetHour()) - 86400, (Double)points[points.Length - 1].GetJ()));
-      foreach (var point in points) {
+      foreach (Point point in points) {
         lpoints.Add(new KeyValuePair<double, double>(function.getSecondFromStart((String)point.GetHour()), (Double)point.GetJ()));
       }
       // The first point is copied one day later so that a time after the last point still has a

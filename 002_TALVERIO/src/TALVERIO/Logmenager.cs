@@ -1,5 +1,4 @@
 using System;
-using TALVERIO_L;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -67,7 +66,7 @@ namespace TALVERIO
             // still being written.
             Deb.file = new StreamWriter(File.Open(debugFile, FileMode.Append, FileAccess.Write, FileShare.ReadWrite));
             ////////
-            RegistryKey reKey = RegistryKey.OpenRemoteBaseKey(RegistryHive.CurrentUser, "");
+            RegistryKey reKey = Registry.CurrentUser;
             RegistryKey ubc = reKey.CreateSubKey("Software\\VelmeZo\\TALVERIO\\State");
             /////
             //archiwizacja logow 

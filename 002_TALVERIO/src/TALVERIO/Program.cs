@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using TALVERIO_A.Properties;
-using TALVERIO_L;
 
 namespace TALVERIO
 {

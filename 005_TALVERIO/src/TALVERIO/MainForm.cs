@@ -46,19 +46,19 @@ namespace TALVERIO
                 return ent;
             }
             Cache_mat cmat = mat.AsContent();
-            if (cmat.GetTyp().Equals(TALVERIO.Program.TYP_VIDEO))
+            if ((string)cmat.GetTyp() == TALVERIO.Program.TYP_VIDEO)
             {
                 ent = OpenFileVideo(mat);
             }
-            else if (cmat.GetTyp().Equals(TALVERIO.Program.TYP_IMAGE))
+            else if ((string)cmat.GetTyp() == TALVERIO.Program.TYP_IMAGE)
             {
                 ent = OpenFileImage(mat);
             }
-            else if (cmat.GetTyp().Equals(TALVERIO.Program.TYP_FLASH))
+            else if ((string)cmat.GetTyp() == TALVERIO.Program.TYP_FLASH)
             {
                 ent = OpenFileFlash(mat);
             }
-            else if (cmat.GetTyp().Equals(TALVERIO.Program.TYP_WWW))
+            else if ((string)cmat.GetTyp() == TALVERIO.Program.TYP_WWW)
             {
                 ent = OpenFileWeb(mat);
             }
@@ -78,24 +78,24 @@ namespace TALVERIO
             }
             wstrzymaj = false;
             Cache_mat cmat = ent.mat.AsContent();
-            if (cmat.GetTyp().Equals(TALVERIO.Program.TYP_VIDEO))
+            if ((string)cmat.GetTyp() == TALVERIO.Program.TYP_VIDEO)
             {
                 ent.player.BringToFront();
                 ent.player.Ctlcontrols.play();
                 ent.player.Visible = true;
             }
-            else if (cmat.GetTyp().Equals(TALVERIO.Program.TYP_IMAGE))
+            else if ((string)cmat.GetTyp() == TALVERIO.Program.TYP_IMAGE)
             {
                 ent.panel.BringToFront();
                 ent.pictureBox.Visible = true;
             }
-            else if (cmat.GetTyp().Equals(TALVERIO.Program.TYP_FLASH))
+            else if ((string)cmat.GetTyp() == TALVERIO.Program.TYP_FLASH)
             {
                 ent.shockwaveFlash.Visible = true;
                 ent.shockwaveFlash.BringToFront();
                 ent.shockwaveFlash.Play();
             }
-            else if (cmat.GetTyp().Equals(TALVERIO.Program.TYP_WWW))
+            else if ((string)cmat.GetTyp() == TALVERIO.Program.TYP_WWW)
             {
                 ent.www.Visible = true;
                 ent.www.BringToFront();
@@ -114,7 +114,7 @@ namespace TALVERIO
                 return;
             }
             Cache_mat cmat = ent.mat.AsContent();
-            if (cmat.GetTyp().Equals(TALVERIO.Program.TYP_VIDEO))
+            if ((string)cmat.GetTyp() == TALVERIO.Program.TYP_VIDEO)
             {
                 ent.player.Ctlcontrols.stop();
                 this.Controls.Remove(ent.panel);
@@ -122,19 +122,19 @@ namespace TALVERIO
                 ent.panel = null;
                 ent.player = null;
             }
-            else if (cmat.GetTyp().Equals(TALVERIO.Program.TYP_IMAGE))
+            else if ((string)cmat.GetTyp() == TALVERIO.Program.TYP_IMAGE)
             {
                 this.Controls.Remove(ent.panel);
                 ent.panel.Controls.Remove(ent.pictureBox); // z glowy moze zwolnic pamiec
                 ent.pictureBox.Dispose();
             }
-            else if (cmat.GetTyp().Equals(TALVERIO.Program.TYP_FLASH))
+            else if ((string)cmat.GetTyp() == TALVERIO.Program.TYP_FLASH)
             {
                 this.Controls.Remove(ent.panel);
                 ent.panel.Controls.Remove(ent.shockwaveFlash); // z glowy moze zwolnic pamiec
                 ent.shockwaveFlash.Dispose();
             }
-            else if (cmat.GetTyp().Equals(TALVERIO.Program.TYP_WWW))
+            else if ((string)cmat.GetTyp() == TALVERIO.Program.TYP_WWW)
             {
                 this.Controls.Remove(ent.panel);
                 ent.panel.Controls.Remove(ent.www); // z glowy moze zwolnic pamiec

@@ -20,7 +20,7 @@ namespace TALVERIO
 		/// </summary>
 		static Deb()
 		{
-			var reg = RegistryKey.OpenRemoteBaseKey(RegistryHive.CurrentUser, "");
+			var reg = Registry.CurrentUser;
 			var reg2 = reg.CreateSubKey(@"Software\VelmeZo\TALVERIO\Settings");
 			Object dm = reg2.GetValue("debug");
 			if (dm != null)

@@ -33,7 +33,7 @@ namespace TALVERIO {
                 }
                 var register_directory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "TALVERIO");
                 // An empty machine name opens the local HKEY_CURRENT_USER.
-                var regstry = RegistryKey.OpenRemoteBaseKey(RegistryHive.CurrentUser, "");
+                var regstry = Registry.CurrentUser;
                 var register = regstry.CreateSubKey(@"Software\VelmeZo\TALVERIO\State");
 
                 var setups = new BinaryFormatter();
