@@ -12,7 +12,7 @@ namespace TALVERIO
     {
         /// <summary>
         /// Device context of the whole screen, taken from a zero window handle. The Graphics it
-        /// comes from is kept, so that its finalizer does not release the DC while it is in use.
+        /// comes from is kept and never finalized, so the DC stays usable until the process ends.
         /// </summary>
         private static Graphics screen;
         private static IntPtr hdc;
@@ -27,6 +27,7 @@ namespace TALVERIO
             // Taking the DC of a zero window handle gives the DC for the whole screen.
             screen = Graphics.FromHwnd(System.IntPtr.Zero);
             hdc = screen.GetHdc();
+            GC.SuppressFinalize(screen);
         }
 
         /// <summary>

@@ -339,7 +339,7 @@ namespace TALVERIO
                 www.Left = (int)info.GetBegin().GetX();
                 www.Height = (int)info.GetEnd().GetY()+20;
                 www.Width = (int)info.GetEnd().GetX()+20;
-                www.Enabled = false;
+                try { www.Enabled = false; } catch (NotSupportedException) { } // Mono's WebBrowser cannot be disabled
                 www.Url = new Uri((string)mat.AsContent().GetSource());
                 www.ScrollBarsEnabled = false;
                 this.Controls.Add(www);
