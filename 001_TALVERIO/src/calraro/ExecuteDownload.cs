@@ -119,7 +119,7 @@ namespace TALVERIO.calraro
 
                                 // The pipe is only updated when the feed now being shown is the
                                 // material this download belongs to.
-                                if (_rss.IsContent() && _rss.AsContent().GetM() == command.GetId())
+                                if (_rss.IsContent() && (int)_rss.AsContent().GetM() == (int)command.GetId())
                                 {
                                     material _material = harmonogram.GetIndex()[command.GetId().ToString()];
 

@@ -287,7 +287,8 @@ namespace TALVERIO.calraro
             List<SendData> sds = new List<SendData>();
             var pStat = run.GetPost_queue();
             // At most one entry of each type waits for the same purpose. Setting Get replaces a
-            // waiting Time, and Statistic Add replaces a waiting Info.
+            // waiting Time, and Statistic Add replaces a waiting Info; the first entry is the one
+            // in flight and stays until its reply.
             foreach (SendData send in run.GetPost_queue())
             {
                 sds.Add(send);
@@ -295,12 +296,12 @@ namespace TALVERIO.calraro
                 {
                     if (sd.IsSetting() && sd.AsSetting().IsGet() && send.AsSetting().IsTime())
                     {
-                        sds.Remove(send);
+                        if (sds.Count > 1) sds.Remove(send);
                     }
                     else
                         if (sd.IsStatistic() && sd.AsStatistic().IsAdd() && send.AsStatistic().IsInfo())
                         {
-                            sds.Remove(send);
+                            if (sds.Count > 1) sds.Remove(send);
                         }
                         else
                             if (!sd.IsSchedule() || sd.AsSchedule().GetDate().ToString() == send.AsSchedule().GetDate().ToString())
