@@ -100,10 +100,10 @@ static int other_mono_pid(const char *path, const char *what)
     return is_mono_binary(exe) ? pid : 0;
 }
 
-/* the .exe argument of a mono process, as an absolute path */
+/* the file name of a mono process's .exe argument */
 static int exe_argument(int pid, char *out, size_t size)
 {
-    char path[64], cmd[8192], cwd[4096];
+    char path[64], cmd[8192];
     snprintf(path, sizeof path, "/proc/%d/cmdline", pid);
     int fd = open(path, O_RDONLY);
     if (fd < 0) return 0;
@@ -114,15 +114,8 @@ static int exe_argument(int pid, char *out, size_t size)
     for (char *arg = cmd; arg < cmd + len; arg += strlen(arg) + 1) {
         size_t l = strlen(arg);
         if (l > 4 && strcasecmp(arg + l - 4, ".exe") == 0) {
-            if (arg[0] == '/') {
-                snprintf(out, size, "%s", arg);
-            } else {
-                snprintf(path, sizeof path, "/proc/%d/cwd", pid);
-                ssize_t c = plain_readlink(path, cwd, sizeof cwd - 1);
-                if (c < 0) return 0;
-                cwd[c] = 0;
-                snprintf(out, size, "%s/%s", cwd, arg);
-            }
+            const char *base = strrchr(arg, '/');
+            snprintf(out, size, "%s", base ? base + 1 : arg);
             return 1;
         }
     }

@@ -176,7 +176,8 @@ namespace TALVERIO
             var processes = Process.GetProcesses();
             foreach (var process in processes)
             {
-                if (process.ProcessName.StartsWith(name)) process.Kill();
+                // Under Mono a process that has exited since the listing throws here.
+                try { if (process.ProcessName.StartsWith(name)) process.Kill(); } catch (InvalidOperationException) { }
             }
             return false;
         }

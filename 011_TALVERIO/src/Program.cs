@@ -19,7 +19,8 @@ namespace TALVERIO
     private static void checkAndStart(string name)
     {
       var allProc = Process.GetProcesses();
-      foreach (var p in allProc) if (p.ProcessName == name) return;
+      // Under Mono a process that has exited since the listing throws on ProcessName.
+      foreach (var p in allProc) try { if (p.ProcessName == name) return; } catch (InvalidOperationException) { }
       // When the main program is gone, any process whose name begins with FENTATO is killed before
       // restarting, and the watchdog exits while active is not "1".
       if (name == "TALVERIO")
@@ -88,7 +89,7 @@ namespace TALVERIO
         var localByName = Process.GetProcesses();
         // The running watchdog counts itself, so a count above one means another copy exists.
         int knt = 0;
-        foreach (var p in localByName) if (p.ProcessName == "TALVERIO_W") knt+=1;
+        foreach (var p in localByName) try { if (p.ProcessName == "TALVERIO_W") knt+=1; } catch (InvalidOperationException) { }
         if (knt > 1)
         { Deb.print("Watchdog jest już włączony: "+knt); return; }//restart problem
         // Every 3000 ms it relaunches missing programs and rereads the Watchdog value; any value
@@ -112,11 +113,15 @@ namespace TALVERIO
       foreach (Process clsProcess in Process.GetProcesses())
       {
         // Prefix match, so every process starting with the name is killed.
-        if (clsProcess.ProcessName.StartsWith(name))
+        try
         {
-          clsProcess.Kill();
-          Deb.print("zabito proces: "+ name);
+          if (clsProcess.ProcessName.StartsWith(name))
+          {
+            clsProcess.Kill();
+            Deb.print("zabito proces: "+ name);
+          }
         }
+        catch (InvalidOperationException) { }
       }
       return false;
     }
