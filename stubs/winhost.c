@@ -7,7 +7,11 @@
  *    (TALVERIO_W, FENTATO, ...), not "mono-sgen": /proc/PID/exe of another mono process answers
  *    its .exe argument, and its /proc/PID/maps leaves out the mono binary;
  *  - fopen/open: a path with backslashes opened from native code (libgdiplus loading an image)
- *    finds the file with slashes, as MONO_IOMAP=all does for managed code.
+ *    finds the file with slashes, as MONO_IOMAP=all does for managed code;
+ *  - open: a mono program opening an existing file for writing while another process writes it
+ *    gets a sharing violation, as on Windows (Mono checks sharing only within one process);
+ *  - access/execve: a .bat file started by a program runs through the shell stand-in found on
+ *    PATH (stubs/shell), as Windows runs it with its shell; chdir maps backslashes too.
  * Reached through the programs' dllmaps, plain stand-ins of the screen, the sound card and the
  * window manager, each printing one line of what it was asked:
  *  - gdi32 SetDeviceGammaRamp/GetDeviceGammaRamp: the ramp is kept and read back;
@@ -19,6 +23,7 @@
 #include <dlfcn.h>
 #include <errno.h>
 #include <fcntl.h>
+#include <dirent.h>
 #include <stdarg.h>
 #include <stdio.h>
 #include <stdlib.h>
@@ -44,13 +49,14 @@ static void say(const char *fmt, ...)
 
 /* ---------- handles reach the child ---------- */
 
+static int self_is_mono(void);
 static int in_forked_child;
 
 pid_t fork(void)
 {
     REAL(fork);
     pid_t pid = real_fork();
-    if (pid == 0) in_forked_child = 1;
+    if (pid == 0) in_forked_child = self_is_mono();
     return pid;
 }
 
@@ -81,6 +87,18 @@ static int is_mono_binary(const char *exe)
     return strncmp(base, "mono", 4) == 0;
 }
 
+static int self_is_mono(void)
+{
+    static int known = -1;
+    if (known < 0) {
+        char exe[4096];
+        ssize_t len = plain_readlink("/proc/self/exe", exe, sizeof exe - 1);
+        exe[len < 0 ? 0 : len] = 0;
+        known = is_mono_binary(exe);
+    }
+    return known;
+}
+
 /* pid of "/proc/PID/<what>" when PID is another process run by mono and this one is mono too */
 static int other_mono_pid(const char *path, const char *what)
 {
@@ -88,13 +106,9 @@ static int other_mono_pid(const char *path, const char *what)
     int pid, n = 0;
     if (sscanf(path, "/proc/%d/%n", &pid, &n) != 1 || n == 0 || strcmp(path + n, what) != 0)
         return 0;
-    if (pid == getpid()) return 0;
-    ssize_t len = plain_readlink("/proc/self/exe", exe, sizeof exe - 1);
-    if (len < 0) return 0;
-    exe[len] = 0;
-    if (!is_mono_binary(exe)) return 0;
+    if (pid == getpid() || !self_is_mono()) return 0;
     snprintf(link, sizeof link, "/proc/%d/exe", pid);
-    len = plain_readlink(link, exe, sizeof exe - 1);
+    ssize_t len = plain_readlink(link, exe, sizeof exe - 1);
     if (len < 0) return 0;
     exe[len] = 0;
     return is_mono_binary(exe) ? pid : 0;
@@ -114,8 +128,10 @@ static int exe_argument(int pid, char *out, size_t size)
     for (char *arg = cmd; arg < cmd + len; arg += strlen(arg) + 1) {
         size_t l = strlen(arg);
         if (l > 4 && strcasecmp(arg + l - 4, ".exe") == 0) {
-            const char *base = strrchr(arg, '/');
-            snprintf(out, size, "%s", base ? base + 1 : arg);
+            const char *base = arg;
+            for (const char *c = arg; *c; c++)
+                if (*c == '/' || *c == '\\') base = c + 1;
+            snprintf(out, size, "%s", base);
             return 1;
         }
     }
@@ -169,7 +185,8 @@ static FILE *maps_without_mono(int pid, FILE *maps)
 
 static const char *slashed(const char *path, char *buf, size_t size)
 {
-    if (!path || !strchr(path, '\\') || access(path, F_OK) == 0) return path;
+    REAL(access);
+    if (!path || !strchr(path, '\\') || real_access(path, F_OK) == 0) return path;
     snprintf(buf, size, "%s", path);
     for (char *p = buf; *p; p++)
         if (*p == '\\') *p = '/';
@@ -198,26 +215,121 @@ FILE *fopen64(const char *path, const char *mode)
     return any_fopen(real_fopen64, path, mode);
 }
 
+/* ---------- sharing: a file another process writes cannot be opened for writing ---------- */
+
+static int written_by_other(const char *path)
+{
+    struct stat target, st;
+    char name[512], info[128];
+    if (stat(path, &target) != 0 || !S_ISREG(target.st_mode)) return 0;
+    DIR *proc = opendir("/proc");
+    if (!proc) return 0;
+    struct dirent *p;
+    int found = 0;
+    while (!found && (p = readdir(proc))) {
+        int pid = atoi(p->d_name);
+        if (pid <= 0 || pid == getpid()) continue;
+        snprintf(name, sizeof name, "/proc/%d/fd", pid);
+        DIR *fds = opendir(name);
+        if (!fds) continue;
+        struct dirent *f;
+        while (!found && (f = readdir(fds))) {
+            snprintf(name, sizeof name, "/proc/%d/fd/%s", pid, f->d_name);
+            if (f->d_name[0] == '.' || stat(name, &st) != 0 || st.st_dev != target.st_dev || st.st_ino != target.st_ino)
+                continue;
+            snprintf(name, sizeof name, "/proc/%d/fdinfo/%s", pid, f->d_name);
+            FILE *fi = fopen(name, "r");
+            unsigned int fl = 0;
+            while (fi && fgets(info, sizeof info, fi))
+                if (sscanf(info, "flags: %o", &fl) == 1) break;
+            if (fi) fclose(fi);
+            found = (fl & O_ACCMODE) != O_RDONLY;
+        }
+        closedir(fds);
+    }
+    closedir(proc);
+    return found;
+}
+
+static int shared_open(int (*real)(const char *, int, ...), const char *path, int flags, mode_t mode)
+{
+    char buf[4096];
+    path = slashed(path, buf, sizeof buf);
+    if ((flags & O_ACCMODE) != O_RDONLY && !(flags & O_CREAT) && self_is_mono() && written_by_other(path)) {
+        errno = ETXTBSY;
+        return -1;
+    }
+    return real(path, flags, mode);
+}
+
 int open(const char *path, int flags, ...)
 {
     REAL(open);
-    char buf[4096];
     va_list ap;
     va_start(ap, flags);
     mode_t mode = (flags & (O_CREAT | O_TMPFILE)) ? va_arg(ap, mode_t) : 0;
     va_end(ap);
-    return real_open(slashed(path, buf, sizeof buf), flags, mode);
+    return shared_open(real_open, path, flags, mode);
 }
 
 int open64(const char *path, int flags, ...)
 {
     REAL(open64);
-    char buf[4096];
     va_list ap;
     va_start(ap, flags);
     mode_t mode = (flags & (O_CREAT | O_TMPFILE)) ? va_arg(ap, mode_t) : 0;
     va_end(ap);
-    return real_open64(slashed(path, buf, sizeof buf), flags, mode);
+    return shared_open(real_open64, path, flags, mode);
+}
+
+/* ---------- .bat files run by the shell stand-in ---------- */
+
+static int real_access_x(const char *path)
+{
+    REAL(access);
+    return real_access(path, X_OK) == 0;
+}
+
+static int is_bat(const char *path)
+{
+    size_t l = path ? strlen(path) : 0;
+    return l > 4 && strcasecmp(path + l - 4, ".bat") == 0;
+}
+
+int access(const char *path, int mode)
+{
+    REAL(access);
+    char buf[4096];
+    path = slashed(path, buf, sizeof buf);
+    if ((mode & X_OK) && is_bat(path) && real_access(path, R_OK) == 0) return 0;
+    return real_access(path, mode);
+}
+
+int chdir(const char *path)
+{
+    REAL(chdir);
+    char buf[4096];
+    return real_chdir(slashed(path, buf, sizeof buf));
+}
+
+int execve(const char *path, char *const argv[], char *const envp[])
+{
+    REAL(execve);
+    char buf[4096], shell[4096];
+    path = slashed(path, buf, sizeof buf);
+    if (is_bat(path)) {
+        const char *dirs = getenv("PATH");
+        while (dirs && *dirs) {
+            size_t n = strcspn(dirs, ":");
+            snprintf(shell, sizeof shell, "%.*s/xdg-open", (int)n, dirs);
+            if (real_access_x(shell)) {
+                char *const args[] = { shell, (char *)path, NULL };
+                return real_execve(shell, args, envp);
+            }
+            dirs += n + (dirs[n] == ':');
+        }
+    }
+    return real_execve(path, argv, envp);
 }
 
 /* ---------- gdi32: the screen's gamma ramp ---------- */
@@ -328,10 +440,16 @@ int mixerClose(int hmx)
 #define WM_SYSCOMMAND 0x0112
 #define SC_CLOSE 0xF060
 
+/* a window that closes between two calls is no error here, as a stale handle is none on Windows */
+static int ignore_x_error(Display *d, XErrorEvent *e)
+{
+    return 0;
+}
+
 static Display *display(void)
 {
     static Display *d;
-    if (!d) d = XOpenDisplay(NULL);
+    if (!d && (d = XOpenDisplay(NULL))) XSetErrorHandler(ignore_x_error);
     return d;
 }
 

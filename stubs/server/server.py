@@ -6,7 +6,7 @@ players and is not part of this project). Python 3 standard library, bound to 12
 
 DATA_FOLDER holds settings.json, schedules/<date>.json or schedules/any.json, files/ (what
 download.php and plain GETs serve, the RSS feed among them) and, when an update is offered,
-update.json. "{server}" in settings, schedules and the update stands for this server's own
+update.json, offered until a player reports that version. "{server}" in settings, schedules and the update stands for this server's own
 address. A schedule's "pl" and "rss" lists are one cycle that is repeated to cover the day.
 Uploaded logs are written to DATA_FOLDER/uploads/. Every request answered is logged on stdout.
 """
@@ -28,6 +28,7 @@ class Store:
         self.lock = threading.Lock()
         self.statistics = []
         self.system = []
+        self.installed = {}
 
     def read_json(self, *path):
         name = os.path.join(self.data, *path)
@@ -180,11 +181,12 @@ class Handler(BaseHTTPRequestHandler):
 
     def get_update(self, form):
         update = self.store.read_json("update.json")
-        if update is None:
-            return self.answer('""', "no update")
+        if update is None or update["version"] == self.store.installed.get(form.get("id")):
+            return self.answer("", "no update")
         self.answer(json.dumps(update), "update %s" % update["version"])
 
     def update_done(self, form):
+        self.store.installed[form.get("id")] = form.get("version")
         self.answer("ok", "player %s runs version %s" % (form.get("id"), form.get("version")))
 
 

@@ -105,7 +105,7 @@ namespace TALVERIO
                         // the timestamp format in the name, that is the newest one.
                         if (Path.GetFileName(item).StartsWith("TALVERIO_M")) 
                         {
-                            if (item.CompareTo(logFile) > 0)
+                            if (logFile == "aaa" || item.CompareTo(logFile) > 0)
                             {
                                 logFile = item;
                             }

@@ -90,16 +90,18 @@ namespace TALVERIO
                         }
 
 
-                        PerformanceCounter processorTime = new PerformanceCounter("Process", "% Processor Time", crrp.ProcessName);
-                        PerformanceCounter userTime = new PerformanceCounter("Process", "% User Time", crrp.ProcessName);
-                        PerformanceCounter privilegedTime = new PerformanceCounter("Process", "% Privileged Time", crrp.ProcessName);
+                        // Mono keys the Process counters by process id, Windows by process name.
+                        string instance = Type.GetType("Mono.Runtime") != null ? crrp.Id.ToString() : crrp.ProcessName;
+                        PerformanceCounter processorTime = new PerformanceCounter("Process", "% Processor Time", instance);
+                        PerformanceCounter userTime = new PerformanceCounter("Process", "% User Time", instance);
+                        PerformanceCounter privilegedTime = new PerformanceCounter("Process", "% Privileged Time", instance);
 
 
 
-                        PerformanceCounter wsetMemory = new PerformanceCounter("Process", "Working Set", crrp.ProcessName);
-                        PerformanceCounter wsetMemoryPeak = new PerformanceCounter("Process", "Working Set Peak", crrp.ProcessName);
-                        PerformanceCounter threadCount = new PerformanceCounter("Process", "Thread Count", crrp.ProcessName);
-                        PerformanceCounter handleCount = new PerformanceCounter("Process", "Handle Count", crrp.ProcessName);
+                        PerformanceCounter wsetMemory = new PerformanceCounter("Process", "Working Set", instance);
+                        PerformanceCounter wsetMemoryPeak = new PerformanceCounter("Process", "Working Set Peak", instance);
+                        PerformanceCounter threadCount = new PerformanceCounter("Process", "Thread Count", instance);
+                        PerformanceCounter handleCount = new PerformanceCounter("Process", "Handle Count", instance);
 
                         
                         processorTime.NextValue();

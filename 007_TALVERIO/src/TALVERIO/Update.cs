@@ -127,9 +127,9 @@ namespace TALVERIO
         private static bool IsWithin(string baseDir, string candidate)
         {
             string root = Path.GetFullPath(baseDir);
-            if (!root.EndsWith("\\"))
+            if (!root.EndsWith(Path.DirectorySeparatorChar.ToString()))
             {
-                root += "\\";
+                root += Path.DirectorySeparatorChar;
             }
             string full = Path.GetFullPath(candidate);
             return full.StartsWith(root, StringComparison.OrdinalIgnoreCase) && full.Length > root.Length;

@@ -62,7 +62,7 @@ namespace TALVERIO
                 string d = Directory.GetCurrentDirectory();
                 // The last segment of the working directory is taken as the target version, e.g.
                 // C:\TALVERIO\1.2.3 gives "1.2.3".
-                var version = d.Split('\\').Last();
+                var version = d.Split('\\', '/').Last();
 
                 Deb.print("Zaczynamy aktualizacje online do wersji: " + version);
                 Update.getNewSetup(args[0], args[1], args[2], version);

@@ -109,8 +109,8 @@ namespace TALVERIO {
 
                     Deb.print("udało sie pousuwać stare foldery aplikacji");
                 } catch (Exception ex) {
-                    Deb.die("Nie można usunąć albo stworzyć katalogów aplikacji\n" + ex);
                     doRevert();
+                    Deb.die("Nie można usunąć albo stworzyć katalogów aplikacji\n" + ex);
                 }
                 try {
                     // The setting time goes into the file name with colons swapped for semicolons
@@ -128,8 +128,8 @@ namespace TALVERIO {
                     File.Move(sett + ".tmp", sett);
                     Deb.print("zapisano ustawienia");
                 } catch (Exception e) {
-                    Deb.die("Nie można zapisać ustawień\n" + e);
                     doRevert();
+                    Deb.die("Nie można zapisać ustawień\n" + e);
                 }
                 try {
                     // The Setup blob was serialized before any file was changed, so a failed
@@ -139,8 +139,8 @@ namespace TALVERIO {
                     register.SetValue("Watchdog", setting2.AsSetting().GetInfo()["watchdog_active"]);
                     register.SetValue("Logs", setting2.AsSetting().GetInfo()["register_logs_active"]);
                 } catch (Exception e) {
-                    Deb.die("Nie można zapisać rejestrów\n" + e);
                     doRevert();
+                    Deb.die("Nie można zapisać rejestrów\n" + e);
                 }
                 Deb.print("udało się przekopiować wszystkie pliki");
                 // From here the variable holds the installation directory (parent of the current
@@ -162,8 +162,8 @@ namespace TALVERIO {
                     ret = ret.Substring(0, 1000);
                 Deb.die("Nie można połączyć się ze wskazanym serwerem. ret: " + ret + " " + e);
             } catch (Exception e) {
-                Deb.die("\n" + e);
                 doRevert();
+                Deb.die("\n" + e);
             }
         }
 
