@@ -484,12 +484,19 @@ int GetClassName(void *hwnd, char *buf, int size)
 
 int GetWindowText(void *hwnd, char *buf, int size)
 {
-    char *name = NULL;
     Display *d = display();
+    XTextProperty name;
+    char **list = NULL;
+    int count = 0;
     buf[0] = 0;
-    if (d && XFetchName(d, (Window)hwnd, &name) && name) {
-        snprintf(buf, (size_t)size, "%s", name);
-        XFree(name);
+    if (d && XGetWMName(d, (Window)hwnd, &name) && name.value) {
+        if (Xutf8TextPropertyToTextList(d, &name, &list, &count) >= Success && count > 0) {
+            snprintf(buf, (size_t)size, "%s", list[0]);
+            XFreeStringList(list);
+        } else {
+            snprintf(buf, (size_t)size, "%s", (char *)name.value);
+        }
+        XFree(name.value);
     }
     say("GetWindowText(%p) = \"%s\"", hwnd, buf);
     return (int)strlen(buf);
