@@ -20,7 +20,7 @@ namespace TALVERIO.Tests
 
         public static Process Start(string folder, string program, params string[] args)
         {
-            var info = new ProcessStartInfo("mono", program + ".exe " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
+            var info = new ProcessStartInfo("mono", program + ".exe " + string.Join(" ", args.Select(a => "\"" + a.Replace("\"", "\\\"") + "\"")))
             {
                 UseShellExecute = false,
                 WorkingDirectory = folder,

@@ -27,6 +27,9 @@ namespace TALVERIO.Tests
 
         public static Setting Prepare(string server, int stats)
         {
+            // As TALVERIO_S does, nothing of an earlier registration stays (nor, for the tests, its archive).
+            foreach (var folder in new[] { "debug", "settings", "schedules", "statistics", "archive" })
+                if (Directory.Exists(Path.Combine(UserDir, folder))) Directory.Delete(Path.Combine(UserDir, folder), true);
             var setting = Common.json2settings(SettingsJson(server)).AsSetting();
             var state = Registry.CurrentUser.CreateSubKey(@"Software\VelmeZo\TALVERIO\State");
             var setup = Setup.Mk(Setup_numbers.Mk(stats, stats, 0), UserDir);
@@ -38,6 +41,7 @@ namespace TALVERIO.Tests
             }
             state.SetValue("Watchdog", setting.GetInfo()["watchdog_active"]);
             state.SetValue("Logs", setting.GetInfo()["register_logs_active"]);
+            state.Flush();
             var settings = Path.Combine(UserDir, "settings");
             Directory.CreateDirectory(settings);
             using (var file = File.Create(Path.Combine(settings, "settings_" + ((string)setting.GetTime().AsOld()).Replace(':', ';') + ".setting")))

@@ -97,6 +97,9 @@ namespace TALVERIO
         while (true)
         {
           Launch();
+          // Mono reads a key once per opening; reopened, it shows what other programs wrote since.
+          state.Close();
+          state = registryKey.CreateSubKey(@"Software\VelmeZo\TALVERIO\State");
           object oo = state.GetValue("Watchdog");
           lock (obiekt) 
           {

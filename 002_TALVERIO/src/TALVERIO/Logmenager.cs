@@ -209,6 +209,9 @@ namespace TALVERIO
                     #endregion
                     //wysyłanie plików
                     //debug
+                    // Mono reads a key once per opening; reopened, it shows what other programs wrote since.
+                    ubc.Close();
+                    ubc = reKey.CreateSubKey("Software\\VelmeZo\\TALVERIO\\State");
                     String bc = (String)ubc.GetValue("Logs");
                     bool isDebug = false;
                     // A non-zero "Logs" registry value turns on debug mode: files with unsent data
