@@ -18,7 +18,6 @@ fi
 
 dotnet build TALVERIO.sln
 gcc -shared -fPIC -O2 -Wall -o bin/libwinhost.so stubs/winhost.c -ldl -lX11
-chmod +x bin/*.exe
 
 # The tests get a home of their own (registry, %APPDATA%) and an X display.
 home=$(mktemp -d)

@@ -256,7 +256,7 @@ static int shared_open(int (*real)(const char *, int, ...), const char *path, in
     char buf[4096];
     path = slashed(path, buf, sizeof buf);
     if ((flags & O_ACCMODE) != O_RDONLY && !(flags & O_CREAT) && self_is_mono() && written_by_other(path)) {
-        errno = ETXTBSY;
+        errno = EAGAIN;
         return -1;
     }
     return real(path, flags, mode);
