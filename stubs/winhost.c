@@ -251,7 +251,7 @@ static int written_by_other(const char *path)
     return found;
 }
 
-static int shared_open(int (*real)(const char *, int, ...), const char *path, int flags, mode_t mode)
+static int shared_open(const char *path, int flags, mode_t mode)
 {
     char buf[4096];
     path = slashed(path, buf, sizeof buf);
@@ -259,28 +259,21 @@ static int shared_open(int (*real)(const char *, int, ...), const char *path, in
         errno = EAGAIN;
         return -1;
     }
-    return real(path, flags, mode);
+    REAL(open);
+    return real_open(path, flags, mode);
 }
 
 int open(const char *path, int flags, ...)
 {
-    REAL(open);
     va_list ap;
     va_start(ap, flags);
     mode_t mode = (flags & (O_CREAT | O_TMPFILE)) ? va_arg(ap, mode_t) : 0;
     va_end(ap);
-    return shared_open(real_open, path, flags, mode);
+    return shared_open(path, flags, mode);
 }
 
-int open64(const char *path, int flags, ...)
-{
-    REAL(open64);
-    va_list ap;
-    va_start(ap, flags);
-    mode_t mode = (flags & (O_CREAT | O_TMPFILE)) ? va_arg(ap, mode_t) : 0;
-    va_end(ap);
-    return shared_open(real_open64, path, flags, mode);
-}
+/* on 64-bit glibc open64 is open */
+int open64(const char *path, int flags, ...) __attribute__((alias("open")));
 
 /* ---------- .bat files run by the shell stand-in ---------- */
 
