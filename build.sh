@@ -25,6 +25,6 @@ trap 'kill $xvfb 2>/dev/null || true; rm -rf "$home"' EXIT
 Xvfb :78 -screen 0 1280x1024x24 -nolisten tcp >/dev/null 2>&1 &
 xvfb=$!
 for _ in $(seq 50); do [ -e /tmp/.X11-unix/X78 ] && break; sleep 0.1; done
-runner=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472)/xunit.console.exe
+runner=${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe
 HOME=$home DISPLAY=:78 PATH=$PWD/stubs/shell:$PATH MONO_IOMAP=all LD_PRELOAD=$PWD/bin/libwinhost.so LD_LIBRARY_PATH=$PWD/bin \
     mono "$runner" tests/bin/TALVERIO.Tests.dll -parallel none -noshadow
