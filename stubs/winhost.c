@@ -209,11 +209,8 @@ FILE *fopen(const char *path, const char *mode)
     return any_fopen(real_fopen, path, mode);
 }
 
-FILE *fopen64(const char *path, const char *mode)
-{
-    REAL(fopen64);
-    return any_fopen(real_fopen64, path, mode);
-}
+/* on 64-bit glibc fopen64 is fopen */
+FILE *fopen64(const char *path, const char *mode) __attribute__((alias("fopen")));
 
 /* ---------- sharing: a file another process writes cannot be opened for writing ---------- */
 
@@ -277,12 +274,6 @@ int open64(const char *path, int flags, ...) __attribute__((alias("open")));
 
 /* ---------- .bat files run by the shell stand-in ---------- */
 
-static int real_access_x(const char *path)
-{
-    REAL(access);
-    return real_access(path, X_OK) == 0;
-}
-
 static int is_bat(const char *path)
 {
     size_t l = path ? strlen(path) : 0;
@@ -315,7 +306,7 @@ int execve(const char *path, char *const argv[], char *const envp[])
         while (dirs && *dirs) {
             size_t n = strcspn(dirs, ":");
             snprintf(shell, sizeof shell, "%.*s/xdg-open", (int)n, dirs);
-            if (real_access_x(shell)) {
+            if (access(shell, X_OK) == 0) {
                 char *const args[] = { shell, (char *)path, NULL };
                 return real_execve(shell, args, envp);
             }
