@@ -85,14 +85,14 @@ namespace TALVERIO.Tests
                 var dispQ = Queue<Command>();
                 var downQ = Queue<ExtCommand>();
                 Worker(() => P.Downloader.Run(dispQ, downQ));
-                var dest = Registered.UserDir + @"\materials\11\image.png";
-                downQ.Enqueue(ExtCommand.MkDownload(ExtCommanddownload.Mk(DownloadFile.Mk("image.png", dest, 11, DownloadFile_state.MkDownload()), setting.GetLogin())));
+                var dest = Registered.UserDir + @"\materials\99\image.png";
+                downQ.Enqueue(ExtCommand.MkDownload(ExtCommanddownload.Mk(DownloadFile.Mk("image.png", dest, 99, DownloadFile_state.MkDownload()), setting.GetLogin())));
                 Assert.True(dispQ.Dequeue().AsDownload().GetState().IsReady());
                 Assert.True(dispQ.Dequeue().AsDownload().GetState().IsDownload());
                 Assert.Equal(File.ReadAllBytes(Path.Combine(server.Data, "files", "image.png")), File.ReadAllBytes(dest));
                 Assert.Contains("download.php -> 200 image.png for player 7", server.Log);
 
-                downQ.Enqueue(ExtCommand.MkDownload(ExtCommanddownload.Mk(DownloadFile.Mk("missing.png", dest + ".x", 11, DownloadFile_state.MkDownload()), setting.GetLogin())));
+                downQ.Enqueue(ExtCommand.MkDownload(ExtCommanddownload.Mk(DownloadFile.Mk("missing.png", dest + ".x", 99, DownloadFile_state.MkDownload()), setting.GetLogin())));
                 Assert.True(dispQ.Dequeue().AsDownload().GetState().IsDownload());
                 Assert.False(File.Exists(dest + ".x"));
 

@@ -143,7 +143,7 @@ namespace TALVERIO.Tests
                 {
                     Assert.True(Host.WaitFor(() => { Application.DoEvents(); return closed; }, 20));
                     Assert.Contains("JEST OKNO:FENTATO.exe - blad aplikacji", Host.Logs("DRARONIA"));
-                    Assert.True(Host.WaitFor(() => server.Log.Contains("'ProcessName': 'TALVERIO', 'ProcessStatus': 'Not Started'"), 10));
+                    Assert.True(Host.WaitFor(() => server.Log.Contains("'ProcessName': 'TALVERIO', 'ProcessStatus': 'Not Started'"), 10), "system report: " + server.Log);
                     Assert.True(Host.WaitFor(() => Host.Running("TALVERIO_U"), 60), "update started: " + Host.Logs("DRARONIA"));
                     Assert.Contains(".\\TALVERIO_U.exe \"" + server.Url + "\" \"7\" \"1001\"", File.ReadAllText(Path.Combine(install, "2.0", "run.bat")));
                     Assert.False(File.Exists(Path.Combine(install, "2.0", "update.zip")));

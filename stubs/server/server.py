@@ -90,8 +90,9 @@ class Handler(BaseHTTPRequestHandler):
         self.send_header("Content-Type", kind)
         self.send_header("Content-Length", str(len(body)))
         self.end_headers()
-        self.wfile.write(body)
+        # logged before the answer leaves, so whoever got the answer finds it in the log
         print("[server] %s %s -> %d %s" % (self.command, self.script, status, note), flush=True)
+        self.wfile.write(body)
 
     def do_GET(self):
         url = urlsplit(self.path)

@@ -19,11 +19,8 @@ namespace TALVERIO
             Process[] pname = Process.GetProcesses();
             foreach (Process process in pname)
             {
-                if (process.ProcessName == sProcessName)
-                {
-                    return process;
-
-                }
+                // Under Mono a process that has exited since the listing throws on ProcessName.
+                try { if (process.ProcessName == sProcessName) return process; } catch (InvalidOperationException) { }
             }
 
             return null;

@@ -29,11 +29,15 @@ namespace TALVERIO
 
                     foreach (Process runningProcess in pname)
                     {
-                        if (runningProcess.ProcessName == "TALVERIO_U")
+                        try
                         {
-                            workaloop = true;
-                            Deb.print("Aktualizacja ciągle działa", "I");
+                            if (runningProcess.ProcessName == "TALVERIO_U")
+                            {
+                                workaloop = true;
+                                Deb.print("Aktualizacja ciągle działa", "I");
+                            }
                         }
+                        catch (InvalidOperationException) { } // under Mono: exited since the listing
                     }
                     if (workaloop)
                     {
