@@ -10,7 +10,9 @@
  *    finds the file with slashes, as MONO_IOMAP=all does for managed code;
  *  - open: a mono program opening an existing file for writing while another process writes it
  *    gets a sharing violation, as on Windows (Mono checks sharing only within one process);
- *  - access/execve: a .bat file started by a program runs through the shell stand-in found on
+ *  - access: a readable .exe or .bat passes the run check whatever its mode bits, as on Windows
+ *    (an unpacked update package gives none, and Mono starts no file without one);
+ *  - execve: a .bat file started by a program runs through the shell stand-in found on
  *    PATH (stubs/shell), as Windows runs it with its shell; chdir maps backslashes too.
  * Reached through the programs' dllmaps, plain stand-ins of the screen, the sound card and the
  * window manager, each printing one line of what it was asked:
@@ -272,12 +274,17 @@ int open(const char *path, int flags, ...)
 /* on 64-bit glibc open64 is open */
 int open64(const char *path, int flags, ...) __attribute__((alias("open")));
 
-/* ---------- .bat files run by the shell stand-in ---------- */
+/* ---------- .exe and .bat files run whatever their mode bits, .bat by the shell stand-in ---------- */
+
+static int ends_with(const char *path, const char *ending)
+{
+    size_t l = path ? strlen(path) : 0, n = strlen(ending);
+    return l > n && strcasecmp(path + l - n, ending) == 0;
+}
 
 static int is_bat(const char *path)
 {
-    size_t l = path ? strlen(path) : 0;
-    return l > 4 && strcasecmp(path + l - 4, ".bat") == 0;
+    return ends_with(path, ".bat");
 }
 
 int access(const char *path, int mode)
@@ -285,7 +292,7 @@ int access(const char *path, int mode)
     REAL(access);
     char buf[4096];
     path = slashed(path, buf, sizeof buf);
-    if ((mode & X_OK) && is_bat(path) && real_access(path, R_OK) == 0) return 0;
+    if ((mode & X_OK) && (is_bat(path) || ends_with(path, ".exe")) && real_access(path, R_OK) == 0) return 0;
     return real_access(path, mode);
 }
 

@@ -187,10 +187,12 @@ namespace TALVERIO.Tests
             {
                 Registered.Prepare(server.Url, 0);
                 var install = Installation("TALVERIO_W");
+                var here = Environment.CurrentDirectory;
                 var version = Path.Combine(install, "3.0");
                 Directory.CreateDirectory(version);
-                foreach (var f in new[] { "TALVERIO_U.exe", "Calraro.dll", "Newtonsoft.Json.dll" })
-                    File.Copy(Path.Combine(Host.Bin, f), Path.Combine(version, f));
+                // as an unpacked update package leaves them: without the run bit
+                foreach (var f in new[] { "TALVERIO_U.exe", "TALVERIO_C.exe", "Calraro.dll", "Newtonsoft.Json.dll" })
+                    File.WriteAllBytes(Path.Combine(version, f), File.ReadAllBytes(Path.Combine(Host.Bin, f)));
                 File.WriteAllText(Path.Combine(version, "nowy.txt"), "3.0");
                 try
                 {
@@ -200,8 +202,15 @@ namespace TALVERIO.Tests
                     Assert.Contains("player 7 runs version 3.0", server.Log);
                     Assert.Single(Directory.GetFiles(Path.Combine(Registered.UserDir, "settings")));
                     Assert.True(Host.WaitFor(() => Host.Running("TALVERIO_W"), 20));
+                    // started from the installation as the player starts it
+                    Environment.CurrentDirectory = install;
+                    Assert.True(Process.Start(new ProcessStartInfo("TALVERIO_C.exe") { UseShellExecute = false }).WaitForExit(20000));
                 }
-                finally { Host.Kill("TALVERIO_W"); }
+                finally
+                {
+                    Environment.CurrentDirectory = here;
+                    Host.Kill("TALVERIO_W");
+                }
             }
         }
 

@@ -28,7 +28,7 @@ namespace TALVERIO_S
             try
             {
                 //zabij talverio_r
-                foreach (Process p in System.Diagnostics.Process.GetProcesses())
+                foreach (Process p in System.Diagnostics.Process.GetProcesses()) try
                 {
                     if (p.ProcessName.StartsWith("TALVERIO_R"))
                     {
@@ -36,6 +36,7 @@ namespace TALVERIO_S
                         Console.WriteLine("zabito proces: " + "TALVERIO_R");
                     }
                 }
+                catch (InvalidOperationException) { } // under Mono: exited since the listing
                 if (args.Length == 0)
                 {
                     args = new string[] { "http://beta.player-server.example/", "80", "add", "player", "{'klucz_licencyjny':'LICENSE_KEY_PLACEHOLDER','telebim_id':'2647','rozdzielczosc_x':'300','rozdzielczosc_y':'200','domyslny_czas_pracy_od':'08:00','domyslny_czas_pracy_do':'20:00','calosc_jasnosc':'127','calosc_kontrast':'127','calosc_gamma':'127','cabinety_x':'1','cabinety_y':'1','wersja_oprogramowania':'2.4.1 (2012-04-03)'}", "" };

@@ -40,13 +40,14 @@ namespace TALVERIO
             {
                 var processes = Process.GetProcesses();
                 var count = 0;
-                foreach (var process in processes)
+                foreach (var process in processes) try
                 {
                     if (process.ProcessName == "TALVERIO_U")
                     {
                         count++;
                     }
                 }
+                catch (InvalidOperationException) { } // under Mono: exited since the listing
 
                 // The count includes this process, so any value above one means another updater is
                 // already running and this one exits without touching files.
@@ -83,7 +84,7 @@ namespace TALVERIO
             try
             {
                 var processes = Process.GetProcesses();
-                foreach (var process in processes)
+                foreach (var process in processes) try
                 {
                     if (process.ProcessName == name)
                     {
@@ -91,6 +92,7 @@ namespace TALVERIO
                         found = true;
                     }
                 }
+                catch (InvalidOperationException) { } // under Mono: exited since the listing
             }
             catch (Exception)
             {
