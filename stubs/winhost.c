@@ -49,6 +49,12 @@ static void say(const char *fmt, ...)
     va_end(ap);
 }
 
+static int ends_with(const char *path, const char *ending)
+{
+    size_t l = path ? strlen(path) : 0, n = strlen(ending);
+    return l > n && strcasecmp(path + l - n, ending) == 0;
+}
+
 /* ---------- handles reach the child ---------- */
 
 static int self_is_mono(void);
@@ -128,8 +134,7 @@ static int exe_argument(int pid, char *out, size_t size)
     if (len <= 0) return 0;
     cmd[len] = 0;
     for (char *arg = cmd; arg < cmd + len; arg += strlen(arg) + 1) {
-        size_t l = strlen(arg);
-        if (l > 4 && strcasecmp(arg + l - 4, ".exe") == 0) {
+        if (ends_with(arg, ".exe")) {
             const char *base = arg;
             for (const char *c = arg; *c; c++)
                 if (*c == '/' || *c == '\\') base = c + 1;
@@ -275,12 +280,6 @@ int open(const char *path, int flags, ...)
 int open64(const char *path, int flags, ...) __attribute__((alias("open")));
 
 /* ---------- .exe and .bat files run whatever their mode bits, .bat by the shell stand-in ---------- */
-
-static int ends_with(const char *path, const char *ending)
-{
-    size_t l = path ? strlen(path) : 0, n = strlen(ending);
-    return l > n && strcasecmp(path + l - n, ending) == 0;
-}
 
 static int is_bat(const char *path)
 {
