@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -41,6 +43,27 @@ namespace TALVERIO.Tests
             Assert.Equal(0.5, (double)schedule.GetAudio()["1"]);
             Assert.True(Common.json2schedule("\"-1\"", "2026-12-14").IsNone());
             Assert.True(Common.json2schedule("{\"index\": 5}", "2026-12-14").IsIncorrect());
+        }
+
+        static Calraro.Imm Record(params object[] pairs)
+        {
+            var dict = new Dictionary<string, Calraro.Imm>();
+            for (int i = 0; i < pairs.Length; i += 2)
+                dict[(string)pairs[i]] = pairs[i + 1] as Calraro.Imm ?? new Calraro.Imm(pairs[i + 1]);
+            return new Calraro.Imm(dict);
+        }
+
+        [Fact]
+        public void ValidationRejectsWronglyTypedFields()
+        {
+            Address.Ensure2(Record("count", 0, "url", "http://127.0.0.1:1"));
+            Assert.ThrowsAny<Exception>(() => Address.Ensure2(Record("count", "0", "url", "http://127.0.0.1:1")));
+            Setup.Ensure2(Setup.Mk(Setup_numbers.Mk(1, 1, 0), "/appdata").ToImm());
+            Assert.ThrowsAny<Exception>(() => Setup.Ensure2(Record("numbers", "1", "userDir", "/appdata")));
+            Assert.ThrowsAny<Exception>(() => Setup.Ensure2(Record("numbers", Record("stat", 1), "userDir", "/appdata")));
+            var row = Statistic_row.Mk(1, 5, "1797244240", 11).ToImm();
+            Statistic_rows.Ensure2(new Calraro.Imm(new[] { row }));
+            Assert.ThrowsAny<Exception>(() => Statistic_rows.Ensure2(new Calraro.Imm(new[] { row, Record("l", "1", "number", 6, "time", "1797244250", "m", 11) })));
         }
 
         [Fact]

@@ -137,6 +137,9 @@ namespace TALVERIO.Tests
             var rows = P.Statistics.GetRows(5, file);
             Assert.Equal(new[] { 6, 7 }, rows.Select(r => (int)r.GetNumber()));
             Assert.Equal(new[] { 12, 13 }, rows.Select(r => (int)r.GetM()));
+            rows = P.Statistics.GetRows(2, file);
+            Assert.Equal(new[] { 5, 6, 7 }, rows.Select(r => (int)r.GetNumber()));
+            Assert.Equal(new[] { 11, 12, 13 }, rows.Select(r => (int)r.GetM()));
             Assert.Empty(P.Statistics.GetRows(7, file));
         }
 

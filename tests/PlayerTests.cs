@@ -193,6 +193,11 @@ namespace TALVERIO.Tests
             Assert.Equal(2.0, (double)ping.Single(c => c.IsTimer()).AsTimer().GetTime());
             Assert.DoesNotContain(Step(Command.MkTimer(TypTimer.MkStatistic())), c => c.IsPost());
             Assert.True(Reply(RespData.MkGet("ping")).Single().AsPost().GetData().IsStatistic());
+            // a reply whose login lists more servers than the settings finishes the post and keeps their login
+            var wider = setting.GetLogin().SetServers(Login_servers.Mk(new[] { Address.Mk(0, Server), Address.Mk(0, "http://127.0.0.1:2") }));
+            Assert.Empty(Step(Command.MkPost(Commandpost.Mk(RespData.MkGet("statistic"), wider))));
+            Assert.Equal(0, state.GetRun().GetPost_queue().Length);
+            Assert.Equal(1, state.GetSetting().AsSetting().GetLogin().GetServers().Length);
         }
 
         [Fact]

@@ -175,6 +175,8 @@ namespace TALVERIO
                 rc = mixerGetControlDetailsA(hmixer, ref mxcd, MIXER_GETCONTROLDETAILSF_VALUE);
                 mxcdU = (MIXERCONTROLDETAILS_UNSIGNED)Marshal.PtrToStructure(mxcd.paDetails, typeof(MIXERCONTROLDETAILS_UNSIGNED));
                 vCurrentVol = mxcdU.dwValue;
+                Marshal.FreeCoTaskMem(mxlc.pamxctrl);
+                Marshal.FreeCoTaskMem(mxcd.paDetails);
 
                 return supported;
             }
@@ -201,6 +203,7 @@ namespace TALVERIO
             // structure.
             Marshal.StructureToPtr(mxcdU, mxcd.paDetails, false);
             rc = mixerSetControlDetails(hmixer, ref mxcd, MIXER_SETCONTROLDETAILSF_VALUE);
+            Marshal.FreeCoTaskMem(mxcd.paDetails);
             return (0 == rc);
         }
         ///glosnosc z przedzialow [0,1]
@@ -214,9 +217,9 @@ namespace TALVERIO
 
             MIXERCONTROL mxc;
             Int32 vCurrentVol;
-            // The result flag is ignored; if no volume control was found, mxc's range is 0..0 and
-            // vol_val works out to 0.
-            GetVolumeControl(hmixer, MIXERLINE_COMPONENTTYPE_DST_SPEAKERS, MIXERCONTROL_CONTROLTYPE_VOLUME, out mxc, out vCurrentVol);
+            // If no volume control was found, mxc's range is 0..0 and vol_val works out to 0, so
+            // nothing is written then.
+            Boolean found = GetVolumeControl(hmixer, MIXERLINE_COMPONENTTYPE_DST_SPEAKERS, MIXERCONTROL_CONTROLTYPE_VOLUME, out mxc, out vCurrentVol);
                
             //glosnosc, nie wiem jak to sie ma do CoreAudioApi, ktora jest dostepna od Vista (6)
             int vol_val = (int)Math.Round((mxc.lMaximum - mxc.lMinimum) * vol) + mxc.lMinimum;
@@ -226,7 +229,7 @@ namespace TALVERIO
             if (Environment.OSVersion.Version.Major == 5)
             {
                 //jak system jest starszy niz 6
-                SetVolumeControl(hmixer, mxc, vol_val);
+                if (found) SetVolumeControl(hmixer, mxc, vol_val);
             }
             else
             {

@@ -56,7 +56,7 @@ namespace TALVERIO
                             }
                         }
                     string rss1 = LoadRss(fsource);
-                    Deb.print("pobral rss o dlugosci: " + rss1.Length, ((rss1.Length == 0) ? "I" : "E"));
+                    Deb.print("pobral rss o dlugosci: " + rss1.Length, ((rss1.Length == 0) ? "E" : "I"));
                     // The fetched text is reported only if it is new to both the stored state and
                     // the disk copy.
                     if (rss1 != df0.GetState().AsRss().ToString() && rss1 != rss0)
@@ -120,9 +120,8 @@ namespace TALVERIO
                     }
                     else
                     {
-                        WebClient myWebClient = new WebClient();
-                        string post_request = "id=" + df.GetLogin().GetId() + "&installation=" + df.GetLogin().GetInstallation();
-                        post_request += "&download_file=" + df.GetFile().GetSource();
+                        string post_request = "id=" + Uri.EscapeDataString(df.GetLogin().GetId()) + "&installation=" + Uri.EscapeDataString(df.GetLogin().GetInstallation());
+                        post_request += "&download_file=" + Uri.EscapeDataString(df.GetFile().GetSource());
 
                         if (!File.Exists(dpath))
                         {
@@ -142,7 +141,8 @@ namespace TALVERIO
                             if (wsk == -1) return;
 
                             if (File.Exists(dpath + ".tmp")) File.Delete(dpath + ".tmp");
-                            myWebClient.DownloadFile(df.GetLogin().GetServers()[wsk].GetUrl() + "/download.php?" + post_request, dpath + ".tmp");
+                            using (WebClient myWebClient = new WebClient())
+                                myWebClient.DownloadFile(df.GetLogin().GetServers()[wsk].GetUrl() + "/download.php?" + post_request, dpath + ".tmp");
                             File.Move(dpath + ".tmp", dpath);
                         }
                         Deb.print("File Saved. (" + dpath + ")", "I");

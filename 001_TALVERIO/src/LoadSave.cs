@@ -23,11 +23,11 @@ namespace TALVERIO
     {
         public static void Run(CommQueue<Command> dispQ, CommQueue<ExtCommand> LoSeQ)
         {
+            RegistryKey startup = Microsoft.Win32.Registry.CurrentUser;
+            string sPath = @"Software\VelmeZo\TALVERIO\State";
+            RegistryKey myApp = startup.CreateSubKey(sPath);
             while (true)
             {
-                RegistryKey startup = Microsoft.Win32.Registry.CurrentUser;
-                string sPath = @"Software\VelmeZo\TALVERIO\State";
-                RegistryKey myApp = startup.CreateSubKey(sPath);
                 var com = LoSeQ.Dequeue();
 
                 if (com.IsLoadsave())
@@ -214,7 +214,7 @@ namespace TALVERIO
                     Deb.die("nie poprawny plik aktualizacji: size:" + size);
                 var b = new byte[jsonsize];
                 fs.Read(b, 0, jsonsize);
-                JObject json = JObject.Parse(Encoding.ASCII.GetString(b));
+                JObject json = JObject.Parse(Encoding.UTF8.GetString(b));
                 if (json == null)
                     Deb.die("nie udalo sie sparsowac aktualizacji offline: size:" + size); 
                 JObject player = json["players"][id].Value<JObject>();

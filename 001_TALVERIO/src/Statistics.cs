@@ -140,9 +140,10 @@ namespace TALVERIO
                     int reka = statystyka - 1;
 
                     int r = last - reka;
-                    // A last below the base starts from the first row.
+                    // A last below the base starts from the first row, numbered from the base.
                     if (r<0){
                         r = 0;
+                        last = reka;
                     }
                     stream.Seek(ROW_SIZE*r, SeekOrigin.Begin);
 

@@ -163,11 +163,10 @@ setting_1 = stan.GetSetting().AsSetting();
                             Login_servers
 login_s = setting_1.GetLogin().GetServers();
                             bool
-same_login = true;
-                            // Indexes the stored server list with the returned list's length, so
-                            // the stored list must have at least as many entries. The login is
-                            // adopted only if every server URL matches in order.
-                            for (int i = 0; i < login.GetServers().Length; i++
+same_login = login_s.Length == login.GetServers().Length;
+                            // The login is adopted only if both lists hold the same server URLs
+                            // in the same order.
+                            for (int i = 0; same_login && i < login.GetServers().Length; i++
                                 )
                             {
                                 if (login_s[i].GetUrl().ToString() != login

@@ -14,8 +14,7 @@ namespace TALVERIO.calraro
         }
 
         /// <summary>
-        /// Builds key=value pairs joined with '&amp;'. EscapeUriString does not encode '&amp;' or
-        /// '=' inside values.
+        /// Builds key=value pairs joined with '&amp;', each key and value escaped as form data.
         /// </summary>
         public static string encodeDictToUrl(Login dict)
         {
@@ -26,7 +25,7 @@ namespace TALVERIO.calraro
                 if (!first)
                     rt += "&";
 
-                rt += Uri.EscapeUriString(vari.Key) + "=" + Uri.EscapeUriString(vari.Value.AsString());
+                rt += Uri.EscapeDataString(vari.Key) + "=" + Uri.EscapeDataString(vari.Value.AsString());
                 first = false;
             }
 

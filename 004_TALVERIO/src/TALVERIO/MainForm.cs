@@ -154,7 +154,8 @@ namespace TALVERIO
                 ent.ppt.Visible = true;
                 ent.ppt.BringToFront();
 
-                ent.timerPpt.Start();
+                // Until the presentation has loaded there is no timer; the load handler starts it then.
+                if (ent.timerPpt != null) ent.timerPpt.Start();
             }
             else
             {
@@ -191,7 +192,7 @@ namespace TALVERIO
             else if ((string)cacheMat.GetTyp() == Program.TYP_PPT)
             {
                 this.Controls.Remove(ent.panel);
-                ent.timerPpt.Stop();
+                if (ent.timerPpt != null) ent.timerPpt.Stop();
                 ent.panel.Controls.Remove(ent.ppt);
                 ent.ppt.Dispose();
             }
@@ -457,6 +458,7 @@ namespace TALVERIO
                         }
                     };
                     timerPpt.Elapsed += handle;
+                    if (isPlay) timerPpt.Start();
                 };
                 object missing = System.Reflection.Missing.Value;
                 browser.Navigate(mat.AsContent().GetSource(), ref missing, ref missing, ref missing, ref missing);

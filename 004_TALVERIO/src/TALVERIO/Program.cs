@@ -51,9 +51,10 @@ namespace TALVERIO
                 Application.Run(form_main);
                 t.Join();
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                Environment.Exit(0);
+                Deb.print("Main: " + e, "E");
+                Environment.Exit(1);
             }
         }
 

@@ -186,6 +186,9 @@ namespace TALVERIO
                             Deb.print("nie ma Total", "W");
                         }
 
+                        foreach (PerformanceCounter counter in new[] { processorTime, userTime, privilegedTime, wsetMemory, wsetMemoryPeak, threadCount, handleCount,
+                            processorTimeForm, userTimeForm, privilegedTimeForm, processorTimeTotal, userTimeTotal, privilegedTimeTotal })
+                            counter.Dispose();
                     }
                 
                 

@@ -166,9 +166,7 @@ namespace TALVERIO
 
         public static void saveUpdate(JToken files, Login login, String path)
         {
-            WebClient fileDownloader = new WebClient();
-            
-            string params_script = "id=" + login.GetId() + "&installation=" + login.GetInstallation();
+            string params_script = "id=" + Uri.EscapeDataString(login.GetId()) + "&installation=" + Uri.EscapeDataString(login.GetInstallation());
 
             params_script += "&download_file=";
 
@@ -193,7 +191,8 @@ namespace TALVERIO
                 }
                 Deb.print("prubuje ściągnąć (" + i + ")");
                 String where =path + Path.GetFileName(i.Value<String>());
-                fileDownloader.DownloadFile(getAddress(login) + "/download.php?" + params_script + i.Value<String>(), where);
+                using (WebClient fileDownloader = new WebClient())
+                    fileDownloader.DownloadFile(getAddress(login) + "/download.php?" + params_script + Uri.EscapeDataString(i.Value<String>()), where);
 
                 
                 try

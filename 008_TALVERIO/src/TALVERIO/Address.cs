@@ -35,8 +35,8 @@ namespace TALVERIO
       /// </summary>
       public static void Ensure2(Calraro.Imm imm)
       {
-         Calraro.PTD.PTDInt.Ensure(imm["count"]);
-         Calraro.PTD.PTDString.Ensure(imm["url"]);
+         Calraro.PTD.PTDInt.Ensure2(imm["count"]);
+         Calraro.PTD.PTDString.Ensure2(imm["url"]);
       }
       
       public override string ToString()

@@ -23,11 +23,11 @@ namespace TALVERIO {
 		/// type.
 		/// </summary>
 		public static void Ensure2(thislib.Imm imm){
-			Login_servers.Ensure(imm["servers"])
+			Login_servers.Ensure2(imm["servers"])
 		;
-			imc.PTDString.Ensure(imm["id"])
+			imc.PTDString.Ensure2(imm["id"])
 		;
-			imc.PTDString.Ensure(imm["installation"])
+			imc.PTDString.Ensure2(imm["installation"])
 		;
 		
 		}

@@ -37,7 +37,7 @@ namespace TALVERIO {
 				throw new PTDTypeErrorException();
 			}
 			foreach (Imm el in imm.AsArray()) {
-				Address.Ensure(el);
+				Address.Ensure2(el);
 			}
 		}
 

@@ -31,8 +31,8 @@ namespace TALVERIO
         /// </summary>
         public static void Ensure2(Imm imm)
         {
-            Setup_numbers.Ensure(imm["numbers"]);
-            PTDString.Ensure(imm["userDir"]);
+            Setup_numbers.Ensure2(imm["numbers"]);
+            PTDString.Ensure2(imm["userDir"]);
         }
         public override string ToString()
         {

@@ -27,11 +27,11 @@ namespace TALVERIO {
 		/// is rejected here rather than on first Get.
 		/// </summary>
 		public static void Ensure2(thislib.Imm imm){
-			imc.PTDInt.Ensure(imm["stat"])
+			imc.PTDInt.Ensure2(imm["stat"])
 		;
-			imc.PTDInt.Ensure(imm["servStat"])
+			imc.PTDInt.Ensure2(imm["servStat"])
 		;
-			imc.PTDInt.Ensure(imm["unicInt"])
+			imc.PTDInt.Ensure2(imm["unicInt"])
 		;
 		
 		}

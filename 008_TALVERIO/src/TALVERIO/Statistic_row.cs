@@ -32,10 +32,10 @@ namespace TALVERIO
         /// </summary>
         public static void Ensure2(Imm imm)
         {
-            PTDInt.Ensure(imm["l"]);
-            PTDInt.Ensure(imm["number"]);
-            PTDString.Ensure(imm["time"]);
-            PTDInt.Ensure(imm["m"]);
+            PTDInt.Ensure2(imm["l"]);
+            PTDInt.Ensure2(imm["number"]);
+            PTDString.Ensure2(imm["time"]);
+            PTDInt.Ensure2(imm["m"]);
         }
         public override string ToString()
         {

@@ -37,7 +37,7 @@ namespace TALVERIO {
 				throw new PTDTypeErrorException();
 			}
 			foreach (Imm el in imm.AsArray()) {
-				Statistic_row.Ensure(el);
+				Statistic_row.Ensure2(el);
 			}
 		}
 

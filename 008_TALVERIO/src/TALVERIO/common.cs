@@ -265,7 +265,8 @@ namespace TALVERIO
         //zwraca setting_var jeżeli wszystko się nie uda
         public static Setting_var json2settings(string json_data)
         {
-            JObject jobj = (JObject)JObject.Parse(json_data);
+            JObject jobj = null;
+            try { jobj = (JObject)JObject.Parse(json_data); } catch (Newtonsoft.Json.JsonReaderException) { }
             if (jobj == null)
                 return Setting_var.MkIncorrect((PTDString)("nie można sparsować ustawień: " + json_data));
             return json2settings(jobj);
@@ -313,7 +314,7 @@ namespace TALVERIO
                 }
                 else
                 {
-                    rss.Add(rss_entity.MkContent(rss_entitycontent.Mk((PTDInt)token.Value<int>("l"), (PTDInt)token.Value<int>("m"), (PTDDouble)token.Value<int>("t"))));
+                    rss.Add(rss_entity.MkContent(rss_entitycontent.Mk((PTDInt)token.Value<int>("l"), (PTDInt)token.Value<int>("m"), (PTDDouble)token.Value<double>("t"))));
                 }
             }
             schedule_rss ld_rss = schedule_rss.Mk(rss.ToArray());
