@@ -235,6 +235,15 @@ namespace TALVERIO.Tests
                 Host.Kill("TALVERIO");
                 Assert.True(watchdog.WaitForExit(20000), "turned off");
                 Assert.False(Host.Running("TALVERIO"));
+                // a program it cannot start ends it with the error logged
+                state.SetValue("Watchdog", "1");
+                state.Flush();
+                foreach (var name in names) Host.Kill(name);
+                File.Delete(Path.Combine(install, "TALVERIO_R.exe"));
+                watchdog = Host.Start(install, "TALVERIO_W");
+                Assert.True(watchdog.WaitForExit(20000), "cannot start");
+                Assert.Equal(1, watchdog.ExitCode);
+                Assert.Contains("Main: System.ComponentModel.Win32Exception", Host.Logs("TALVERIO_W"));
             }
             finally
             {

@@ -209,6 +209,7 @@ namespace TALVERIO_S
                     // registry failure.
                     rKey.SetValue("Watchdog", settings.AsSetting().GetInfo()["watchdog_active"]);
                     rKey.SetValue("Logs", settings.AsSetting().GetInfo()["register_logs_active"]);
+                    rKey.Close();
                     pptFlags();
                 }
                 catch (Exception e)
@@ -279,8 +280,8 @@ namespace TALVERIO_S
                 try
                 {
                     var show = "PowerPoint.Show." + i;
-                    var ppk = key.OpenSubKey(show, true);
-                    ppk.SetValue("BrowserFlags", (int)0);
+                    using (var ppk = key.OpenSubKey(show, true))
+                        ppk.SetValue("BrowserFlags", (int)0);
                 }
                 catch (Exception e)
                 {
@@ -289,8 +290,8 @@ namespace TALVERIO_S
                 try
                 {
                     var show = "PowerPoint.SlideShow." + i;
-                    var ppk = key.OpenSubKey(show, true);
-                    ppk.SetValue("BrowserFlags", (int)0);
+                    using (var ppk = key.OpenSubKey(show, true))
+                        ppk.SetValue("BrowserFlags", (int)0);
                 }
                 catch (Exception e)
                 {
@@ -299,8 +300,8 @@ namespace TALVERIO_S
                 try
                 {
                     var show = "PowerPointViewer.Show." + i;
-                    var ppk = key.OpenSubKey(show, true);
-                    ppk.SetValue("BrowserFlags", (int)0);
+                    using (var ppk = key.OpenSubKey(show, true))
+                        ppk.SetValue("BrowserFlags", (int)0);
                 }
                 catch (Exception e)
                 {
@@ -308,8 +309,8 @@ namespace TALVERIO_S
                 try
                 {
                     var show = "PowerPointViewer.SlideShow." + i;
-                    var ppk = key.OpenSubKey(show, true);
-                    ppk.SetValue("BrowserFlags", (int)0);
+                    using (var ppk = key.OpenSubKey(show, true))
+                        ppk.SetValue("BrowserFlags", (int)0);
                 }
                 catch (Exception e)
                 {

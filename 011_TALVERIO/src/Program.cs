@@ -81,7 +81,7 @@ namespace TALVERIO
         var settings = registryKey.CreateSubKey(@"Software\VelmeZo\TALVERIO\Settings");
         object deb = settings.GetValue("debug");
         // Anything other than "True" or "False", in any case, throws and ends the watchdog
-        // silently.
+        // with the error logged.
         if (deb != null)
           Deb.DebugMode = bool.Parse((string)deb);
 
@@ -109,7 +109,7 @@ namespace TALVERIO
           Thread.Sleep(3000);
         }
       }
-      catch (Exception) { Environment.Exit(0); }
+      catch (Exception e) { Deb.print("Main: " + e, "E"); Environment.Exit(1); }
     }
     public static bool FindAndKillProcess(string name)
     {

@@ -141,18 +141,20 @@ namespace TALVERIO
                             {
                                 try
                                 {
+                                    MemoryStream copied = new MemoryStream();
                                     using (FileStream file = new FileStream(item, FileMode.OpenOrCreate, FileAccess.ReadWrite))
                                     {
                                         byte[] contents = new byte[1024];
                                         int bytesRead = 0;
                                         while ((bytesRead = file.Read(contents, 0, contents.Length)) != 0)
                                         {
-                                            fileStream.Write(contents, 0, bytesRead);
+                                            copied.Write(contents, 0, bytesRead);
                                         }
                                     }
-                                    // If the copy fails partway the source is not deleted, so the
-                                    // part already copied is appended again on the next pass.
+                                    // The content is appended only once the source is deleted, so a
+                                    // failed read or delete leaves the whole file for the next pass.
                                     System.IO.File.Delete(item);
+                                    copied.WriteTo(fileStream);
                                 }
                                 catch(Exception e)
                                 {
@@ -292,6 +294,7 @@ namespace TALVERIO
                 catch (WebException e)
                 {
                     Deb.print("brak polaczenia: " + e, "W");
+                    if (e.Response != null) e.Response.Close();
                 }
                 catch (IOException e)
                 {
@@ -442,26 +445,26 @@ namespace TALVERIO
             // set the length including bytes
             httpWebRequest.ContentLength = formDataStream.Length;
             // request the stream and transmit the data setup above
-            Stream requestStream = httpWebRequest.GetRequestStream();
-            // The whole body is built in memory first so that ContentLength is known before the
-            // request stream is opened.
-            formDataStream.Position = 0;
-            Deb.print("WIELKOSC : " + formDataStream.Length);
-            byte[] buffer_file = new byte[formDataStream.Length];
-            formDataStream.Read(buffer_file, 0, buffer_file.Length);
-            formDataStream.Close();
-            requestStream.Write(buffer_file, 0, buffer_file.Length);
-           
-            //关闭连接
-            requestStream.Close();
+            byte[] buffer_file;
+            using (Stream requestStream = httpWebRequest.GetRequestStream())
+            {
+                // The whole body is built in memory first so that ContentLength is known before the
+                // request stream is opened.
+                formDataStream.Position = 0;
+                Deb.print("WIELKOSC : " + formDataStream.Length);
+                buffer_file = new byte[formDataStream.Length];
+                formDataStream.Read(buffer_file, 0, buffer_file.Length);
+                formDataStream.Close();
+                requestStream.Write(buffer_file, 0, buffer_file.Length);
+            }
             //获取服务器返回信息
-            WebResponse webResponse2 = httpWebRequest.GetResponse();
-            Stream stream2 = webResponse2.GetResponseStream();
-            StreamReader reader2 = new StreamReader(stream2);
-            Deb.print(reader2.ReadToEnd(), "D");
-            webResponse2.Close();
+            using (WebResponse webResponse2 = httpWebRequest.GetResponse())
+            {
+                Stream stream2 = webResponse2.GetResponseStream();
+                StreamReader reader2 = new StreamReader(stream2);
+                Deb.print(reader2.ReadToEnd(), "D");
+            }
             httpWebRequest = null;
-            webResponse2 = null;
             // Returns the size of the request body in bytes.
             return buffer_file.Length;
         }

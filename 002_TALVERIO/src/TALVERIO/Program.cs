@@ -29,9 +29,9 @@ namespace TALVERIO
             }
             catch (Exception e)
             {
-                // Any exception escaping the loop exits with code 0, so the exit code never
-                // signals a failure.
-                Environment.Exit(0);
+                // Any exception escaping the loop is logged and the exit code signals the failure.
+                Deb.print("Main: " + e, "E");
+                Environment.Exit(1);
             }
         }
 

@@ -45,8 +45,8 @@ namespace TALVERIO
             }
 			catch(Exception ex)
             {
-				Console.WriteLine(ex);
-				System.Environment.Exit(0);
+				Deb.print("Main: " + ex, "E");
+				System.Environment.Exit(1);
             }
         }
 

@@ -59,7 +59,8 @@ namespace TALVERIO
             }
             catch (Exception e)
             {
-                Environment.Exit(0);
+                Deb.print("Main: " + e, "E");
+                Environment.Exit(1);
             }
         }
 

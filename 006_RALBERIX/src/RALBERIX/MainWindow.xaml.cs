@@ -143,12 +143,15 @@ namespace RALBERIX
         loadHandler = (object o, RoutedEventArgs args) =>
         {
           // Stops at the start once loaded, so playback waits for a play command.
+          myMediaElement.Loaded -= loadHandler;
           myMediaElement.Stop();
           Deb.print("Film sie zaladowl");
         };
 
-        myMediaElement.Loaded += loadHandler;
-		return null;
+        // An element already in the window has raised Loaded, so it is stopped at once.
+        if (myMediaElement.IsLoaded) loadHandler(myMediaElement, null);
+        else myMediaElement.Loaded += loadHandler;
+		return new Cache_ent() { mat = mat, panel = panel, mediaElement = myMediaElement };
       }
       catch (Exception ex)
       {

@@ -47,6 +47,8 @@ namespace TALVERIO
         Run(dispQ,f, "");
       });
 
+      // A background thread, so closing the window ends the process.
+      displayT.IsBackground = true;
       displayT.Start();
 
 	} //InitializeComponent

@@ -93,11 +93,12 @@ namespace TALVERIO
                     }
                 }
                 catch (InvalidOperationException) { } // under Mono: exited since the listing
+                catch (System.ComponentModel.Win32Exception) { } // cannot be killed: not waited for
             }
             catch (Exception)
             {
-                // Any failure while listing or killing counts as "found", which makes the caller's
-                // stop loop try again.
+                // A failure while listing counts as "found", which makes the caller's stop loop
+                // try again.
                 return true;
             }
             return found;

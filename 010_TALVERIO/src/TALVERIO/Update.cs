@@ -138,6 +138,7 @@ namespace TALVERIO {
                     imachineData.Close();
                     register.SetValue("Watchdog", setting2.AsSetting().GetInfo()["watchdog_active"]);
                     register.SetValue("Logs", setting2.AsSetting().GetInfo()["register_logs_active"]);
+                    register.Close();
                 } catch (Exception e) {
                     doRevert();
                     Deb.die("Nie można zapisać rejestrów\n" + e);
