@@ -18,12 +18,11 @@ namespace TALVERIO
     /// </summary>
     private static void print_log(string l, string t)
     {
-      String StackTrace = Environment.StackTrace;//.StackTrace Środowisko
-      String[] ss = StackTrace.Split('\n');
-      String X = "";
-      if (ss.Length > 4) X = ss[4];
-      if (X.Length > 20) X = X.Substring(X.Length - 20, 19);
-      String e = "[" + t + "][" + System.DateTime.Now.ToString() + "]{" + X + "}\n          " + l + "\n";
+      String[] frames = Environment.StackTrace.Split('\n');
+      String caller = "";
+      if (frames.Length > 4) caller = frames[4];
+      if (caller.Length > 20) caller = caller.Substring(caller.Length - 20, 19);
+      String e = "[" + t + "][" + System.DateTime.Now.ToString() + "]{" + caller + "}\n          " + l + "\n";
 
       // Debug entries go only to the log file, never to the console.
       if (t != "D")Console.WriteLine(e);
@@ -40,8 +39,8 @@ namespace TALVERIO
       Environment.Exit(0);
     }
     public static void die(Exception m) { die(m.ToString()); }
-    internal static void die(string p, string p_2) { die(p + p_2.ToString()); }
-    internal static void die(string p, Exception p_2) { die(p + p_2.ToString()); }
-    internal static void die(Exception p, string p_2) { die(p_2 + p.ToString()); }
+    internal static void die(string message, string detail) { die(message + detail); }
+    internal static void die(string message, Exception exception) { die(message + exception.ToString()); }
+    internal static void die(Exception exception, string message) { die(message + exception.ToString()); }
   }
 }

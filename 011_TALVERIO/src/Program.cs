@@ -10,7 +10,7 @@ namespace TALVERIO
 {
   static class Program
   {
-    static object obiekt = new object();
+    static object launchLock = new object();
     static string active = "1";
 
     /// <summary>
@@ -44,7 +44,7 @@ namespace TALVERIO
     private static void Launch()
     {
       // The lock keeps exit handlers and the polling loop from starting the same program twice.
-      lock (obiekt) 
+      lock (launchLock) 
       {
         checkAndStart("TALVERIO_A");//Audio card...
         checkAndStart("DRARONIA");
@@ -86,12 +86,12 @@ namespace TALVERIO
           Deb.DebugMode = bool.Parse((string)deb);
 
         RegistryKey state = registryKey.CreateSubKey(@"Software\VelmeZo\TALVERIO\State");
-        var localByName = Process.GetProcesses();
+        var processes = Process.GetProcesses();
         // The running watchdog counts itself, so a count above one means another copy exists.
-        int knt = 0;
-        foreach (var p in localByName) try { if (p.ProcessName == "TALVERIO_W") knt+=1; } catch (InvalidOperationException) { }
-        if (knt > 1)
-        { Deb.print("Watchdog jest już włączony: "+knt); return; }//restart problem
+        int count = 0;
+        foreach (var p in processes) try { if (p.ProcessName == "TALVERIO_W") count+=1; } catch (InvalidOperationException) { }
+        if (count > 1)
+        { Deb.print("Watchdog jest już włączony: "+count); return; }//restart problem
         // Every 3000 ms it relaunches missing programs and rereads the Watchdog value; any value
         // except "1" stops restarts.
         while (true)
@@ -100,11 +100,11 @@ namespace TALVERIO
           // Mono reads a key once per opening; reopened, it shows what other programs wrote since.
           state.Close();
           state = registryKey.CreateSubKey(@"Software\VelmeZo\TALVERIO\State");
-          object oo = state.GetValue("Watchdog");
-          lock (obiekt) 
+          object watchdog = state.GetValue("Watchdog");
+          lock (launchLock) 
           {
-            if (oo != null)
-            { active = (string)oo; }
+            if (watchdog != null)
+            { active = (string)watchdog; }
           }
           Thread.Sleep(3000);
         }
