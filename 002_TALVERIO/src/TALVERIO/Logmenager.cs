@@ -22,15 +22,15 @@ namespace TALVERIO
         /// </summary>
         static bool isToSend(String name)
         {
-            String[] tabNme = name.Split('_');
-            int n = tabNme.Length;
+            String[] parts = name.Split('_');
+            int n = parts.Length;
             if (n != 4 && n != 5)
                 return false;
 
-            if (tabNme[0] != "TALVERIO")
+            if (parts[0] != "TALVERIO")
                 return false;
 
-            if (n == 5 && tabNme[1] == "F")
+            if (n == 5 && parts[1] == "F")
                 return false;
             
             return true;
@@ -66,8 +66,8 @@ namespace TALVERIO
             // still being written.
             Deb.file = new StreamWriter(File.Open(debugFile, FileMode.Append, FileAccess.Write, FileShare.ReadWrite));
             ////////
-            RegistryKey reKey = Registry.CurrentUser;
-            RegistryKey ubc = reKey.CreateSubKey("Software\\VelmeZo\\TALVERIO\\State");
+            RegistryKey currentUser = Registry.CurrentUser;
+            RegistryKey state = currentUser.CreateSubKey("Software\\VelmeZo\\TALVERIO\\State");
             /////
             //archiwizacja logow 
             Directory.CreateDirectory(archive);
@@ -78,7 +78,7 @@ namespace TALVERIO
             Deb.print("dane do logowania: " + log);
             ///
             //
-            int sleep = 86400;
+            int passes = 86400;
             
             // Runs forever, one pass about every second; every exception is logged and the loop
             // goes on.
@@ -88,7 +88,7 @@ namespace TALVERIO
                 {
                     // Counts passes; it starts at 86400 so the first pass already runs the 30-day
                     // cleanup, then roughly once every 86400 passes.
-                    sleep++;
+                    passes++;
                     if (Common.getNewSetting(ref set))
                         log = set.GetLogin();
                     // This snapshot is used for merging, the send list and archiving alike; files
@@ -212,13 +212,13 @@ namespace TALVERIO
                     //wysyłanie plików
                     //debug
                     // Mono reads a key once per opening; reopened, it shows what other programs wrote since.
-                    ubc.Close();
-                    ubc = reKey.CreateSubKey("Software\\VelmeZo\\TALVERIO\\State");
-                    String bc = (String)ubc.GetValue("Logs");
+                    state.Close();
+                    state = currentUser.CreateSubKey("Software\\VelmeZo\\TALVERIO\\State");
+                    String logs = (String)state.GetValue("Logs");
                     bool isDebug = false;
                     // A non-zero "Logs" registry value turns on debug mode: files with unsent data
                     // are kept in the upload set instead of being archived.
-                    if (bc != null && bc != "0")
+                    if (logs != null && logs != "0")
                     {
                         isDebug = true;
                     }
@@ -237,7 +237,7 @@ namespace TALVERIO
                         long length = fileInfo.Length;
                         //
                         long has = length - size;
-                        if (has > 0 && isDebug != false)
+                        if (has > 0 && isDebug)
                         {
                             filesSize[fileName] = size;
                             continue;
@@ -273,7 +273,7 @@ namespace TALVERIO
                     // offset.
                     UploadFilesToRemoteUrl(filesSize,  debugDir, log);
 
-                    if(sleep > 86400)
+                    if(passes > 86400)
                     {
                         #region archiwizacji ostatnie 30 dni
                         fileArray = Directory.GetFiles(archive);
@@ -288,7 +288,7 @@ namespace TALVERIO
                             }
                         }
                         #endregion
-                        sleep = 0;
+                        passes = 0;
                     }
                 }
                 catch (WebException e)
@@ -316,7 +316,7 @@ namespace TALVERIO
         /// <summary>
         /// wysylanie plikow
         /// </summary>
-        public static int UploadFilesToRemoteUrl(Dictionary<string, long> filesSize, String debug, Login login)
+        public static int UploadFilesToRemoteUrl(Dictionary<string, long> filesSize, String debugDir, Login login)
         {
             //
             // You should read Form contenttype section in RFC 1867 - "Returning Values from Forms:  multipart/form-data"
@@ -409,7 +409,7 @@ namespace TALVERIO
                 formDataStream.Write(bytes, 0, bytes.Length);
 
                 // create our new FileStream
-                FileStream fileStream = new FileStream(debug + "//" + pair.Key, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                FileStream fileStream = new FileStream(debugDir + "//" + pair.Key, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 // seek to where we want to start transmitting from
                 fileStream.Seek(pair.Value, SeekOrigin.Begin);
                 // label how many bytes were read per read operation
@@ -458,11 +458,11 @@ namespace TALVERIO
                 requestStream.Write(buffer_file, 0, buffer_file.Length);
             }
             //获取服务器返回信息
-            using (WebResponse webResponse2 = httpWebRequest.GetResponse())
+            using (WebResponse webResponse = httpWebRequest.GetResponse())
             {
-                Stream stream2 = webResponse2.GetResponseStream();
-                StreamReader reader2 = new StreamReader(stream2);
-                Deb.print(reader2.ReadToEnd(), "D");
+                Stream stream = webResponse.GetResponseStream();
+                StreamReader reader = new StreamReader(stream);
+                Deb.print(reader.ReadToEnd(), "D");
             }
             httpWebRequest = null;
             // Returns the size of the request body in bytes.

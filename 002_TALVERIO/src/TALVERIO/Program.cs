@@ -39,10 +39,10 @@ namespace TALVERIO
         {
             try
             {
-                var sb = (Exception)e.ExceptionObject;
+                var exception = (Exception)e.ExceptionObject;
                 // Exception text is concatenated first, then the source tag, before the process
                 // exits in the finally block.
-                Deb.die(sb + "Program:CurrentDomain_UnhandledException");
+                Deb.die(exception + "Program:CurrentDomain_UnhandledException");
             }
             finally
             {
