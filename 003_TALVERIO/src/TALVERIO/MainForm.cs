@@ -73,7 +73,7 @@ namespace TALVERIO
 			resizeRss();
 
 			Cabinets brigness = cabinets.GetBrigness();
-			double level = (double)cabinets.GetLevel();
+			double level = cabinets.GetLevel();
 
 			Deb.print(level.ToString(), "D");
 
@@ -107,23 +107,23 @@ namespace TALVERIO
 			double procent = Width / canvasRss.Width;
 			canvasRss.Width = Width;
 			canvasRss.Height = Height;
-			if (curent == null)
+			if (current == null)
 				return;
-			curent.canvas.Height = curent.rssInfo.height * Height;
-			curent.canvas.Width = curent.rssInfo.width * Width;
-			Canvas.SetTop(curent.canvas, curent.rssInfo.offsetY * Height);
-			Canvas.SetLeft(curent.canvas, curent.rssInfo.offsetX * Width);
-			foreach(TextBlock text in curent.textBlocks)
+			current.canvas.Height = current.rssInfo.height * Height;
+			current.canvas.Width = current.rssInfo.width * Width;
+			Canvas.SetTop(current.canvas, current.rssInfo.offsetY * Height);
+			Canvas.SetLeft(current.canvas, current.rssInfo.offsetX * Width);
+			foreach(TextBlock text in current.textBlocks)
             {
 				Canvas.SetTop(text, 0);
 				Canvas.SetLeft(text, Canvas.GetLeft(text) * procent);
 				string str = text.Text;
-				text.Height = curent.canvas.Height;
+				text.Height = current.canvas.Height;
 				text.FontSize = text.Height * 0.75;
-				Typeface typeface = new Typeface(curent.rssInfo.fontname);
-				var formattedText = new FormattedText(str, CultureInfo.CurrentCulture, System.Windows.FlowDirection.LeftToRight, typeface, (double)text.FontSize, Brushes.Red);
+				Typeface typeface = new Typeface(current.rssInfo.fontname);
+				var formattedText = new FormattedText(str, CultureInfo.CurrentCulture, System.Windows.FlowDirection.LeftToRight, typeface, text.FontSize, Brushes.Red);
 				text.Width = formattedText.Width;
-				text.Margin = new Thickness(0, 0, 0, (double)text.Height);
+				text.Margin = new Thickness(0, 0, 0, text.Height);
 			}
 		}
 		public string CircleSubstr(string str, int pos, int len)
@@ -136,36 +136,36 @@ namespace TALVERIO
         }
 
 		RssBlok next;
-		RssBlok curent;
+		RssBlok current;
 		private void timer1_Tick(Object sender, EventArgs e)
 		{
 			frame++;
-			System.DateTime ndt = DateTime.Now;
-			if ((ndt - lastdt).TotalMilliseconds > maxdt)
-				maxdt = (ndt - lastdt).TotalMilliseconds;
-			lastdt = ndt;
-			if ((ndt - dt).TotalSeconds > 60)
+			System.DateTime now = DateTime.Now;
+			if ((now - lastdt).TotalMilliseconds > maxdt)
+				maxdt = (now - lastdt).TotalMilliseconds;
+			lastdt = now;
+			if ((now - dt).TotalSeconds > 60)
 			{
 				Deb.print(string.Concat("FPS: ", frame / 60.0, "max: ", maxdt, "ms"));
 				frame = 0;
 				maxdt = 0;
-				dt = ndt;
+				dt = now;
 			}
 			lock (olock)
 			{
 				bool isendOfTex = false;
 				if (next != null)
 				{
-					if (next.fast || curent == null || curent.textBlocks.Count == 0)
+					if (next.fast || current == null || current.textBlocks.Count == 0)
 					{
 						Deb.print("zmiana rss");
 						canvasRss.Children.Clear();
 						if (next.isBlack)
-							curent = null;
+							current = null;
 						else
 						{
-							curent = next;
-							canvasRss.Children.Add(curent.canvas);
+							current = next;
+							canvasRss.Children.Add(current.canvas);
 							resizeRss();
 						}
 						next = null;
@@ -173,27 +173,27 @@ namespace TALVERIO
 					else
 						isendOfTex = true;
 				}
-				if (curent != null)
+				if (current != null)
 				{
 					double end = 0;
-					for (int i = 0; i < curent.textBlocks.Count; i++)
+					for (int i = 0; i < current.textBlocks.Count; i++)
 					{
-						TextBlock text = curent.textBlocks[i];
+						TextBlock text = current.textBlocks[i];
 						if (Canvas.GetLeft(text) + text.Width < 0)
 						{
-							curent.canvas.Children.Remove(text);
-							curent.textBlocks.RemoveAt(i);
+							current.canvas.Children.Remove(text);
+							current.textBlocks.RemoveAt(i);
 							i--;
 						}
 						else
 						{
-							Canvas.SetLeft(text, Math.Floor(Canvas.GetLeft(text) - curent.canvas.Width * curent.rssInfo.procentPerSecond / FPS));
+							Canvas.SetLeft(text, Math.Floor(Canvas.GetLeft(text) - current.canvas.Width * current.rssInfo.procentPerSecond / FPS));
 							if (Canvas.GetLeft(text) + text.Width > end)
 								end = Canvas.GetLeft(text) + text.Width;
 						}
 					}
-					if (end < curent.canvas.Width * 1.5)
-						AddTextBlock(curent, isendOfTex);
+					if (end < current.canvas.Width * 1.5)
+						AddTextBlock(current, isendOfTex);
 				}
 			}
 		}
@@ -230,9 +230,9 @@ namespace TALVERIO
 				textBlock.FontSize = textBlock.Height * 0.75;
 				textBlock.FontFamily = new FontFamily(blok.rssInfo.fontname);
 				Typeface typeface = new Typeface(blok.rssInfo.fontname);
-				var formattedText = new FormattedText(str, CultureInfo.CurrentCulture, System.Windows.FlowDirection.LeftToRight, typeface, (double)textBlock.FontSize, Brushes.Red);
+				var formattedText = new FormattedText(str, CultureInfo.CurrentCulture, System.Windows.FlowDirection.LeftToRight, typeface, textBlock.FontSize, Brushes.Red);
 				textBlock.Width = formattedText.Width;
-				textBlock.Margin = new Thickness(0, 0, 0, (double)textBlock.Height);
+				textBlock.Margin = new Thickness(0, 0, 0, textBlock.Height);
 				textBlock.Foreground = new SolidColorBrush(blok.rssInfo.fontColor);
 				blok.canvas.Children.Add(textBlock);
 				blok.textBlocks.Add(textBlock);
@@ -246,14 +246,14 @@ namespace TALVERIO
 		public void SetRss(ExtCommandpiperss com)
         {
 			RssBlok blok = new RssBlok();
-			blok.fast = (bool)com.GetNow();
+			blok.fast = com.GetNow();
 			if (com.GetRss_entity().IsBlack())
 			{
 				blok.isBlack = true;
 			}
 			else
 			{
-				blok.rssInfo = new RssInfo(com.GetMaterial(), (string)com.GetData());
+				blok.rssInfo = new RssInfo(com.GetMaterial(), com.GetData());
 				blok.canvas = new Canvas();
 				blok.canvas.Background = new SolidColorBrush(blok.rssInfo.backgroundColor);
 				blok.canvas.Height = blok.rssInfo.height * Height;

@@ -56,26 +56,26 @@ namespace TALVERIO
             {
 				ExtCommandpipe c = ExtCommandpipe.MkCabinets(
 							ExtCommandpipecabinets.Mk( TALVERIO.Cabinets.Mk(new Cabinets_PTDArray[] {
-													Cabinets_PTDArray.Mk( new Calraro.PTD.PTDDouble[] { (Calraro.PTD.PTDDouble)1 } ) } ),
-											TALVERIO.Coordinate.Mk( (Calraro.PTD.PTDInt)400, (Calraro.PTD.PTDInt)400 ),
-											(Calraro.PTD.PTDDouble)1 )
+													Cabinets_PTDArray.Mk( new Calraro.PTD.PTDDouble[] { 1 } ) } ),
+											TALVERIO.Coordinate.Mk( 400, 400 ),
+											1 )
 							);
 				Deb.print("odebrano wiadomość: " + c);
 				f.executeExtCommand( c );
 
 				Dictionary<string, Calraro.PTD.PTDString> mat = new Dictionary<string, Calraro.PTD.PTDString>();
-				mat.Add("filename1", (Calraro.PTD.PTDString)"#000000");
-				mat.Add("plik1", (Calraro.PTD.PTDString)"#FF0000");
-				mat.Add("plik2", (Calraro.PTD.PTDString)"Arial");
-				mat.Add("szerokosc3", (Calraro.PTD.PTDString)"70");
-				mat.Add("wysokosc3", (Calraro.PTD.PTDString)"100");
-				mat.Add("szerokosc2", (Calraro.PTD.PTDString)"1");
-				mat.Add("wysokosc2", (Calraro.PTD.PTDString)"1");
-				mat.Add("szerokosc1", (Calraro.PTD.PTDString)"80");
-				mat.Add("wysokosc1", (Calraro.PTD.PTDString)"10");
-				c = ExtCommandpipe.MkRss( ExtCommandpiperss.Mk( (Calraro.PTD.PTDBool)false,
-												(Calraro.PTD.PTDString)"11223344556677889900aabbccddeeffgghhiijjkkllmmnnooppqqrrssttuuvvwwxxyyzzAABBCCDDEEFFGGHHIIJJKKLLMMNNOOPPQQRRSSTTUUVVWWXXYYZZ",
-												rss_entity.MkContent( rss_entitycontent.Mk( (Calraro.PTD.PTDInt)1, (Calraro.PTD.PTDInt)1, (Calraro.PTD.PTDDouble)10) ),
+				mat.Add("filename1", "#000000");
+				mat.Add("plik1", "#FF0000");
+				mat.Add("plik2", "Arial");
+				mat.Add("szerokosc3", "70");
+				mat.Add("wysokosc3", "100");
+				mat.Add("szerokosc2", "1");
+				mat.Add("wysokosc2", "1");
+				mat.Add("szerokosc1", "80");
+				mat.Add("wysokosc1", "10");
+				c = ExtCommandpipe.MkRss( ExtCommandpiperss.Mk( false,
+												"11223344556677889900aabbccddeeffgghhiijjkkllmmnnooppqqrrssttuuvvwwxxyyzzAABBCCDDEEFFGGHHIIJJKKLLMMNNOOPPQQRRSSTTUUVVWWXXYYZZ",
+												rss_entity.MkContent( rss_entitycontent.Mk( 1, 1, 10) ),
 												material.Mk(mat) )
 							);
 				Deb.print("odebrano wiadomość: " + c);
@@ -101,7 +101,7 @@ namespace TALVERIO
 					}
 					finally
 					{
-						if (pipe != null) ((IDisposable)pipe).Dispose();
+						if (pipe != null) pipe.Dispose();
 					}
 				}
 				catch (Exception)

@@ -20,20 +20,20 @@ namespace TALVERIO
         public RssInfo(material m, String data)
         {
 			text = data;
-			System.Drawing.Color c = System.Drawing.ColorTranslator.FromHtml((string)m["filename1"]);
+			System.Drawing.Color c = System.Drawing.ColorTranslator.FromHtml(m["filename1"]);
 			backgroundColor = System.Windows.Media.Color.FromRgb( c.R, c.G, c.B );
-						c = System.Drawing.ColorTranslator.FromHtml((string)m["plik1"]);
+						c = System.Drawing.ColorTranslator.FromHtml(m["plik1"]);
 			fontColor = System.Windows.Media.Color.FromRgb( c.R, c.G, c.B );
-						fontname = (string)m["plik2"];
-						transparency = (int)Common.getFloat((string)m["szerokosc3"]);
+						fontname = m["plik2"];
+						transparency = (int)Common.getFloat(m["szerokosc3"]);
 
-						procentPerSecond = Common.getFloat((string)m["wysokosc3"]) / 100;
+						procentPerSecond = Common.getFloat(m["wysokosc3"]) / 100;
 
-						width = Common.getFloat((string)m["szerokosc1"]) / 100;
-						height = Common.getFloat((string)m["wysokosc1"]) / 100;
+						width = Common.getFloat(m["szerokosc1"]) / 100;
+						height = Common.getFloat(m["wysokosc1"]) / 100;
 
-						int szerokosc = (int)Common.getFloat((string)m["szerokosc2"]);
-						int wysokosc = (int)Common.getFloat((string)m["wysokosc2"]);
+						int szerokosc = (int)Common.getFloat(m["szerokosc2"]);
+						int wysokosc = (int)Common.getFloat(m["wysokosc2"]);
 						if (szerokosc == 0)
 							offsetX = 0;
 						if (szerokosc == 1)
