@@ -30,8 +30,7 @@ namespace TALVERIO
                 {
                     System.Threading.Monitor.Wait(queueLock);
                 }
-                var comm = queue.Dequeue();
-                return comm;
+                return queue.Dequeue();
             }
         }
     }

@@ -84,28 +84,23 @@ namespace TALVERIO
             Cache_mat cacheMat = mat.AsContent();
             if ((string)cacheMat.GetTyp() == Program.TYP_VIDEO)
             {
-                cache = OpenFileVideo(mat);
-                return cache;
+                return OpenFileVideo(mat);
             }
             else if ((string)cacheMat.GetTyp() == Program.TYP_IMAGE)
             {
-                cache = OpenFileImage(mat);
-                return cache;
+                return OpenFileImage(mat);
             }
             else if ((string)cacheMat.GetTyp() == Program.TYP_FLASH)
             {
-                cache = OpenFileFlash(mat);
-                return cache;
+                return OpenFileFlash(mat);
             }
             else if ((string)cacheMat.GetTyp() == Program.TYP_WWW)
             {
-                cache = OpenFileWeb(mat);
-                return cache;
+                return OpenFileWeb(mat);
             }
             else if ((string)cacheMat.GetTyp() == Program.TYP_PPT)
             {
-                cache = OpenFilePpt(mat);
-                return cache;
+                return OpenFilePpt(mat);
             }
 
             Deb.die("nie obsługiwany typ materiału: " + (string)cacheMat.GetTyp());
@@ -427,7 +422,7 @@ namespace TALVERIO
                        System.Reflection.BindingFlags.GetProperty,
                        null, oApp, null);
 
-                    object wind = args.pDisp.GetType().InvokeMember(
+                    object window = args.pDisp.GetType().InvokeMember(
                        "SlideShowWindow",
                        System.Reflection.BindingFlags.GetProperty,
                        null, pres, null);
@@ -435,12 +430,12 @@ namespace TALVERIO
                     object oView = args.pDisp.GetType().InvokeMember(
                        "View",
                        System.Reflection.BindingFlags.GetProperty,
-                       null, wind, null);
+                       null, window, null);
 
                     System.Timers.Timer timerPpt = new System.Timers.Timer(mat.AsContent().GetLength() * 1000.00 / count);
                     
                     ce.timerPpt = timerPpt;
-                    System.Timers.ElapsedEventHandler handle = delegate(object eeho, System.Timers.ElapsedEventArgs a)
+                    System.Timers.ElapsedEventHandler handle = delegate(object source, System.Timers.ElapsedEventArgs elapsed)
                     {
                         try
                         {

@@ -64,11 +64,11 @@ namespace TALVERIO
             if (hIn == "")
             {
                 ExtCommandpipe e = ExtCommandpipe.MkLoad(
-                        Cache_entity.Mk((PTDInt)1, entity.MkContent(entitycontent.Mk((PTDInt)1, (PTDInt)1)),
-                            Cache_entity_mat.MkContent(Cache_mat.Mk((PTDString)@".\test.avi",
-                                    View_info.Mk(Coordinate.Mk((PTDInt)200, (PTDInt)200),
-                                        Coordinate.Mk((PTDInt)0, (PTDInt)0), Coordinate.Mk((PTDInt)200, (PTDInt)200)),
-                                        (PTDDouble)10d, (PTDString)TYP_VIDEO
+                        Cache_entity.Mk(1, entity.MkContent(entitycontent.Mk(1, 1)),
+                            Cache_entity_mat.MkContent(Cache_mat.Mk(@".\test.avi",
+                                    View_info.Mk(Coordinate.Mk(200, 200),
+                                        Coordinate.Mk(0, 0), Coordinate.Mk(200, 200)),
+                                        10d, TYP_VIDEO
                                     )
                             )
                         )
@@ -78,7 +78,7 @@ namespace TALVERIO
                     Deb.print("odebrano wiadomość: " + e);
                     f.executeExtCommand(e);
                     Thread.Sleep(1000);
-                    f.executeExtCommand(ExtCommandpipe.MkPlay((PTDInt)1));
+                    f.executeExtCommand(ExtCommandpipe.MkPlay(1));
                     Thread.Sleep(10000 * 3 + 1000);
                 }
             }
