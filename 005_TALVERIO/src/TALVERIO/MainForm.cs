@@ -73,7 +73,7 @@ namespace TALVERIO
         {
             if (ent.mat.IsBlack())
             {
-                this.SetBounds(0, 0, (int)ent.mat.AsBlack().GetX(), (int)ent.mat.AsBlack().GetY());
+                this.SetBounds(0, 0, ent.mat.AsBlack().GetX(), ent.mat.AsBlack().GetY());
                 return;
             }
             wstrzymaj = false;
@@ -104,7 +104,7 @@ namespace TALVERIO
             {
                 Deb.die("nie obsługiwany typ materiału: "+ cmat.GetTyp());
             }
-            this.SetBounds(0, 0, (int)cmat.GetInfo().GetBlack().GetX(), (int)cmat.GetInfo().GetBlack().GetY());
+            this.SetBounds(0, 0, cmat.GetInfo().GetBlack().GetX(), cmat.GetInfo().GetBlack().GetY());
         }
 
         private void dispose(Cache_ent ent)
@@ -151,7 +151,7 @@ namespace TALVERIO
             try
             {
                 if(com.IsLoad()) {
-                    unicId = (int) com.AsLoad().GetUnic_id();
+                    unicId = com.AsLoad().GetUnic_id();
                     Cache_entity_mat mat = com.AsLoad().GetMat();
                     Cache_ent ent = load(mat);
                     this.cache = ent;
@@ -188,27 +188,26 @@ namespace TALVERIO
             }
         }
 
-        private void Player_PlayStateChange(object wmp, AxWMPLib._WMPOCXEvents_PlayStateChangeEvent hh)
+        private void Player_PlayStateChange(object wmp, AxWMPLib._WMPOCXEvents_PlayStateChangeEvent e)
         {
-            AxWindowsMediaPlayer x = (AxWindowsMediaPlayer)wmp;
-            WMPLib.WMPPlayState state = x.playState;
-            Deb.print("PlayStateChange playState " + x.playState + " openState "+x.openState+" status "+x.status);
+            AxWindowsMediaPlayer player = (AxWindowsMediaPlayer)wmp;
+            WMPLib.WMPPlayState state = player.playState;
+            Deb.print("PlayStateChange playState " + player.playState + " openState "+player.openState+" status "+player.status);
             if (state == WMPLib.WMPPlayState.wmppsPlaying && wstrzymaj)
             {
-                x.Ctlcontrols.pause();
-                x.settings.rate = (double)1;
-                x.Ctlcontrols.currentPosition = 0;
+                player.Ctlcontrols.pause();
+                player.settings.rate = 1;
+                player.Ctlcontrols.currentPosition = 0;
             }
         }
 
-        private void Player_OpenStateChange(object wmp, AxWMPLib._WMPOCXEvents_OpenStateChangeEvent hh)
+        private void Player_OpenStateChange(object wmp, AxWMPLib._WMPOCXEvents_OpenStateChangeEvent e)
         {
-            AxWindowsMediaPlayer x = (AxWindowsMediaPlayer)wmp;
-            WMPLib.WMPPlayState state = x.playState;
-            Deb.print("PlayStateChange playState " + x.playState + " openState " + x.openState + " status " + x.status);
+            AxWindowsMediaPlayer player = (AxWindowsMediaPlayer)wmp;
+            Deb.print("PlayStateChange playState " + player.playState + " openState " + player.openState + " status " + player.status);
         }
 
-        private void Player_MediaError(object pMediaObject, AxWMPLib._WMPOCXEvents_MediaErrorEvent a)
+        private void Player_MediaError(object pMediaObject, AxWMPLib._WMPOCXEvents_MediaErrorEvent e)
         {
             Deb.print("Player_MediaError "+ pMediaObject, "E");
             this.Close();
@@ -225,10 +224,10 @@ namespace TALVERIO
                 player.Enabled = true;
                 player.Name = "axWindowsMediaPlayer1";
                 this.Controls.Add(player);
-                player.Top = (int)info.GetBegin().GetY();
-                player.Left = (int)info.GetBegin().GetX();
-                player.Height = (int)info.GetEnd().GetY();
-                player.Width = (int)info.GetEnd().GetX();
+                player.Top = info.GetBegin().GetY();
+                player.Left = info.GetBegin().GetX();
+                player.Height = info.GetEnd().GetY();
+                player.Width = info.GetEnd().GetX();
                 player.stretchToFit = true;
                 player.uiMode = "none";
                 player.PlayStateChange += Player_PlayStateChange;
@@ -236,7 +235,7 @@ namespace TALVERIO
                 player.OpenStateChange += Player_OpenStateChange;
                 player.settings.rate = 0.001;
                 Deb.print("before");
-                player.URL = (string)mat.AsContent().GetSource();
+                player.URL = mat.AsContent().GetSource();
                 Deb.print("after");
                 Cache_ent ent = new Cache_ent();
                 ent.mat = mat;
@@ -260,18 +259,18 @@ namespace TALVERIO
             {
                 View_info info = mat.AsContent().GetInfo();
                 PictureBox pictureBox = new PictureBox();
-                pictureBox.Image = new Bitmap((string)mat.AsContent().GetSource());
-                pictureBox.Top = (int)info.GetBegin().GetY();
-                pictureBox.Left = (int)info.GetBegin().GetX();
-                pictureBox.Height = (int)info.GetEnd().GetY();
-                pictureBox.Width = (int)info.GetEnd().GetX();
+                pictureBox.Image = new Bitmap(mat.AsContent().GetSource());
+                pictureBox.Top = info.GetBegin().GetY();
+                pictureBox.Left = info.GetBegin().GetX();
+                pictureBox.Height = info.GetEnd().GetY();
+                pictureBox.Width = info.GetEnd().GetX();
                 pictureBox.SizeMode = PictureBoxSizeMode.StretchImage;
                 pictureBox.Visible = true;
 
                 Panel panel = new Panel();
                 panel.Controls.Add(pictureBox);
-                panel.Height = (int)info.GetBlack().GetY();
-                panel.Width = (int)info.GetBlack().GetX();
+                panel.Height = info.GetBlack().GetY();
+                panel.Width = info.GetBlack().GetX();
                 this.Controls.Add(panel);
 
                 return new Cache_ent ()
@@ -297,16 +296,16 @@ namespace TALVERIO
                 AxShockwaveFlashObjects.AxShockwaveFlash shockwaveFlash = new AxShockwaveFlashObjects.AxShockwaveFlash();
                 Panel panel = new Panel();
                 panel.Controls.Add(shockwaveFlash);
-                panel.Height = (int)info.GetBlack().GetY();
-                panel.Width = (int)info.GetBlack().GetX();
+                panel.Height = info.GetBlack().GetY();
+                panel.Width = info.GetBlack().GetX();
                 this.Controls.Add(panel);
                 shockwaveFlash.Visible = false;
-                shockwaveFlash.Top = (int)info.GetBegin().GetY();
-                shockwaveFlash.Left = (int)info.GetBegin().GetX();
-                shockwaveFlash.Height = (int)info.GetEnd().GetY();
-                shockwaveFlash.Width = (int)info.GetEnd().GetX();
+                shockwaveFlash.Top = info.GetBegin().GetY();
+                shockwaveFlash.Left = info.GetBegin().GetX();
+                shockwaveFlash.Height = info.GetEnd().GetY();
+                shockwaveFlash.Width = info.GetEnd().GetX();
 
-                shockwaveFlash.Movie = (string)mat.AsContent().GetSource();
+                shockwaveFlash.Movie = mat.AsContent().GetSource();
                 shockwaveFlash.Rewind();
 
                 return new Cache_ent()
@@ -332,15 +331,15 @@ namespace TALVERIO
                 WebBrowser www = new WebBrowser();
                 Panel panel = new Panel();
                 panel.Controls.Add(www);
-                panel.Height = (int)info.GetBlack().GetY();
-                panel.Width = (int)info.GetBlack().GetX();
+                panel.Height = info.GetBlack().GetY();
+                panel.Width = info.GetBlack().GetX();
                 this.Controls.Add(panel);
-                www.Top = (int)info.GetBegin().GetY();
-                www.Left = (int)info.GetBegin().GetX();
-                www.Height = (int)info.GetEnd().GetY()+20;
-                www.Width = (int)info.GetEnd().GetX()+20;
+                www.Top = info.GetBegin().GetY();
+                www.Left = info.GetBegin().GetX();
+                www.Height = info.GetEnd().GetY()+20;
+                www.Width = info.GetEnd().GetX()+20;
                 try { www.Enabled = false; } catch (NotSupportedException) { } // Mono's WebBrowser cannot be disabled
-                www.Url = new Uri((string)mat.AsContent().GetSource());
+                www.Url = new Uri(mat.AsContent().GetSource());
                 www.ScrollBarsEnabled = false;
                 this.Controls.Add(www);
 

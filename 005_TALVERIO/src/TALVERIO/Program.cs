@@ -68,13 +68,13 @@ namespace TALVERIO
         {
             if (hIn == "")
             {
-                ExtCommandpipe dd = ExtCommandpipe.MkLoad(Cache_entity.Mk((Calraro.PTD.PTDInt)1, entity.MkContent(entitycontent.Mk((Calraro.PTD.PTDInt)1, (Calraro.PTD.PTDInt)1)), Cache_entity_mat.MkContent(Cache_mat.Mk((Calraro.PTD.PTDString)(@".\test.avi"), View_info.Mk(Coordinate.Mk((Calraro.PTD.PTDInt)200, (Calraro.PTD.PTDInt)200), Coordinate.Mk((Calraro.PTD.PTDInt)0, (Calraro.PTD.PTDInt)0), Coordinate.Mk((Calraro.PTD.PTDInt)200, (Calraro.PTD.PTDInt)200)), (Calraro.PTD.PTDDouble)10, (Calraro.PTD.PTDString)TALVERIO.Program.TYP_VIDEO))));
+                ExtCommandpipe load = ExtCommandpipe.MkLoad(Cache_entity.Mk(1, entity.MkContent(entitycontent.Mk(1, 1)), Cache_entity_mat.MkContent(Cache_mat.Mk(@".\test.avi", View_info.Mk(Coordinate.Mk(200, 200), Coordinate.Mk(0, 0), Coordinate.Mk(200, 200)), 10, TALVERIO.Program.TYP_VIDEO))));
                 while (true)
                 {
-                    Deb.print("odebrano wiadomość: " + dd);
-                    f.executeExtCommand(dd);
+                    Deb.print("odebrano wiadomość: " + load);
+                    f.executeExtCommand(load);
                     System.Threading.Thread.Sleep(1000);
-                    f.executeExtCommand(ExtCommandpipe.MkPlay((Calraro.PTD.PTDInt)1));
+                    f.executeExtCommand(ExtCommandpipe.MkPlay(1));
                     System.Threading.Thread.Sleep(31000);
                 }
 
@@ -86,14 +86,13 @@ namespace TALVERIO
 
                     using (PipeStream pipe = new AnonymousPipeClientStream(PipeDirection.In, hIn))
                     {
-                        BinaryFormatter formater = new BinaryFormatter();
+                        BinaryFormatter formatter = new BinaryFormatter();
                         while (true)
                         {
-                            Imm imm = (Calraro.Imm)formater.Deserialize(pipe);
-                            ExtCommandpipe ex = ExtCommandpipe.FromImm(imm);
-                            ExtCommandpipe.Ensure2(ex.ToImm());
-                            Deb.print("odebrano wiadomość: " + ex);
-                            f.executeExtCommand(ex);
+                            ExtCommandpipe command = ExtCommandpipe.FromImm((Imm)formatter.Deserialize(pipe));
+                            ExtCommandpipe.Ensure2(command.ToImm());
+                            Deb.print("odebrano wiadomość: " + command);
+                            f.executeExtCommand(command);
                         }
                     }
 
