@@ -22,7 +22,7 @@ namespace RALBERIX
 
     private void Window_Loaded(object sender, RoutedEventArgs e)
     {
-      TALVERIO.App.InitializeComponent(this);
+      TALVERIO.App.Start(this);
     }
 
     public delegate void MainFormDeleg(ExtCommandpipe ext);
@@ -79,11 +79,10 @@ namespace RALBERIX
 		{
 		  if (com.IsLoad())
 		  {
-			unicId = (int) com.AsLoad().GetUnic_id();
+			unicId = com.AsLoad().GetUnic_id();
 			Cache_entity_mat mat = com.AsLoad().GetMat();
 
-			Cache_ent cachedMat = this.load(mat);
-			cache = cachedMat;
+			cache = this.load(mat);
 		  }
 		  else if (com.IsPlay())
 		  {
@@ -112,9 +111,9 @@ namespace RALBERIX
 			}
 
 		}
-		catch (System.Exception g)
+		catch (System.Exception e)
 		{
-		  Deb.die("błąd w Form: " + g);
+		  Deb.die("błąd w Form: " + e);
 		}
 	  } //mainFormDelegFunction
 
@@ -137,7 +136,7 @@ namespace RALBERIX
         myMediaElement.UnloadedBehavior = System.Windows.Controls.MediaState.Manual;
         myMediaElement.Visibility = System.Windows.Visibility.Visible;
 
-        myMediaElement.Source = new Uri((string)mat.AsContent().GetSource()); //location
+        myMediaElement.Source = new Uri(mat.AsContent().GetSource()); //location
 
 		System.Windows.RoutedEventHandler loadHandler = null;
         loadHandler = (object o, RoutedEventArgs args) =>

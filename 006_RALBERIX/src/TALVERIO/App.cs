@@ -16,7 +16,7 @@ namespace TALVERIO
  public const string TYP_IMAGE = "image";
  public const string TYP_FLASH = "flash";
 
-  public static void InitializeComponent(RALBERIX.MainWindow f)
+  public static void Start(RALBERIX.MainWindow f)
   {
 
 	/* DEBUG LOG ----------*/
@@ -41,7 +41,6 @@ namespace TALVERIO
 			     )));
       CommQueue<Command> dispQ = new CommQueue<Command>();
 
-      string[] args = Environment.GetCommandLineArgs();
       Thread displayT = new Thread(() =>
       {
         Run(dispQ,f, "");
@@ -51,7 +50,7 @@ namespace TALVERIO
       displayT.IsBackground = true;
       displayT.Start();
 
-	} //InitializeComponent
+	} //Start
 
       /// <summary>
       /// This runs on a worker thread; executeExtCommand hands each command to the UI thread.
