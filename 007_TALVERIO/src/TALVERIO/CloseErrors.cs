@@ -9,8 +9,8 @@ namespace TALVERIO
     {
 
         public delegate bool CallBackPtr(IntPtr hwnd, int lParam);
-        public const int WM_COMMAND = 0x0112;
-        public const int WM_CLOSE = 0xF060;
+        public const int WM_SYSCOMMAND = 0x0112;
+        public const int SC_CLOSE = 0xF060;
 
         private static CallBackPtr callBackPtr;
 
@@ -77,22 +77,22 @@ namespace TALVERIO
                         Deb.print("JEST OKNO:" + sb.ToString() + " Z TYPEM: " + typ, "E");
 
 
-                        WINDOWINFO WINFO = new WINDOWINFO();
+                        WINDOWINFO info = new WINDOWINFO();
 
-                        if (GetWindowInfo(hwnd, out WINFO))
+                        if (GetWindowInfo(hwnd, out info))
                         {
                             Deb.print("\n" +
-                            "cbSize " + WINFO.cbSize + "\n" +
-                            "dwStyle " + WINFO.dwStyle + "\n" +
-                            "dwExStyle " + WINFO.dwExStyle + "\n" +
-                            "dwWindowStatus " + WINFO.dwWindowStatus + "\n" +
-                            "cxWindowBorders " + WINFO.cxWindowBorders + "\n" +
-                            "cyWindowBorders " + WINFO.cyWindowBorders + "\n" +
-                            "atomWindowType " + WINFO.atomWindowType + "\n" +
-                            "wCreatorVersion " + WINFO.wCreatorVersion,
+                            "cbSize " + info.cbSize + "\n" +
+                            "dwStyle " + info.dwStyle + "\n" +
+                            "dwExStyle " + info.dwExStyle + "\n" +
+                            "dwWindowStatus " + info.dwWindowStatus + "\n" +
+                            "cxWindowBorders " + info.cxWindowBorders + "\n" +
+                            "cyWindowBorders " + info.cyWindowBorders + "\n" +
+                            "atomWindowType " + info.atomWindowType + "\n" +
+                            "wCreatorVersion " + info.wCreatorVersion,
                             "I");
                         }
-                        SendMessage(hwnd, WM_COMMAND, WM_CLOSE, 0);
+                        SendMessage(hwnd, WM_SYSCOMMAND, SC_CLOSE, 0);
                     }
 
                 }

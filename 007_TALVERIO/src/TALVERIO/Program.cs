@@ -33,24 +33,24 @@ namespace TALVERIO
 		
 		
 		String directory = Common.getUserDir();
-                String directory1 = Path.Combine(directory, "debug");
+                String logFile = Path.Combine(directory, "debug");
 
-                Directory.CreateDirectory(directory1);
-                directory1 += "\\DRARONIA_" + DateTime.Now.ToString("yyyy-MM-dd_HH;mm;ss_") + Process.GetCurrentProcess().Id + ".log";
-                Deb.file = new StreamWriter(File.Open(directory1, FileMode.Append, FileAccess.Write, FileShare.Read));
-                var t1 = new Thread(CloseErrors.Run);
-                var t2 = new Thread(Update.Run);
+                Directory.CreateDirectory(logFile);
+                logFile += "\\DRARONIA_" + DateTime.Now.ToString("yyyy-MM-dd_HH;mm;ss_") + Process.GetCurrentProcess().Id + ".log";
+                Deb.file = new StreamWriter(File.Open(logFile, FileMode.Append, FileAccess.Write, FileShare.Read));
+                var closeErrors = new Thread(CloseErrors.Run);
+                var update = new Thread(Update.Run);
                 setting=Common.getSetting();
                 login=setting.GetLogin();
                 
-                t1.Start();
+                closeErrors.Start();
 
-                t2.Start();
+                update.Start();
 
                 RestartSystemInfo.Run();
 
-                t1.Join();
-                t2.Join();
+                closeErrors.Join();
+                update.Join();
 
             }
             catch (Exception e)
@@ -68,8 +68,8 @@ namespace TALVERIO
         {
             try
             {
-                Exception o = (Exception)e.ExceptionObject;
-                Deb.die(o + "Program:CurrentDomain_UnhandledException");
+                Exception exception = (Exception)e.ExceptionObject;
+                Deb.die(exception + "Program:CurrentDomain_UnhandledException");
             }
             finally
             {

@@ -16,8 +16,8 @@ namespace TALVERIO
     {
         private static Process CurrentlyRunning(String sProcessName)
         {
-            Process[] pname = Process.GetProcesses();
-            foreach (Process process in pname)
+            Process[] processes = Process.GetProcesses();
+            foreach (Process process in processes)
             {
                 // Under Mono a process that has exited since the listing throws on ProcessName.
                 try { if (process.ProcessName == sProcessName) return process; } catch (InvalidOperationException) { }
@@ -37,7 +37,7 @@ namespace TALVERIO
 
 
 
-            Process crrp;
+            Process running;
 
 
             String currentlyRunning = "TALVERIO";
@@ -48,7 +48,7 @@ namespace TALVERIO
                 {
 
                     GC.GetTotalMemory(true); //method for garbage collection
-                     crrp = CurrentlyRunning(currentlyRunning);
+                     running = CurrentlyRunning(currentlyRunning);
 
                     curlparams["ProcessName"] = currentlyRunning;
 
@@ -72,12 +72,12 @@ namespace TALVERIO
                     curlparams["PrivilegedProcessorTimeTotal"] = "";
 
 
-                    if (crrp != null)
+                    if (running != null)
                     {
 
-                        crrp.Refresh();
+                        running.Refresh();
                         String processStatus;
-                        if (crrp.Responding)
+                        if (running.Responding)
                         {
                             processStatus = "Running";
                         }
@@ -88,7 +88,7 @@ namespace TALVERIO
 
 
                         // Mono keys the Process counters by process id, Windows by process name.
-                        string instance = Type.GetType("Mono.Runtime") != null ? crrp.Id.ToString() : crrp.ProcessName;
+                        string instance = Type.GetType("Mono.Runtime") != null ? running.Id.ToString() : running.ProcessName;
                         PerformanceCounter processorTime = new PerformanceCounter("Process", "% Processor Time", instance);
                         PerformanceCounter userTime = new PerformanceCounter("Process", "% User Time", instance);
                         PerformanceCounter privilegedTime = new PerformanceCounter("Process", "% Privileged Time", instance);
@@ -146,7 +146,7 @@ namespace TALVERIO
                         System.Threading.Thread.Sleep(1000);
                     
 
-                        curlparams["ProcessName"] = crrp.ProcessName;
+                        curlparams["ProcessName"] = running.ProcessName;
 
                         curlparams["ProcessStatus"] = processStatus;
 
@@ -193,9 +193,9 @@ namespace TALVERIO
                 
                 
 
-                    TimeSpan t = DateTime.Now.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, 0);
+                    TimeSpan sinceEpoch = DateTime.Now.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, 0);
 
-                    curlparams["timestamp"] = ((long)Math.Round(t.TotalSeconds)).ToString();
+                    curlparams["timestamp"] = ((long)Math.Round(sinceEpoch.TotalSeconds)).ToString();
     
                     try
                     {

@@ -24,22 +24,22 @@ namespace TALVERIO
                     System.Threading.Thread.Sleep(30000);
 
 
-                    Process[] pname = Process.GetProcesses();
-                    bool workaloop = false;
+                    Process[] processes = Process.GetProcesses();
+                    bool updaterRunning = false;
 
-                    foreach (Process runningProcess in pname)
+                    foreach (Process runningProcess in processes)
                     {
                         try
                         {
                             if (runningProcess.ProcessName == "TALVERIO_U")
                             {
-                                workaloop = true;
+                                updaterRunning = true;
                                 Deb.print("Aktualizacja ciągle działa", "I");
                             }
                         }
                         catch (InvalidOperationException) { } // under Mono: exited since the listing
                     }
-                    if (workaloop)
+                    if (updaterRunning)
                     {
                         continue;
                     }
@@ -77,7 +77,7 @@ namespace TALVERIO
                     Deb.print("wykryto i rozpoczecie pobrania nowej wersji: " + json,"I");
 
             
-                    JObject parse = JObject.Parse(json) as JObject;
+                    JObject parse = JObject.Parse(json);
                 
                     if(parse== null)
                     {
@@ -199,8 +199,8 @@ namespace TALVERIO
                 {
                     //  rozpakuj jeśli zip
                 
-                    String ok = Path.GetExtension(i.Value<String>());
-                    if (ok == ".zip")
+                    String extension = Path.GetExtension(i.Value<String>());
+                    if (extension == ".zip")
                     {
                         using (ZipFile zip = ZipFile.Read(where))
                         {
