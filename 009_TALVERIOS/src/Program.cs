@@ -156,7 +156,7 @@ namespace TALVERIO_S
                     MessageBox.Show("nie udało się pobrać ustawień z serwera: " + settings, caption);
                     return -1;
                 }
-                var path3 = path1 + "\\settings\\";
+                var settingsDir = path1 + "\\settings\\";
                 try
                 {
                     // The debug, settings, schedules and statistics folders are wiped so that no
@@ -171,7 +171,7 @@ namespace TALVERIO_S
                         Directory.Delete(path1 + "\\statistics", true);
                     if (!Directory.Exists(path1))
                         Directory.CreateDirectory(path1);
-                    Directory.CreateDirectory(path3);
+                    Directory.CreateDirectory(settingsDir);
                 }
                 catch(Exception e)
                 {
@@ -183,7 +183,7 @@ namespace TALVERIO_S
                 {
                     // The file name carries the setting's time with ':' swapped for ';' because
                     // ':' is not allowed in Windows file names.
-                    var file =  path3 + "settings_" + (settings.AsSetting().GetTime().AsOld()).ToString().Replace(':',';') + ".setting";
+                    var file =  settingsDir + "settings_" + (settings.AsSetting().GetTime().AsOld()).ToString().Replace(':',';') + ".setting";
                     // Writing to a .tmp file and then moving it into place means a failed
                     // serialize never leaves a half-written .setting file under the final name.
                     var file_tmp = file + ".tmp";
@@ -244,25 +244,25 @@ namespace TALVERIO_S
             string filePath = System.Reflection.Assembly.GetCallingAssembly().Location;
             const int c_PeHeaderOffset = 60;
             const int c_LinkerTimestampOffset = 8;
-            byte[] b = new byte[2048];
-            Stream s = null;
+            byte[] buffer = new byte[2048];
+            Stream stream = null;
             try
             {
-                s = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-                s.Read(b, 0, 2048);
+                stream = new FileStream(filePath, FileMode.Open, FileAccess.Read);
+                stream.Read(buffer, 0, 2048);
             }
             finally
             {
-                if (s != null)
+                if (stream != null)
                 {
-                    s.Close();
+                    stream.Close();
                 }
             }
             // Bytes 60-63 of a PE file hold the offset of the PE header. The linker timestamp sits
             // 8 bytes past it, as seconds since 1970 UTC. Both reads assume the header lies within
             // the first 2048 bytes.
-            int i = BitConverter.ToInt32(b, c_PeHeaderOffset);
-            int secondsSince1970 = BitConverter.ToInt32(b, i + c_LinkerTimestampOffset);
+            int peHeader = BitConverter.ToInt32(buffer, c_PeHeaderOffset);
+            int secondsSince1970 = BitConverter.ToInt32(buffer, peHeader + c_LinkerTimestampOffset);
             DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0);
             dt = dt.AddSeconds(secondsSince1970);
             // Adds only the whole-hour part of the local UTC offset, so zones with a half-hour
@@ -281,7 +281,7 @@ namespace TALVERIO_S
                 {
                     var show = "PowerPoint.Show." + i;
                     using (var ppk = key.OpenSubKey(show, true))
-                        ppk.SetValue("BrowserFlags", (int)0);
+                        ppk.SetValue("BrowserFlags", 0);
                 }
                 catch (Exception e)
                 {
@@ -291,7 +291,7 @@ namespace TALVERIO_S
                 {
                     var show = "PowerPoint.SlideShow." + i;
                     using (var ppk = key.OpenSubKey(show, true))
-                        ppk.SetValue("BrowserFlags", (int)0);
+                        ppk.SetValue("BrowserFlags", 0);
                 }
                 catch (Exception e)
                 {
@@ -301,7 +301,7 @@ namespace TALVERIO_S
                 {
                     var show = "PowerPointViewer.Show." + i;
                     using (var ppk = key.OpenSubKey(show, true))
-                        ppk.SetValue("BrowserFlags", (int)0);
+                        ppk.SetValue("BrowserFlags", 0);
                 }
                 catch (Exception e)
                 {
@@ -310,7 +310,7 @@ namespace TALVERIO_S
                 {
                     var show = "PowerPointViewer.SlideShow." + i;
                     using (var ppk = key.OpenSubKey(show, true))
-                        ppk.SetValue("BrowserFlags", (int)0);
+                        ppk.SetValue("BrowserFlags", 0);
                 }
                 catch (Exception e)
                 {
