@@ -60,10 +60,10 @@ namespace TALVERIO
                 Setting s = Common.getSetting();
                 s.GetLogin();
 
-                string d = Directory.GetCurrentDirectory();
+                string currentDir = Directory.GetCurrentDirectory();
                 // The last segment of the working directory is taken as the target version, e.g.
                 // C:\TALVERIO\1.2.3 gives "1.2.3".
-                var version = d.Split('\\', '/').Last();
+                var version = currentDir.Split('\\', '/').Last();
 
                 Deb.print("Zaczynamy aktualizacje online do wersji: " + version);
                 Update.getNewSetup(args[0], args[1], args[2], version);

@@ -14,73 +14,72 @@ namespace TALVERIO {
         /// Backup folder for the installation files, under the current directory, which is one
         /// level below the installation.
         /// </summary>
-        private static string dict = Directory.GetCurrentDirectory() + "\\copy\\";
+        private static string backupDir = Directory.GetCurrentDirectory() + "\\copy\\";
 
-        public static void getNewSetup(string adress, string id, string installation, string version) {
+        public static void getNewSetup(string address, string id, string installation, string version) {
             string ret = "";
             try {
                 var login = Login.Mk(Login_servers.Mk(new Address[] {
-                            Address.Mk(PTDInt.Mk(0), PTDString.Mk(adress)),}), PTDString.Mk(id), PTDString.Mk(installation));
+                            Address.Mk(PTDInt.Mk(0), PTDString.Mk(address)),}), PTDString.Mk(id), PTDString.Mk(installation));
                 int number = -1;
                 var toSend = new Dictionary<string, string> { { "action", "info" }, };
-                string reqParmsJson = Common.encodeDictToUrl(toSend);
-                ret = Common.post(reqParmsJson, ref login, "/json/stats.php");
+                string postData = Common.encodeDictToUrl(toSend);
+                ret = Common.post(postData, ref login, "/json/stats.php");
                 if (ret == null) {
-                    Deb.die("błąd w post:" + login + reqParmsJson);
+                    Deb.die("błąd w post:" + login + postData);
                 }
                 if (!Int32.TryParse(ret, out number)) {
                     Deb.die("Error[statsNumber]: " + ret);
                 }
                 var register_directory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "TALVERIO");
-                // An empty machine name opens the local HKEY_CURRENT_USER.
-                var regstry = Registry.CurrentUser;
-                var register = regstry.CreateSubKey(@"Software\VelmeZo\TALVERIO\State");
+                var currentUser = Registry.CurrentUser;
+                var state = currentUser.CreateSubKey(@"Software\VelmeZo\TALVERIO\State");
 
-                var setups = new BinaryFormatter();
-                var imachineData = new System.IO.MemoryStream();
+                var formatter = new BinaryFormatter();
+                var setupData = new System.IO.MemoryStream();
                 // The same statistics number fills both of the first two Setup_numbers slots.
                 Setup setup = Setup.Mk(Setup_numbers.Mk(PTDInt.Mk(number), PTDInt.Mk(number), PTDInt.Mk(0)), PTDString.Mk(register_directory));
                 Calraro.Imm setup_imm = setup.ToImm();
-                setups.Serialize(imachineData, setup_imm);
+                formatter.Serialize(setupData, setup_imm);
 
                 toSend = new Dictionary<string, string> { { "action", "get" }, };
-                reqParmsJson = Common.encodeDictToUrl(toSend);
-                ret = Common.post(reqParmsJson, ref login, "/json/get_player_settings.php");
+                postData = Common.encodeDictToUrl(toSend);
+                ret = Common.post(postData, ref login, "/json/get_player_settings.php");
                 if (ret == null) {
-                    Deb.die("błąd w post:" + login + reqParmsJson);
+                    Deb.die("błąd w post:" + login + postData);
                 }
-                Setting_var setting2 = null;
+                Setting_var setting = null;
                 try {
-                    setting2 = Common.json2settings(ret);
+                    setting = Common.json2settings(ret);
                 } catch (Exception e) {
                     Deb.die("Nie można sparsować ustawień\n" + e);
                 }
                 // Checked only after a successful parse; when parsing fails, Deb.die runs first.
-                if (!setting2.IsSetting()) {
-                    Deb.die("nie udało się pobrać ustawień z serwera: " + setting2);
+                if (!setting.IsSetting()) {
+                    Deb.die("nie udało się pobrać ustawień z serwera: " + setting);
                 }
-                string settings_dictory = register_directory + "\\settings\\";
+                string settingsDir = register_directory + "\\settings\\";
 
                 Deb.print("udało się pobrać niezbędne dane z serwera");
 
                 var files = Directory.GetFiles(Directory.GetCurrentDirectory());
 
-                bool kiled;
+                bool killed;
                 // Keeps killing until one full pass finds none of the player processes, since the
                 // watchdog TALVERIO_W could restart the others between kills.
                 do {
-                    kiled = false;
+                    killed = false;
 
                     Deb.print("zatrzymywanie procesów");
-                    kiled |= Program.FindAndKillProcess("TALVERIO_W");
-                    kiled |= Program.FindAndKillProcess("TALVERIO");
-                    kiled |= Program.FindAndKillProcess("DRARONIA");
-                    kiled |= Program.FindAndKillProcess("FENTATO");
-                    kiled |= Program.FindAndKillProcess("TALVERIO_C");
-                    kiled |= Program.FindAndKillProcess("TALVERIO_A");
-                    kiled |= Program.FindAndKillProcess("TALVERIO_R");
+                    killed |= Program.FindAndKillProcess("TALVERIO_W");
+                    killed |= Program.FindAndKillProcess("TALVERIO");
+                    killed |= Program.FindAndKillProcess("DRARONIA");
+                    killed |= Program.FindAndKillProcess("FENTATO");
+                    killed |= Program.FindAndKillProcess("TALVERIO_C");
+                    killed |= Program.FindAndKillProcess("TALVERIO_A");
+                    killed |= Program.FindAndKillProcess("TALVERIO_R");
                     Thread.Sleep(1000);
-                } while (kiled);
+                } while (killed);
                 // Extra wait so the killed processes release their file handles before files are
                 // overwritten.
                 Thread.Sleep(4000);
@@ -105,7 +104,7 @@ namespace TALVERIO {
                     if (!Directory.Exists(register_directory)) {
                         Directory.CreateDirectory(register_directory);
                     }
-                    Directory.CreateDirectory(settings_dictory);
+                    Directory.CreateDirectory(settingsDir);
 
                     Deb.print("udało sie pousuwać stare foldery aplikacji");
                 } catch (Exception ex) {
@@ -115,17 +114,17 @@ namespace TALVERIO {
                 try {
                     // The setting time goes into the file name with colons swapped for semicolons
                     // so it is a valid Windows name.
-                    var sett = settings_dictory + "settings_" + setting2.AsSetting().GetTime().AsOld().ToString().Replace(':', ';') + ".setting";
+                    var settingFile = settingsDir + "settings_" + setting.AsSetting().GetTime().AsOld().ToString().Replace(':', ';') + ".setting";
                     // Writing to .tmp and then moving keeps a half-written settings file from
                     // appearing under the final name.
-                    using (var f = File.Open(sett + ".tmp", FileMode.Create, FileAccess.Write)) {
-                        var imachineData_setting = setting2.AsSetting().ToImm();
-                        setups.Serialize(f, imachineData_setting);
+                    using (var f = File.Open(settingFile + ".tmp", FileMode.Create, FileAccess.Write)) {
+                        var settingImm = setting.AsSetting().ToImm();
+                        formatter.Serialize(f, settingImm);
                     }
-                    if (File.Exists(sett)) {
-                        File.Delete(sett);
+                    if (File.Exists(settingFile)) {
+                        File.Delete(settingFile);
                     }
-                    File.Move(sett + ".tmp", sett);
+                    File.Move(settingFile + ".tmp", settingFile);
                     Deb.print("zapisano ustawienia");
                 } catch (Exception e) {
                     doRevert();
@@ -134,11 +133,11 @@ namespace TALVERIO {
                 try {
                     // The Setup blob was serialized before any file was changed, so a failed
                     // settings download leaves the registry untouched.
-                    register.SetValue("Setup", imachineData.ToArray(), RegistryValueKind.Binary);
-                    imachineData.Close();
-                    register.SetValue("Watchdog", setting2.AsSetting().GetInfo()["watchdog_active"]);
-                    register.SetValue("Logs", setting2.AsSetting().GetInfo()["register_logs_active"]);
-                    register.Close();
+                    state.SetValue("Setup", setupData.ToArray(), RegistryValueKind.Binary);
+                    setupData.Close();
+                    state.SetValue("Watchdog", setting.AsSetting().GetInfo()["watchdog_active"]);
+                    state.SetValue("Logs", setting.AsSetting().GetInfo()["register_logs_active"]);
+                    state.Close();
                 } catch (Exception e) {
                     doRevert();
                     Deb.die("Nie można zapisać rejestrów\n" + e);
@@ -150,8 +149,8 @@ namespace TALVERIO {
                 Thread.Sleep(1000);
 
                 toSend = new Dictionary<string, string> { { "version", version }, };
-                reqParmsJson = Common.encodeDictToUrl(toSend);
-                ret = Common.post(reqParmsJson, ref login, "/json/update.php");
+                postData = Common.encodeDictToUrl(toSend);
+                ret = Common.post(postData, ref login, "/json/update.php");
 
                 var process = new Process();
                 process.StartInfo.WorkingDirectory = register_directory;
@@ -175,11 +174,11 @@ namespace TALVERIO {
         static public void doCopyFiles() {
             Update.doRemove();
 
-            Directory.CreateDirectory(Update.dict);
+            Directory.CreateDirectory(Update.backupDir);
             var files = Directory.GetFiles(Directory.GetCurrentDirectory() + "\\..");
             foreach (var file in files) {
                 // No overwrite flag is needed because doRemove has just emptied the backup folder.
-                File.Copy(file, Update.dict + Path.GetFileName(file));
+                File.Copy(file, Update.backupDir + Path.GetFileName(file));
             }
         }
         
@@ -187,8 +186,8 @@ namespace TALVERIO {
         /// Copies the backed-up files back over the installation, then deletes the backup.
         /// </summary>
         static public void doRevert() {
-            if (Directory.Exists(Update.dict)) {
-                var files = Directory.GetFiles(Update.dict);
+            if (Directory.Exists(Update.backupDir)) {
+                var files = Directory.GetFiles(Update.backupDir);
                 foreach (var file in files) {
                     File.Copy(file, Directory.GetCurrentDirectory() + "\\..\\" + Path.GetFileName(file), true);
                 }
@@ -197,8 +196,8 @@ namespace TALVERIO {
         }
 
         static public void doRemove() {
-            if (Directory.Exists(Update.dict)) {
-                Directory.Delete(Update.dict, true);
+            if (Directory.Exists(Update.backupDir)) {
+                Directory.Delete(Update.backupDir, true);
             }
         }
     }
