@@ -133,11 +133,10 @@ namespace TALVERIO
             int rc = mixerGetLineInfoA(hmixer, ref mxl, MIXER_GETLINEINFOF_COMPONENTTYPE);
             if (rc == MMSYSERR_NOERROR)
             {
-                // The buffer handed to mixerGetLineControlsA is this fixed size rather than
-                // mxcSize, and cbmxctrl and mxc.cbStruct must match it, since the driver writes at
-                // most cbmxctrl bytes into pamxctrl.
+                // The buffer handed to mixerGetLineControlsA is this fixed size rather than the
+                // structure's size, and cbmxctrl and mxc.cbStruct must match it, since the driver
+                // writes at most cbmxctrl bytes into pamxctrl.
                 Int32 mxctrlSize = 152; // just to be safe
-                Int32 mxcSize = Marshal.SizeOf(typeof(MIXERCONTROL));
                 mxlc.pamxctrl = Marshal.AllocCoTaskMem(mxctrlSize);
                 mxlc.cbStruct = Marshal.SizeOf(mxlc);
                 mxlc.dwLineID = mxl.dwLineID;
@@ -204,7 +203,7 @@ namespace TALVERIO
             Marshal.StructureToPtr(mxcdU, mxcd.paDetails, false);
             rc = mixerSetControlDetails(hmixer, ref mxcd, MIXER_SETCONTROLDETAILSF_VALUE);
             Marshal.FreeCoTaskMem(mxcd.paDetails);
-            return (0 == rc);
+            return (rc == MMSYSERR_NOERROR);
         }
         ///glosnosc z przedzialow [0,1]
         public static void SetVolume(double vol)

@@ -17,39 +17,38 @@ namespace TALVERIO
             var timerQ = new CommQueue<ExtCommand>();
             var netQ = new CommQueue<ExtCommand>();
             var downQ = new CommQueue<ExtCommand>();
-            var LoSeQ = new CommQueue<ExtCommand>();
-            var StatQ = new CommQueue<ExtCommand>();
-            var PipeQ = new CommQueue<ExtCommand>();
+            var loadSaveQ = new CommQueue<ExtCommand>();
+            var statQ = new CommQueue<ExtCommand>();
+            var pipeQ = new CommQueue<ExtCommand>();
 
             var form = new MainForm(dispQ);
 
-            var t1 = new Thread(() => Run(dispQ, form, timerQ, netQ, downQ, LoSeQ, StatQ, PipeQ));
-            var t2 = new Thread(() => Net.Run(dispQ, netQ));
-            var t3 = new Thread(() => Timer.Run(dispQ, timerQ));
-            var t4 = new Thread(() => Downloader.Run(dispQ, downQ));
-            var t5 = new Thread(() => LoadSave.Run(dispQ, LoSeQ));
-            var t6 = new Thread(() => Statistics.Run(dispQ, StatQ));
-            var t7 = new Thread(() => Pipes.Run(dispQ, PipeQ));
-            t1.Name = "DispatcherThread"; t2.Name = "NetThread"; t3.Name = "TimerThread";
-            t4.Name = "DownloaderThread"; t5.Name = "LoadSaveThread"; t6.Name = "StatisticsThread"; ;
-            // t7 runs Pipes but is given the same name as t6.
-            t7.Name = "StatisticsThread"; ; Thread.CurrentThread.Name = "MainThread";
-            t1.Start();
-            t2.Start();
-            t3.Start();
-            t4.Start();
-            t5.Start();
-            t6.Start();
-            t7.Start();
+            var dispatcherThread = new Thread(() => Run(dispQ, form, timerQ, netQ, downQ, loadSaveQ, statQ, pipeQ));
+            var netThread = new Thread(() => Net.Run(dispQ, netQ));
+            var timerThread = new Thread(() => Timer.Run(dispQ, timerQ));
+            var downloaderThread = new Thread(() => Downloader.Run(dispQ, downQ));
+            var loadSaveThread = new Thread(() => LoadSave.Run(dispQ, loadSaveQ));
+            var statisticsThread = new Thread(() => Statistics.Run(dispQ, statQ));
+            var pipesThread = new Thread(() => Pipes.Run(dispQ, pipeQ));
+            dispatcherThread.Name = "DispatcherThread"; netThread.Name = "NetThread"; timerThread.Name = "TimerThread";
+            downloaderThread.Name = "DownloaderThread"; loadSaveThread.Name = "LoadSaveThread"; statisticsThread.Name = "StatisticsThread"; ;
+            pipesThread.Name = "PipesThread"; ; Thread.CurrentThread.Name = "MainThread";
+            dispatcherThread.Start();
+            netThread.Start();
+            timerThread.Start();
+            downloaderThread.Start();
+            loadSaveThread.Start();
+            statisticsThread.Start();
+            pipesThread.Start();
             Application.Run(form);
 
-            t1.Join();
-            t2.Join();
-            t3.Join();
-            t4.Join();
-            t5.Join();
-            t6.Join();
-            t7.Join();
+            dispatcherThread.Join();
+            netThread.Join();
+            timerThread.Join();
+            downloaderThread.Join();
+            loadSaveThread.Join();
+            statisticsThread.Join();
+            pipesThread.Join();
         }
 
         /// <summary>
@@ -59,7 +58,7 @@ namespace TALVERIO
         /// </summary>
         public static void Run(CommQueue<Command> dispQ, MainForm f,
             CommQueue<ExtCommand> timerQ, CommQueue<ExtCommand> netQ, CommQueue<ExtCommand> downQ,
-            CommQueue<ExtCommand> LoSeQ, CommQueue<ExtCommand> StatQ, CommQueue<ExtCommand> PipeQ)
+            CommQueue<ExtCommand> loadSaveQ, CommQueue<ExtCommand> statQ, CommQueue<ExtCommand> pipeQ)
         {
             var stan = State.Mk(State_run.Mk(State_run_timery.Mk(TimeNumber.MkNone(), TimeNumber.MkNone()),
                                              PostQueue.Mk(new SendData[0])),
@@ -76,9 +75,9 @@ namespace TALVERIO
                 try
                 {
                     Command comm = dispQ.Dequeue();
-                    var ff = System.DateTime.Now;
+                    var start = System.DateTime.Now;
                     Deb.debug("-->>:" + comm);
-                    long time_now = calraro.function.ConvertToTimestamp(ff);
+                    long time_now = calraro.function.ConvertToTimestamp(start);
 
                     var result = calraro.calraro.executeCommand(stan, comm, time_now);
 
@@ -88,15 +87,15 @@ namespace TALVERIO
                         var c = result.GetExtCommands()[i];
                         if (c.IsTimer()) timerQ.Enqueue(c);
                         if (c.IsPost()) netQ.Enqueue(c);
-                        if (c.IsPipe()) PipeQ.Enqueue(c);
+                        if (c.IsPipe()) pipeQ.Enqueue(c);
                         if (c.IsDownload()) downQ.Enqueue(c);
-                        if (c.IsLoadsave()) LoSeQ.Enqueue(c);
-                        if (c.IsStatistics()) StatQ.Enqueue(c);
+                        if (c.IsLoadsave()) loadSaveQ.Enqueue(c);
+                        if (c.IsStatistics()) statQ.Enqueue(c);
                         // Form commands are run directly on this dispatcher thread, not on the UI
                         // thread; MainForm has to marshal them itself.
                         if (c.IsForm()) f.executeExtCommand(c);
                     }
-                    Deb.debug("<<--{" + (System.DateTime.Now - ff).TotalMilliseconds + "}: " + result.GetExtCommands());
+                    Deb.debug("<<--{" + (System.DateTime.Now - start).TotalMilliseconds + "}: " + result.GetExtCommands());
                     comm = null;
 
                 }

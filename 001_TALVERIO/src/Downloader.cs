@@ -18,11 +18,11 @@ namespace TALVERIO
             // This loop never exits, and a command other than a download ends the process through
             // Deb.die.
             while (true) {
-                ExtCommand p = downQ.Dequeue();
+                ExtCommand command = downQ.Dequeue();
 
                 // interpretuj komende
-                if (p.IsDownload())
-                    Downloader.ForceDownload(dispQ, p.AsDownload());
+                if (command.IsDownload())
+                    Downloader.ForceDownload(dispQ, command.AsDownload());
                 else
                     Deb.die("ERROR w Downloader jest nie właściwa komenta");
             }
@@ -40,37 +40,37 @@ namespace TALVERIO
 
                 if (df.GetFile().GetState().IsRss())
                 {
-                    DownloadFile df0 = df.GetFile();
-                    string fsource = df0.GetSource();
+                    DownloadFile file = df.GetFile();
+                    string fsource = file.GetSource();
 
-                    string rss0 = null;
+                    string onDisk = null;
                     // If the file on disk differs from the stored state, the dispatcher is told
                     // the disk content first.
                     if (File.Exists(dpath))
                         using (StreamReader sr = new StreamReader(dpath))
                         {
-                            rss0 = sr.ReadToEnd();
-                            if (rss0 != df0.GetState().AsRss().ToString())
+                            onDisk = sr.ReadToEnd();
+                            if (onDisk != file.GetState().AsRss().ToString())
                             {
-                                dispQ.Enqueue(Command.MkDownload(df0.SetState(DownloadFile_state.MkRss(rss0))));
+                                dispQ.Enqueue(Command.MkDownload(file.SetState(DownloadFile_state.MkRss(onDisk))));
                             }
                         }
-                    string rss1 = LoadRss(fsource);
-                    Deb.print("pobral rss o dlugosci: " + rss1.Length, ((rss1.Length == 0) ? "E" : "I"));
+                    string fetched = LoadRss(fsource);
+                    Deb.print("pobral rss o dlugosci: " + fetched.Length, ((fetched.Length == 0) ? "E" : "I"));
                     // The fetched text is reported only if it is new to both the stored state and
                     // the disk copy.
-                    if (rss1 != df0.GetState().AsRss().ToString() && rss1 != rss0)
+                    if (fetched != file.GetState().AsRss().ToString() && fetched != onDisk)
                     {
-                        dispQ.Enqueue(Command.MkDownload(df0.SetState(DownloadFile_state.MkRss(rss1))));
+                        dispQ.Enqueue(Command.MkDownload(file.SetState(DownloadFile_state.MkRss(fetched))));
                     }
-                    if (rss0 != rss1)
+                    if (onDisk != fetched)
                     {
                         // The feed is written to ".tmp" and then moved over the old file, so the
                         // destination never holds a partly written feed.
                         if (File.Exists(dpath + ".tmp")) File.Delete(dpath + ".tmp");
                         using (StreamWriter sr = new StreamWriter(dpath + ".tmp"))
                         {
-                            sr.Write(rss1);
+                            sr.Write(fetched);
                         }
                         if (File.Exists(dpath)) File.Delete(dpath);
                         File.Move(dpath + ".tmp", dpath);
@@ -82,30 +82,30 @@ namespace TALVERIO
                         if (!File.Exists(dpath))
                         {
                             if (File.Exists(dpath + ".tmp")) File.Delete(dpath + ".tmp");
-                            int ind = int.Parse(address[1]);
+                            int offset = int.Parse(address[1]);
                             int len = int.Parse(address[2]);
 
                             using (Stream input = File.Open(address[0], FileMode.Open, FileAccess.Read))
                             {
                                 using (Stream output = File.Open(dpath + ".tmp", FileMode.OpenOrCreate, FileAccess.Write))
                                 {
-                                    input.Seek(ind, SeekOrigin.Begin);
+                                    input.Seek(offset, SeekOrigin.Begin);
 
-                                    // Copies len bytes from offset ind in chunks of up to 1000.
+                                    // Copies len bytes from offset in chunks of up to 1000.
                                     // For example, offset 2000 and length 3500 gives reads of
                                     // 1000, 1000, 1000 and 500.
-                                    int toread = 0;
-                                    int toreaddef = 1000;
-                                    byte[] bytes = new byte[toreaddef];
-                                    while (toread < len)
+                                    int copied = 0;
+                                    int chunk = 1000;
+                                    byte[] bytes = new byte[chunk];
+                                    while (copied < len)
                                     {
-                                        if (toreaddef > len - toread) toreaddef = len - toread;
-                                        int readed = input.Read(bytes, 0, toreaddef);
-                                        output.Write(bytes, 0, readed);
-                                        toread += readed;
+                                        if (chunk > len - copied) chunk = len - copied;
+                                        int read = input.Read(bytes, 0, chunk);
+                                        output.Write(bytes, 0, read);
+                                        copied += read;
                                         // A zero-byte read before len bytes are copied would
                                         // otherwise loop forever.
-                                        if (readed == 0) Deb.die("przy aktualizacji OffLine przeczytal zero materialy z pliku: " + df);
+                                        if (read == 0) Deb.die("przy aktualizacji OffLine przeczytal zero materialy z pliku: " + df);
                                     }
                                 }
                             }
@@ -126,23 +126,23 @@ namespace TALVERIO
                         if (!File.Exists(dpath))
                         {
                             // Picks the first server whose count is below 10.
-                            int wsk = -1;
+                            int server = -1;
                             for (int i = 0; i < df.GetLogin().GetServers().Length; ++i)
                             {
-                                Address w = df.GetLogin().GetServers()[i];
-                                if (w.GetCount() < 10)
+                                Address candidate = df.GetLogin().GetServers()[i];
+                                if (candidate.GetCount() < 10)
                                 {
-                                    wsk = i;
+                                    server = i;
                                     break;
                                 }
                             }
                             // If every server is at 10 or more, nothing is downloaded and only the
                             // finally message is sent.
-                            if (wsk == -1) return;
+                            if (server == -1) return;
 
                             if (File.Exists(dpath + ".tmp")) File.Delete(dpath + ".tmp");
                             using (WebClient myWebClient = new WebClient())
-                                myWebClient.DownloadFile(df.GetLogin().GetServers()[wsk].GetUrl() + "/download.php?" + post_request, dpath + ".tmp");
+                                myWebClient.DownloadFile(df.GetLogin().GetServers()[server].GetUrl() + "/download.php?" + post_request, dpath + ".tmp");
                             File.Move(dpath + ".tmp", dpath);
                         }
                         Deb.print("File Saved. (" + dpath + ")", "I");
@@ -153,7 +153,7 @@ namespace TALVERIO
             {
                 Deb.print("\n df.GetAddress()= " + df.GetLogin(), "I");
 
-                Deb.print(w.Message.ToString() + "\n" + w.Status.ToString(), "W");
+                Deb.print(w.Message + "\n" + w.Status.ToString(), "W");
             }
             catch (Exception e)
             {
@@ -187,14 +187,14 @@ namespace TALVERIO
         /// ignored and the resolver is null, so no external entities or DTDs are fetched while
         /// parsing.
         /// </summary>
-        public static String LoadRss(String sourse)
+        public static String LoadRss(String source)
         {
             StringBuilder final = new StringBuilder();
             XmlReaderSettings settings = new XmlReaderSettings();
             settings.DtdProcessing = DtdProcessing.Ignore;
             settings.XmlResolver = null;
             XElement xelement;
-            using (XmlReader reader = XmlReader.Create(sourse, settings))
+            using (XmlReader reader = XmlReader.Create(source, settings))
             {
                 xelement = XElement.Load(reader);
             }
@@ -203,10 +203,10 @@ namespace TALVERIO
             // other root is searched by element name instead.
             if (xelement.Element("channel") != null)
             {
-                var news0 = from item in xelement.Elements("channel").Elements("item").Elements("description")
+                var entries = from item in xelement.Elements("channel").Elements("item").Elements("description")
                             select item;
 
-                foreach (var v in news0)
+                foreach (var v in entries)
                 {
                     final.Append(RssToString(v.ToString()));
                     final.Append("  * * *  ");
@@ -216,10 +216,10 @@ namespace TALVERIO
             {
                 // Name.ToString() includes the namespace, e.g. "{ns}summary", so Contains matches
                 // namespaced elements as well.
-                var news0 = from item in xelement.Descendants()
+                var entries = from item in xelement.Descendants()
                             where item.Name.ToString().Contains("summary")
                             select item.Value;
-                foreach (var v in news0)
+                foreach (var v in entries)
                 {
                     final.Append(RssToString(v.ToString()));
                     final.Append("  * * *  ");
@@ -228,10 +228,10 @@ namespace TALVERIO
                 // characters of text.
                 if (final.Length < 1000)
                 {
-                    news0 = from item in xelement.Descendants()
+                    entries = from item in xelement.Descendants()
                             where item.Name.ToString().Contains("content")
                             select item.Value;
-                    foreach (var v in news0)
+                    foreach (var v in entries)
                     {
                         final.Append(RssToString(v.ToString()));
                         final.Append("  * * *  ");

@@ -22,8 +22,7 @@ namespace TALVERIO
             pipeServerOut = new AnonymousPipeServerStream(PipeDirection.Out, HandleInheritability.Inheritable);
             processClient = new Process();
             processClient.StartInfo.FileName = "FENTATO.exe";
-            string arg = pipeServerOut.GetClientHandleAsString();
-            processClient.StartInfo.Arguments = arg;
+            processClient.StartInfo.Arguments = pipeServerOut.GetClientHandleAsString();
             processClient.StartInfo.UseShellExecute = false;
 
             processClient.Start();

@@ -21,14 +21,14 @@ namespace TALVERIO
 {
     class LoadSave
     {
-        public static void Run(CommQueue<Command> dispQ, CommQueue<ExtCommand> LoSeQ)
+        public static void Run(CommQueue<Command> dispQ, CommQueue<ExtCommand> loadSaveQ)
         {
-            RegistryKey startup = Microsoft.Win32.Registry.CurrentUser;
+            RegistryKey currentUser = Microsoft.Win32.Registry.CurrentUser;
             string sPath = @"Software\VelmeZo\TALVERIO\State";
-            RegistryKey myApp = startup.CreateSubKey(sPath);
+            RegistryKey state = currentUser.CreateSubKey(sPath);
             while (true)
             {
-                var com = LoSeQ.Dequeue();
+                var com = loadSaveQ.Dequeue();
 
                 if (com.IsLoadsave())
                 {
@@ -36,8 +36,8 @@ namespace TALVERIO
                     {
                         if (com.AsLoadsave().AsLoad().IsOffline())
                         {
-                            var of = com.AsLoadsave().AsLoad().AsOffline();
-                            loadOffLine((string)of.GetFile(), dispQ, (string)of.GetId());
+                            var offline = com.AsLoadsave().AsLoad().AsOffline();
+                            loadOffLine(offline.GetFile(), dispQ, offline.GetId());
                             continue;
                         }
 
@@ -47,7 +47,7 @@ namespace TALVERIO
                         var bf = new BinaryFormatter();
                         try
                         {
-                            var ms = new MemoryStream((byte[])myApp.GetValue("Setup"));
+                            var ms = new MemoryStream((byte[])state.GetValue("Setup"));
                             Imm setup_imm = (Imm)bf.Deserialize(ms);
                             setup = Setup.FromImm(setup_imm);
                             Setup.Ensure2(setup.ToImm());
@@ -117,31 +117,31 @@ namespace TALVERIO
                         FindAndKillProcess("POWERPNT");
                         FindAndKillProcess("PPTVIEW");
 
-                        bool s = Brightness.SetBrightnessContrastGamma(127, 127, 127);
-                        if (!s) Deb.die("nie przywrocil jasnosci pulpitu");
+                        bool restored = Brightness.SetBrightnessContrastGamma(127, 127, 127);
+                        if (!restored) Deb.die("nie przywrocil jasnosci pulpitu");
                         Deb.print("FORM CLOSING", "I");
                         System.Environment.Exit(0);
                     }
                     else if (com.AsLoadsave().IsSave())
                     {
-                        var co = com.AsLoadsave().AsSave();
-                        if (co.IsSetup())
+                        var save = com.AsLoadsave().AsSave();
+                        if (save.IsSetup())
                         {
                             var bf = new BinaryFormatter();
                             var ms = new MemoryStream();
-                            var c = co.AsSetup().ToImm();
-                            bf.Serialize(ms, c);
-                            myApp.SetValue("Setup", ms.ToArray(), RegistryValueKind.Binary);
+                            var setupImm = save.AsSetup().ToImm();
+                            bf.Serialize(ms, setupImm);
+                            state.SetValue("Setup", ms.ToArray(), RegistryValueKind.Binary);
                             ms.Close();
                         }
-                        else if (co.IsSetting())
+                        else if (save.IsSetting())
                         {
                             String settingDir = Common.getUserDir() + @"settings\";
-                            var path = settingDir + "settings_" + co.AsSetting().GetTime().AsOld().ToString().Replace(':', ';') + ".setting";
+                            var path = settingDir + "settings_" + save.AsSetting().GetTime().AsOld().ToString().Replace(':', ';') + ".setting";
                             var bf = new BinaryFormatter();
                             using (Stream fs = File.Open(path + ".tmp", FileMode.Create, FileAccess.Write))
                             {
-                                Imm setting_imm = co.AsSetting().ToImm();
+                                Imm setting_imm = save.AsSetting().ToImm();
                                 bf.Serialize(fs, setting_imm);
                                 Deb.print("rozmiar Setting: " + fs.Length);
                             }
@@ -151,15 +151,15 @@ namespace TALVERIO
                             File.Move(path + ".tmp", path);
 
                             //odczyt danych do zapisania w rejestrze
-                            myApp.SetValue("Watchdog", (object)co.AsSetting().GetInfo()["watchdog_active"]);
-                            myApp.SetValue("Logs", (object)co.AsSetting().GetInfo()["register_logs_active"]);
+                            state.SetValue("Watchdog", save.AsSetting().GetInfo()["watchdog_active"]);
+                            state.SetValue("Logs", save.AsSetting().GetInfo()["register_logs_active"]);
                         }
-                        else if (co.IsSchedule())
+                        else if (save.IsSchedule())
                         {
                             String schedulesDir = Common.getUserDir() + @"schedules\";
-                            SaveSchedule(schedulesDir, co.AsSchedule());
+                            SaveSchedule(schedulesDir, save.AsSchedule());
                         }
-                        else Deb.die("w LoadSave jest nie właściwa komenta: " + co);
+                        else Deb.die("w LoadSave jest nie właściwa komenta: " + save);
                     }
                     else Deb.die("w LoadSave jest nie właściwa komenta: " + com);
                     
@@ -207,24 +207,24 @@ namespace TALVERIO
                 Deb.die("nie poprawny plik aktualizacji: size:" + size);
             using (Stream fs = File.Open(filename, FileMode.Open, FileAccess.Read))
             {
-                var sizeb = new byte[10];
-                fs.Read(sizeb, 0, 10);
-                int jsonsize = int.Parse(Encoding.ASCII.GetString(sizeb));
+                var sizeBytes = new byte[10];
+                fs.Read(sizeBytes, 0, 10);
+                int jsonsize = int.Parse(Encoding.ASCII.GetString(sizeBytes));
                 if ((jsonsize + 10) > size)
                     Deb.die("nie poprawny plik aktualizacji: size:" + size);
-                var b = new byte[jsonsize];
-                fs.Read(b, 0, jsonsize);
-                JObject json = JObject.Parse(Encoding.UTF8.GetString(b));
+                var jsonBytes = new byte[jsonsize];
+                fs.Read(jsonBytes, 0, jsonsize);
+                JObject json = JObject.Parse(Encoding.UTF8.GetString(jsonBytes));
                 if (json == null)
                     Deb.die("nie udalo sie sparsowac aktualizacji offline: size:" + size); 
                 JObject player = json["players"][id].Value<JObject>();
 
                 Setting_var setting_var = Setting_var.MkStart();
-                var of = new Dictionary<string, OffLineFile>();
+                var files = new Dictionary<string, OffLineFile>();
                 if (json["files"] != null)
                 {
                     foreach (var tok in json["files"])
-                        of.Add(tok["file"].Value<string>(), OffLineFile.Mk((int)Common.GetNumber(tok["size"]), jsonsize + 10 + (int)Common.GetNumber(tok["offset"])));
+                        files.Add(tok["file"].Value<string>(), OffLineFile.Mk((int)Common.GetNumber(tok["size"]), jsonsize + 10 + (int)Common.GetNumber(tok["offset"])));
                 }
 
                 var schedules = new List<schedule>();
@@ -234,15 +234,15 @@ namespace TALVERIO
                         setting_var = Common.json2settings(setting.Value.Value<JObject>());
                     else
                     {
-                        var t = Common.json2schedule(setting.Value.Value<JObject>(), setting.Key);
-                        if (!t.IsSchedule()) Deb.die("z aktualizacji offline nie moze byc nie poprawny harmonogram: " + t);
-                        schedules.Add(t.AsSchedule());
+                        var scheduleVar = Common.json2schedule(setting.Value.Value<JObject>(), setting.Key);
+                        if (!scheduleVar.IsSchedule()) Deb.die("z aktualizacji offline nie moze byc nie poprawny harmonogram: " + scheduleVar);
+                        schedules.Add(scheduleVar.AsSchedule());
                     }
                 }
 
-                CommandLoadSaveoffline_schedules cls = CommandLoadSaveoffline_schedules.Mk(schedules.ToArray());
-                CommandLoadSaveoffline_files cflf = CommandLoadSaveoffline_files.Mk(of);
-                dispQ.Enqueue(Command.MkLoadSave(CommandLoadSave.MkOffline(CommandLoadSaveoffline.Mk(filename, cflf, setting_var, cls))));
+                CommandLoadSaveoffline_schedules offlineSchedules = CommandLoadSaveoffline_schedules.Mk(schedules.ToArray());
+                CommandLoadSaveoffline_files offlineFiles = CommandLoadSaveoffline_files.Mk(files);
+                dispQ.Enqueue(Command.MkLoadSave(CommandLoadSave.MkOffline(CommandLoadSaveoffline.Mk(filename, offlineFiles, setting_var, offlineSchedules))));
             }
         }
 
@@ -252,9 +252,9 @@ namespace TALVERIO
             Deb.print(filepath);
             using (Stream fs = File.Open(filepath, FileMode.Open, FileAccess.Read))
             {
-                var ms = (Imm)(bf.Deserialize(fs));
-                schedule.Ensure2(ms);
-                return schedule.FromImm(ms);
+                var imm = (Imm)bf.Deserialize(fs);
+                schedule.Ensure2(imm);
+                return schedule.FromImm(imm);
             }
         }
     }

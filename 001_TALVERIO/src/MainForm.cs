@@ -58,34 +58,34 @@ namespace TALVERIO
             {
                 // Only form commands are expected here. Any exception, including a wrong variant,
                 // ends the program below.
-                ExtCommandform Ec = extCommand.AsForm();
+                ExtCommandform formCommand = extCommand.AsForm();
 
-                if (Ec.IsAudio())
+                if (formCommand.IsAudio())
                 {
-                    AudioMixerHelper.SetVolume((double)Ec.AsAudio());
+                    AudioMixerHelper.SetVolume(formCommand.AsAudio());
                 }
                 else
-                    if (Ec.IsBackgroud())
+                    if (formCommand.IsBackgroud())
                     {
                         background.Show();
                         // Full-screen size comes from the command, with the origin at the top-left
                         // of the screen.
-                        background.SetBounds(0, 0, (int)Ec.AsBackgroud().GetX(), (int)Ec.AsBackgroud().GetY());
+                        background.SetBounds(0, 0, formCommand.AsBackgroud().GetX(), formCommand.AsBackgroud().GetY());
                         // Both buttons start disabled in the designer and stay off until the
                         // background has been set up.
                         button1.Enabled = true;
                         button2.Enabled = true;
                     }
-                    else if (Ec.IsLogin())
+                    else if (formCommand.IsLogin())
                     {
-                        servers.setLogin(Ec.AsLogin());
+                        servers.setLogin(formCommand.AsLogin());
                         // Re-enables the button that button2_Click turned off. ShowDialog blocks
                         // until the server list is closed.
                         button2.Enabled = true;
                         servers.ShowDialog();
                     }
                     else
-                        Deb.die("nie znana komenda w talverio.mainform:" + Ec);
+                        Deb.die("nie znana komenda w talverio.mainform:" + formCommand);
             }
             catch (Exception exc)
             {

@@ -47,17 +47,17 @@ namespace TALVERIO
         private static void sendRequest(CommQueue<Command> dispQ, SendData sendData, ref Login login)
         {
             String address;
-            string s = SendData2string(sendData, out address);
+            string body = SendData2string(sendData, out address);
 
 
-            string response = Common.post(s, ref login, address);
+            string response = Common.post(body, ref login, address);
 
             // A null response enqueues nothing here; the dispatcher then sees only the completion
             // reply.
             if (response == null) return;
 
-            RespData r = string2RespData(response, sendData);
-            dispQ.Enqueue(Command.MkPost(Commandpost.Mk(r, login)));
+            RespData respData = string2RespData(response, sendData);
+            dispQ.Enqueue(Command.MkPost(Commandpost.Mk(respData, login)));
         }
         static private RespData string2RespData(string resp, SendData sendData)
         {
@@ -103,18 +103,18 @@ namespace TALVERIO
                 Deb.print("odbieram zapytanie o ustawienia: " + sendData.AsSetting());
                 if (sendData.AsSetting().IsTime())
                 {
-                    JObject sett = Newtonsoft.Json.Linq.JObject.Parse(resp);
-                    if (sett == null)
+                    JObject reply = Newtonsoft.Json.Linq.JObject.Parse(resp);
+                    if (reply == null)
                     {
                         Deb.die("nie znana odpowiedz ustawień: " + resp);
                     }
-                    DateTime t;
+                    DateTime time;
                     // The reply must be a JSON object with a parseable "ostatni_dostep"; if that
                     // key is missing, the indexer returns null and ToString throws, which Run
                     // catches and logs.
-                    if (DateTime.TryParse(sett["ostatni_dostep"].ToString(), out t))
+                    if (DateTime.TryParse(reply["ostatni_dostep"].ToString(), out time))
                     {
-                        return RespData.MkSetting(RespDatasetting.MkTime(sett["ostatni_dostep"].ToString()));
+                        return RespData.MkSetting(RespDatasetting.MkTime(reply["ostatni_dostep"].ToString()));
                     }
                     else
                     {
@@ -149,32 +149,32 @@ namespace TALVERIO
                     return "&action=info";
                 else
                 {
-                    var a = new JArray();
-                    foreach (Statistic_row x in sendData.AsStatistic().AsAdd())
+                    var rows = new JArray();
+                    foreach (Statistic_row statistic in sendData.AsStatistic().AsAdd())
                     {
-                        var o = new JObject();
-                        o.Add("list_id", (int)x.GetL());
-                        o.Add("material_id", (int)x.GetM());
-                        o.Add("number", (int)x.GetNumber());
-                        o.Add("timestamp", (string)x.GetTime());
+                        var row = new JObject();
+                        row.Add("list_id", (int)statistic.GetL());
+                        row.Add("material_id", (int)statistic.GetM());
+                        row.Add("number", (int)statistic.GetNumber());
+                        row.Add("timestamp", (string)statistic.GetTime());
 
-                        a.Add(o);
+                        rows.Add(row);
                     }
-                    string ajs = a.ToString();
+                    string body = rows.ToString();
                     // EscapeUriString leaves characters such as '&' and '+' unescaped, so the JSON
                     // must not contain them or the form field breaks.
-                    ajs = "&action=add&data=" + Uri.EscapeUriString(ajs);
-                    return ajs;
+                    body = "&action=add&data=" + Uri.EscapeUriString(body);
+                    return body;
                 }
             }
             else if (sendData.IsSchedule())
             {
                 address = "harmonogram.php";
                 // When no previous schedule time exists, this placeholder is sent as the time.
-                string t = "00-00-00 00:00:00";
+                string time = "00-00-00 00:00:00";
                 if (sendData.AsSchedule().GetTime().IsOld())
-                    t = sendData.AsSchedule().GetTime().AsOld();
-                return "&date=" + sendData.AsSchedule().GetDate() + "&time=" + t;
+                    time = sendData.AsSchedule().GetTime().AsOld();
+                return "&date=" + sendData.AsSchedule().GetDate() + "&time=" + time;
             }
             else if (sendData.IsPing())
             {

@@ -18,8 +18,8 @@ namespace TALVERIO
         public static void Run(CommQueue<Command> dispQ, CommQueue<ExtCommand>
             pipeQ)
         {
-    Dictionary<int, FENTATO_entity> manyf = new Dictionary<int, FENTATO_entity>();
-            TALVERIO_C lbcc = new TALVERIO_C();
+    Dictionary<int, FENTATO_entity> windows = new Dictionary<int, FENTATO_entity>();
+            TALVERIO_C overlay = new TALVERIO_C();
             // Each message is a BinaryFormatter-serialized Imm, so the child processes must
             // deserialize the same types.
             BinaryFormatter formatter = new BinaryFormatter();
@@ -35,9 +35,7 @@ namespace TALVERIO
                     {
                         ExtCommandpipebrightness bright = command.AsBrightness
                             ();
-                        bool set_ok = Brightness.SetBrightnessContrastGamma((int
-                            )bright.GetBright(), (int)bright.GetContrast(), (
-                            int)bright.GetGamma());
+                        bool set_ok = Brightness.SetBrightnessContrastGamma(bright.GetBright(), bright.GetContrast(), bright.GetGamma());
                         if (!set_ok)
                         {
             Deb.print("Nie ustawil jasnosci: B" + bright.GetBright() + " C" +
@@ -51,9 +49,9 @@ namespace TALVERIO
                             Cache_entity ent = command.AsLoad();
                             // Add throws on a duplicate id. The error reaches the outer catch and
                             // ends in Deb.die.
-                            manyf.Add((int)ent.GetUnic_id(), new
+                            windows.Add(ent.GetUnic_id(), new
                                 FENTATO_entity(ent));
-                            formatter.Serialize(manyf[(int)ent.GetUnic_id()].
+                            formatter.Serialize(windows[ent.GetUnic_id()].
                                 pipeServerOut, imm);
                         }
                         else
@@ -62,16 +60,16 @@ namespace TALVERIO
                             {
                                 // A window that is playing is raised above the others, which were
                                 // started below normal.
-                                manyf[(int)command.AsPlay()].processClient.
+                                windows[command.AsPlay()].processClient.
                                     PriorityClass = ProcessPriorityClass.AboveNormal;
-                                formatter.Serialize(manyf[(int)command.AsPlay()
+                                formatter.Serialize(windows[command.AsPlay()
                                     ].pipeServerOut, imm);
                             }
                             else
                             {
                                 if (command.IsDispose())
                                 {
-                                    formatter.Serialize(manyf[(int)command
+                                    formatter.Serialize(windows[command
                                         .AsDispose()].pipeServerOut, imm);
                                 }
                                 else
@@ -82,27 +80,27 @@ namespace TALVERIO
                                         // error is ignored so the entry is still removed.
                                         try
                                         {
-                                            manyf[(int)command.AsKill()].
+                                            windows[command.AsKill()].
                                                 processClient.Kill();
-                  Deb.print("konieczny był Kill okna: " + manyf[(int)command
+                  Deb.print("konieczny był Kill okna: " + windows[command
                       .AsKill()].ent, "W");
                                         }
                                         catch (Exception)
                                         {
                                         }
-                                        manyf.Remove((int)command.AsKill());
+                                        windows.Remove(command.AsKill());
                                     }
                                     else
                                     {
                                         if (command.IsCabinets())
                                         {
-                                formatter.Serialize(lbcc.pipeServerOut, imm);
+                                formatter.Serialize(overlay.pipeServerOut, imm);
                                         }
                                         else
                                         {
                                             if (command.IsRss())
                                             {
-                                        formatter.Serialize(lbcc.pipeServerOut, imm);
+                                        formatter.Serialize(overlay.pipeServerOut, imm);
                                             }
                                             else
                                             {

@@ -19,7 +19,7 @@ namespace TALVERIO
         private const int ROW_SIZE = 20;
         public Statistics() { }
 
-        public static void Run(CommQueue<Command> dispQ, CommQueue<ExtCommand> StatQ)
+        public static void Run(CommQueue<Command> dispQ, CommQueue<ExtCommand> statQ)
         {
             string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "TALVERIO");
             // The file lives under the roaming application data folder, in
@@ -32,7 +32,7 @@ namespace TALVERIO
             {
                 try
                 {
-                    ExtCommand extCom = StatQ.Dequeue();
+                    ExtCommand extCom = statQ.Dequeue();
                     if (extCom.IsStatistics())
                     {
                         if (extCom.AsStatistics().IsAdd())
@@ -78,18 +78,18 @@ namespace TALVERIO
         /// </summary>
         /// <param name="sr"> pojedyncza komórka pliku statystyki </param>
         /// <param name="filepath"> </param>
-        /// <param name="i"> maksymalna liczba zlogowanyc  serwerów </param>
+        /// <param name="maxServer"> maksymalna liczba zlogowanyc  serwerów </param>
         /// <returns></returns>
-        public static Command AddRow(Statistic_row sr, string filepath, int i)
+        public static Command AddRow(Statistic_row sr, string filepath, int maxServer)
         {
             int number=(int)sr.GetNumber();
-            Command rt = null;
+            Command first = null;
             if (!File.Exists(filepath))
             {
                 // The first row of a new file takes the maximum server number in place of its own
                 // number. GetRows reads it back as the base for row positions.
-                number = i;
-                rt=Command.MkStatistics(Commandstatistics.MkFirst(number));
+                number = maxServer;
+                first=Command.MkStatistics(Commandstatistics.MkFirst(number));
             }
             // Append opens the file at its end, so stream.Length is the size before this write.
             using(Stream stream = File.Open(filepath, FileMode.Append, FileAccess.Write)) // Utworzy plik (bo go nie ma) i otworzy go do zapisu na samym końcu, więc się będzie dodawać elementy na sam koniec
@@ -99,18 +99,18 @@ namespace TALVERIO
                     long n=stream.Length;
                     // Any size that is not a multiple of ROW_SIZE means a broken row, and the
                     // program ends.
-                    if(n%20!=0)
+                    if(n%ROW_SIZE!=0)
                         Deb.die("niepoprawna długość pliku statystyk");
                     // The time comes as text and must parse as a long, or an exception reaches
                     // Run.
-                    long x=long.Parse((string)sr.GetTime());
+                    long time=long.Parse(sr.GetTime());
                     writer.Write(BitConverter.GetBytes(number), 0, 4); // Zrzutuj liczbę na bajty i zapisz
                     writer.Write(BitConverter.GetBytes((int)sr.GetM()), 0, 4); // Zrzutuj liczbę na bajty i zapisz
                     writer.Write(BitConverter.GetBytes((int)sr.GetL()), 0, 4); // Zrzutuj liczbę na bajty i zapisz
-                    writer.Write(BitConverter.GetBytes(x), 0, 8); // Zrzutuj liczbę na bajty i zapisz
+                    writer.Write(BitConverter.GetBytes(time), 0, 8); // Zrzutuj liczbę na bajty i zapisz
                 }
             }
-            return rt;
+            return first;
         }
 
         /// <summary>
@@ -123,9 +123,9 @@ namespace TALVERIO
         /// <returns></returns>
         public static List<Statistic_row> GetRows(int last, string filepath)
         {
-            List<Statistic_row> rt = new List<Statistic_row>();
+            List<Statistic_row> rows = new List<Statistic_row>();
             if (!File.Exists(filepath)){
-                return rt;
+                return rows;
             }
             using(Stream stream = File.Open(filepath, FileMode.Open, FileAccess.Read))
             {
@@ -133,17 +133,17 @@ namespace TALVERIO
                 {
                     // An empty file gives an empty list.
                     if(reader.PeekChar()==-1)
-                        return rt;
-                    int statystyka = reader.ReadInt32();
+                        return rows;
+                    int firstNumber = reader.ReadInt32();
                     // The number in the first row is the base. Row r holds number base - 1 + r.
                     // For example, with base 10, last = 15 seeks to row 6, byte 120.
-                    int reka = statystyka - 1;
+                    int beforeFirst = firstNumber - 1;
 
-                    int r = last - reka;
+                    int r = last - beforeFirst;
                     // A last below the base starts from the first row, numbered from the base.
                     if (r<0){
                         r = 0;
-                        last = reka;
+                        last = beforeFirst;
                     }
                     stream.Seek(ROW_SIZE*r, SeekOrigin.Begin);
 
@@ -159,12 +159,12 @@ namespace TALVERIO
                             int l=reader.ReadInt32();
                             long time=reader.ReadInt64();
                             Statistic_row sr=Statistic_row.Mk(l, i+last, time.ToString(), m);
-                            rt.Add(sr);
+                            rows.Add(sr);
                         }
                     }
                 }
             }
-            return rt; // Zwróc listę w wyniku funkcji
+            return rows; // Zwróc listę w wyniku funkcji
         }
     }
 }

@@ -20,8 +20,7 @@ namespace TALVERIO
             pipeServerOut = new AnonymousPipeServerStream(PipeDirection.Out, HandleInheritability.Inheritable);
             processClient = new Process();
             processClient.StartInfo.FileName = "TALVERIO_C.exe";
-            string arg = pipeServerOut.GetClientHandleAsString();
-            processClient.StartInfo.Arguments = arg;
+            processClient.StartInfo.Arguments = pipeServerOut.GetClientHandleAsString();
             processClient.StartInfo.UseShellExecute = false;
             processClient.Start();
             // The process must be started before its priority can be set, or this line throws.

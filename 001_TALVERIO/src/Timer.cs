@@ -44,9 +44,9 @@ namespace TALVERIO
         {
             if (sender is System.Timers.Timer)
             {
-                System.Timers.Timer at = (System.Timers.Timer)sender;
+                System.Timers.Timer timer = (System.Timers.Timer)sender;
                 // Stopping in the handler makes each timer fire once.
-                at.Stop();
+                timer.Stop();
                 dispQ.Enqueue(Command.MkTimer(ec.AsTimer().GetTyp()));
             }
             else

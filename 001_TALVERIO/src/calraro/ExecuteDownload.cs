@@ -21,14 +21,14 @@ namespace TALVERIO.calraro
             {
                 State_run stan_run = stan.GetRun();
 
-                string Index = function.createFileKey(command);
+                string key = function.createFileKey(command);
 
                 play play_var = stan.GetSchedule().AsPlay();
-                play_files Files = play_var.GetFiles();
+                play_files files = play_var.GetFiles();
                 // Put replaces any earlier entry with the same key, so a repeated report for one
                 // file leaves one entry.
-                Files = Files.Put(Index, command);
-                play_var = play_var.SetFiles(Files);
+                files = files.Put(key, command);
+                play_var = play_var.SetFiles(files);
                 stan = State.Mk(stan.GetRun(), stan.GetSetup(), stan.GetSetting(), State_schedule.MkPlay(play_var));
 
                 // Only a waiting schedule whose day equals today's local date, as "yyyy-MM-dd",
@@ -38,7 +38,7 @@ namespace TALVERIO.calraro
                 {
                     // The switch waits until every file of every material in the new schedule is
                     // present and no longer downloading.
-                    if (isAllFileForSchedule(newSchedule.AsSchedule(), Files))
+                    if (isAllFileForSchedule(newSchedule.AsSchedule(), files))
                     {
                         Deb.print("JEST ostatni plik do nowego harmonogram na dziś który można uruchomić ", "I");
                         // Every waiting schedule for today is dropped, not only the one found, so
@@ -76,14 +76,14 @@ namespace TALVERIO.calraro
             }
             else
                 if (command.GetState().IsDownload()){
-                    string Index = function.createFileKey(command);
+                    string key = function.createFileKey(command);
 
                     play play_var = stan.GetSchedule().AsPlay();
-                    play_files Files = play_var.GetFiles();
+                    play_files files = play_var.GetFiles();
 
                     // Only a file still marked as downloading in the state gets a retry. A key
                     // that is unknown or already finished is ignored.
-                    if (Files.ContainsKey(Index) && Files[Index].GetState().IsDownload())
+                    if (files.ContainsKey(key) && files[key].GetState().IsDownload())
                     {
                         // funkcja nie wie o czasie dlatego timer prosi o to
                         eRes.Add(ExtCommand.MkTimer(ExtCommandtimer.Mk((double)60, TypTimer.MkDownload(command))));
@@ -93,41 +93,41 @@ namespace TALVERIO.calraro
                 else if (command.GetState().IsRss())
                     {
                         play play_var = stan.GetSchedule().AsPlay();
-                        play_files Files = play_var.GetFiles();
+                        play_files files = play_var.GetFiles();
 
-                        string Index = function.createFileKey(command);
+                        string key = function.createFileKey(command);
                         // The old entry is read before Put. The indexer expects the key to exist
                         // already.
-                        var plikCache = Files[Index];
-                        Files = Files.Put(Index, command);
-                        play_var = play_var.SetFiles(Files);
+                        var previous = files[key];
+                        files = files.Put(key, command);
+                        play_var = play_var.SetFiles(files);
                         stan = stan.SetSchedule(State_schedule.MkPlay(play_var));
 
                         var rssIndex = play_var.GetRssIndex();
 
                         if (rssIndex.IsIndex())
                         {
-                            int atual = (int)rssIndex.AsIndex();
+                            int current = (int)rssIndex.AsIndex();
 
                             schedule harmonogram = play_var.GetSchedule().AsSchedule();
 
                             // The feed index may be past the end of the current schedule's feed
                             // list, so it is bounds-checked before use.
-                            if (harmonogram.GetRss().Length > atual)
+                            if (harmonogram.GetRss().Length > current)
                             {
-                                var _rss = harmonogram.GetRss()[atual];
+                                var rss = harmonogram.GetRss()[current];
 
                                 // The pipe is only updated when the feed now being shown is the
                                 // material this download belongs to.
-                                if (_rss.IsContent() && (int)_rss.AsContent().GetM() == (int)command.GetId())
+                                if (rss.IsContent() && (int)rss.AsContent().GetM() == (int)command.GetId())
                                 {
-                                    material _material = harmonogram.GetIndex()[command.GetId().ToString()];
+                                    material rssMaterial = harmonogram.GetIndex()[command.GetId().ToString()];
 
                                     // Feed states are compared as text. A feed whose content did
                                     // not change sends nothing.
-                                    if (plikCache.GetState().AsRss().ToString() != command.GetState().AsRss().ToString())
+                                    if (previous.GetState().AsRss().ToString() != command.GetState().AsRss().ToString())
                                     {
-                                        eRes.Add(ExtCommand.MkPipe(ExtCommandpipe.MkRss(ExtCommandpiperss.Mk(false,command.GetState().AsRss(), _rss, _material))));
+                                        eRes.Add(ExtCommand.MkPipe(ExtCommandpipe.MkRss(ExtCommandpiperss.Mk(false,command.GetState().AsRss(), rss, rssMaterial))));
                                     }
                                 }
 

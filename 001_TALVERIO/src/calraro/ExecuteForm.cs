@@ -17,29 +17,29 @@ namespace TALVERIO.calraro
             }
             else if (command.IsGetLogin())
             {
-                Login l = function.getNetLogin(stan);
-                eRes.Add(ExtCommand.MkForm(ExtCommandform.MkLogin(l)));
+                Login login = function.getNetLogin(stan);
+                eRes.Add(ExtCommand.MkForm(ExtCommandform.MkLogin(login)));
             }
             else if (command.IsSetLogin())
             {
                 Setting sett = stan.GetSetting().AsSetting();
-                Login l=sett.GetLogin().SetServers(command.AsSetLogin().GetServers());
-                sett = sett.SetLogin(l);
+                Login login=sett.GetLogin().SetServers(command.AsSetLogin().GetServers());
+                sett = sett.SetLogin(login);
 
-                string stime = (string)sett.GetTime().AsOld();
-                int zz=0;
+                string stime = sett.GetTime().AsOld();
+                int counter=0;
                 // A stored time longer than 19 characters carries a ";NNNN" counter after a
                 // 19-character time. The counter is read from index 20 on.
                 if (stime.Length > 19)
                 {
-                    int.TryParse(stime.Substring(20), out zz);
+                    int.TryParse(stime.Substring(20), out counter);
                     stime = stime.Substring(0, 19);
                 }
                 // The counter goes up on every login change. For example, ";0007" becomes ";0008".
                 // A text that is not a number starts the count again at 1.
-                zz++;
+                counter++;
                 // Pads to four digits. A fifth digit would make Substring throw.
-                stime = stime + ";" + ("0000".Substring(zz.ToString().Length)) + zz;
+                stime = stime + ";" + ("0000".Substring(counter.ToString().Length)) + counter;
                 sett = sett.SetTime(OptionalTime.MkOld(stime));
 
                 stan = stan.SetSetting(Setting_var.MkSetting(sett));

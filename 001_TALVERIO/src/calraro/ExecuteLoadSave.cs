@@ -43,7 +43,7 @@ namespace TALVERIO.calraro
                         .MkCabinets(ExtCommandpipecabinets.Mk(stan
                         .GetSetting().AsSetting().GetCabinets(), function
                         .getViewSize(stan.GetSetting().AsSetting()),
-                        (PTDDouble)1.0))));
+                        1.0))));
                     extCommands.Add(ExtCommand.MkForm(ExtCommandform
                         .MkBackgroud(function.getViewSize(stan.GetSetting()
                         .AsSetting()))));
@@ -109,7 +109,7 @@ namespace TALVERIO.calraro
                             .GetFiles()[file_name].GetSize();
                                 extCommands.Add(ExtCommand.MkDownload(ext
                                     .AsDownload().SetFile(ext.AsDownload()
-                                    .GetFile().SetSource((PTDString)file_name))));
+                                    .GetFile().SetSource(file_name))));
                                 continue;
                             }
                             extCommands.Add(ext);

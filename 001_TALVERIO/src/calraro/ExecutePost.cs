@@ -108,8 +108,8 @@ run = stan.GetRun();
                             if (data.AsSetting().IsSetting())
                             {
                                 Setting_var
-set_vr = data.AsSetting().AsSetting();
-                                if (set_vr.IsSetting())
+received = data.AsSetting().AsSetting();
+                                if (received.IsSetting())
                                 {
                                     Setting_var set_old = stan.GetSetting
                                         ();
@@ -117,27 +117,27 @@ set_vr = data.AsSetting().AsSetting();
                                     // newer. Equal times are kept as they are, so a repeated reply
                                     // saves nothing.
                                     if (!set_old.IsSetting() || compareTime(
-                                        set_old.AsSetting().GetTime(), set_vr
+                                        set_old.AsSetting().GetTime(), received
                                         .AsSetting().GetTime()) < 0)
                                     {
-                                        stan = stan.SetSetting(set_vr);
+                                        stan = stan.SetSetting(received);
                                         extCommands.Add(ExtCommand.MkLoadsave(
                                             ExtCommandloadsave.MkSave(
                                             ExtCommandloadsavesave.MkSetting(
-                                            set_vr.AsSetting()))));
-    Deb.print("mamy nowe ustawiania: " + set_vr.AsSetting());
+                                            received.AsSetting()))));
+    Deb.print("mamy nowe ustawiania: " + received.AsSetting());
                                     }
                                     else
                                     {
                                         Deb.print("Przyszły starsze ustawienia: "
-                                            + set_vr.AsSetting().GetTime()
+                                            + received.AsSetting().GetTime()
                                             + " niż mamy: " + set_old.AsSetting
                                             ().GetTime());
                                     }
                                 }
                                 else
                                 {
-        Deb.print("pobrano nie poprawne ustawienia: " + set_vr, "W");
+        Deb.print("pobrano nie poprawne ustawienia: " + received, "W");
                                 }
                             }
                             else
@@ -159,17 +159,17 @@ set_vr = data.AsSetting().AsSetting();
                             Login
 login = command.GetLogin();
                             Setting
-setting_1 = stan.GetSetting().AsSetting();
+setting = stan.GetSetting().AsSetting();
                             Login_servers
-login_s = setting_1.GetLogin().GetServers();
+servers = setting.GetLogin().GetServers();
                             bool
-same_login = login_s.Length == login.GetServers().Length;
+same_login = servers.Length == login.GetServers().Length;
                             // The login is adopted only if both lists hold the same server URLs
                             // in the same order.
                             for (int i = 0; same_login && i < login.GetServers().Length; i++
                                 )
                             {
-                                if (login_s[i].GetUrl().ToString() != login
+                                if (servers[i].GetUrl().ToString() != login
                                     .GetServers()[i].GetUrl().ToString())
                                 {
                                     same_login = false;
@@ -177,7 +177,7 @@ same_login = login_s.Length == login.GetServers().Length;
                             }
                             if (same_login)
                             {
-                            setting_1 = setting_1.SetLogin(login);
+                            setting = setting.SetLogin(login);
                             }
                             // The head is removed before the check, so an empty queue here would
                             // throw. This branch assumes the answered post is still queued.
@@ -189,7 +189,7 @@ same_login = login_s.Length == login.GetServers().Length;
                             }
                             stan = State.Mk(State_run.Mk(stan.GetRun()
                                 .GetTimery(), post_queue), stan.GetSetup(),
-                                Setting_var.MkSetting(setting_1), stan
+                                Setting_var.MkSetting(setting), stan
                                 .GetSchedule());
                             }
                             else
@@ -287,8 +287,8 @@ material = index[pair.Key];
                         string path = dir + "\\materials\\" + (string)material
                             ["id"] + "\\" + function.GetFileName(fname);
                         // int.Parse throws if a material id is not numeric.
-                        DownloadFile file = DownloadFile.Mk((PTDString)fname,
-                            (PTDString)path, (PTDInt)int
+                        DownloadFile file = DownloadFile.Mk(fname,
+                            path, int
                             .Parse((string)material["id"]), DownloadFile_state
                             .MkDownload());
                         files.Add(id, file);
@@ -309,20 +309,20 @@ material = index[pair.Key];
                 // of the RSS handling, because it is the last step of this material's iteration.
                 if ((string)material["typ_pliku"] == "rss")
                 {
-                    string rs_id = (string)material["id"] + "\\rss.txt";
-                    if (files.ContainsKey(rs_id))
+                    string rssKey = (string)material["id"] + "\\rss.txt";
+                    if (files.ContainsKey(rssKey))
                     {
                         extCommands.Add(ExtCommand.MkDownload(ExtCommanddownload
-                            .Mk(files[rs_id], function.getNetLogin(stan))));
+                            .Mk(files[rssKey], function.getNetLogin(stan))));
                         continue;
                     }
                     string dir = function.getUserDir(stan);
                     string path = dir + "\\materials\\" + (string)material[
                         "id"] + "\\rss.txt";
                     DownloadFile file = DownloadFile.Mk(material
-                        ["plik0"], (PTDString)path, (PTDInt)int.Parse((string)material["id"]),
-                        DownloadFile_state.MkRss((PTDString)""));
-                    files.Add(rs_id, file);
+                        ["plik0"], path, int.Parse(material["id"]),
+                        DownloadFile_state.MkRss(""));
+                    files.Add(rssKey, file);
                     extCommands.Add(ExtCommand.MkDownload(ExtCommanddownload
                         .Mk(file, function.getNetLogin(stan))));
                 }

@@ -8,9 +8,9 @@ namespace TALVERIO.calraro
 {
     class function
     {
-        public static string GetFileName(string nam)
+        public static string GetFileName(string name)
         {
-            return Path.GetFileName(nam);
+            return Path.GetFileName(name);
         }
 
         /// <summary>
@@ -18,18 +18,18 @@ namespace TALVERIO.calraro
         /// </summary>
         public static string encodeDictToUrl(Login dict)
         {
-            string rt = "";
+            string result = "";
             bool first = true;
-            foreach (var vari in dict.ToImm().AsDict())
+            foreach (var entry in dict.ToImm().AsDict())
             {
                 if (!first)
-                    rt += "&";
+                    result += "&";
 
-                rt += Uri.EscapeDataString(vari.Key) + "=" + Uri.EscapeDataString(vari.Value.AsString());
+                result += Uri.EscapeDataString(entry.Key) + "=" + Uri.EscapeDataString(entry.Value.AsString());
                 first = false;
             }
 
-            return rt;
+            return result;
         }
 
         /// <summary>
@@ -45,12 +45,12 @@ namespace TALVERIO.calraro
 
             // Days to go back from the month's last day to reach its last Sunday. The result is
             // zero or negative.
-            int x = -(int)dayOfWeek;
-            if (x > 0) x -= 7;
+            int daysBack = -(int)dayOfWeek;
+            if (daysBack > 0) daysBack -= 7;
             if (data_now.Month == 3 || data_now.Month == 10)
             {
                 // last_day is at midnight, so the whole last Sunday counts.
-                if (data_now >= last_day.AddDays(x))
+                if (data_now >= last_day.AddDays(daysBack))
                 {
                     solarMonth++;
                 }
@@ -111,28 +111,28 @@ namespace TALVERIO.calraro
         /// nie znajdzie rekordu wybiera najpóźniejszy dostępny czas
         /// </summary>
         /// <param name="date"></param>
-        /// <param name="pns"></param>
+        /// <param name="player"></param>
         /// <param name="time_now"></param>
         /// <returns></returns>
-        public static OptionalTime getTimeForDay(string date, play pns, long time_now)
+        public static OptionalTime getTimeForDay(string date, play player, long time_now)
         {
             //sprawdzenie czy jest na dziś czas
-            OptionalTime x = OptionalTime.MkNone();
+            OptionalTime time = OptionalTime.MkNone();
             // The schedule now running counts first, then any waiting one for the same day with a
             // later time. Times are compared as text.
-            if (pns.GetSchedule().IsSchedule() && date == (string)pns.GetSchedule().AsSchedule().GetDay())
-                x = pns.GetSchedule().AsSchedule().GetTime();
+            if (player.GetSchedule().IsSchedule() && date == (string)player.GetSchedule().AsSchedule().GetDay())
+                time = player.GetSchedule().AsSchedule().GetTime();
 
-            foreach (schedule s in pns.GetNext_schedules())
+            foreach (schedule s in player.GetNext_schedules())
             {
                 if ((string)s.GetDay() == date)
                 {
-                    if (x.IsNone() || x.AsOld().ToString().CompareTo((string)s.GetTime().AsOld())<0)
-                        x = s.GetTime();
+                    if (time.IsNone() || time.AsOld().ToString().CompareTo((string)s.GetTime().AsOld())<0)
+                        time = s.GetTime();
                 }
             }
 
-            return x;
+            return time;
         }
 
         public static string createFileKey(DownloadFile file)
@@ -172,25 +172,25 @@ namespace TALVERIO.calraro
             return res;
         }
 
-        public static play_next_schedules removeAllScheduleForDay(string dataSche, play_next_schedules op, schedule s=null)
+        public static play_next_schedules removeAllScheduleForDay(string date, play_next_schedules schedules, schedule s=null)
         {
             int i = 0;
             // i does not advance after RemoveAt, so entries that follow each other are all
             // checked.
-            while (i < op.Length)
+            while (i < schedules.Length)
             {
-                if ((string)op[i].GetDay() == dataSche)
+                if ((string)schedules[i].GetDay() == date)
                 {
-                    op=op.RemoveAt(i);
+                    schedules=schedules.RemoveAt(i);
                 }
                 else i++;
             }
 
             // The optional schedule is appended after the removal, so it survives even when it has
             // the same day.
-            if (s != null) op = op.Append(s);
+            if (s != null) schedules = schedules.Append(s);
 
-            return op;
+            return schedules;
         }
 
         public static Login getNetLogin(State stan)
@@ -226,10 +226,10 @@ namespace TALVERIO.calraro
             return p.GetSchedule().AsSchedule().GetPl()[i];
         }
 
-        public static int getStatNumber(Setup s, out Setup o)
+        public static int getStatNumber(Setup s, out Setup updated)
         {
             // Returns the current stat number and puts out a Setup with it raised by one.
-            o = Setup.Mk(Setup_numbers.Mk((int)s.GetNumbers().GetStat() + 1, s.GetNumbers().GetServStat(), s.GetNumbers().GetUnicInt()),s.GetUserDir());
+            updated = Setup.Mk(Setup_numbers.Mk((int)s.GetNumbers().GetStat() + 1, s.GetNumbers().GetServStat(), s.GetNumbers().GetUnicInt()),s.GetUserDir());
             return (int)s.GetNumbers().GetStat();
         }
 
@@ -246,32 +246,32 @@ namespace TALVERIO.calraro
             return s;
         }
 
-        public static int getUnicInt(Setup s, out Setup o)
+        public static int getUnicInt(Setup s, out Setup updated)
         {
             // Returns the current unique number and puts out a Setup with it raised by one.
-            o = Setup.Mk(Setup_numbers.Mk(s.GetNumbers().GetStat(), s.GetNumbers().GetServStat(), (int)s.GetNumbers().GetUnicInt() + 1),s.GetUserDir());
+            updated = Setup.Mk(Setup_numbers.Mk(s.GetNumbers().GetStat(), s.GetNumbers().GetServStat(), (int)s.GetNumbers().GetUnicInt() + 1),s.GetUserDir());
             return (int)s.GetNumbers().GetUnicInt();
         }
 
         public static TypTimer getMaterialTimeNumber(ref State_run s)
         {
-            int x=0;
+            int number=0;
             if (s.GetTimery().GetMaterial().IsWait())
-                x=(int)s.GetTimery().GetMaterial().AsWait();
+                number=(int)s.GetTimery().GetMaterial().AsWait();
 
             // The first number is 1, and each call goes up by one.
-            s = s.SetTimery(s.GetTimery().SetMaterial(TimeNumber.MkWait(x + 1)));
-            return TypTimer.MkMaterial(x + 1);
+            s = s.SetTimery(s.GetTimery().SetMaterial(TimeNumber.MkWait(number + 1)));
+            return TypTimer.MkMaterial(number + 1);
         }
 
         public static TypTimer getRssTimeNumber(ref State_run s)
         {
-            int x = 0;
+            int number = 0;
             if (s.GetTimery().GetRss().IsWait())
-                x = (int)s.GetTimery().GetRss().AsWait();
+                number = (int)s.GetTimery().GetRss().AsWait();
 
-            s = s.SetTimery(s.GetTimery().SetRss(TimeNumber.MkWait(x + 1)));
-            return TypTimer.MkRss(x + 1);
+            s = s.SetTimery(s.GetTimery().SetRss(TimeNumber.MkWait(number + 1)));
+            return TypTimer.MkRss(number + 1);
         }
 
         /// <summary>
@@ -279,28 +279,28 @@ namespace TALVERIO.calraro
         /// </summary>
         /// <param name="sd"></param>
         /// <param name="run"></param>
-        /// <param name="Ext"></param>
-        /// <param name="l"></param>
-        public static void sendPost(SendData sd, ref State_run run, List<ExtCommand> Ext, Login l)
+        /// <param name="extCommands"></param>
+        /// <param name="login"></param>
+        public static void sendPost(SendData sd, ref State_run run, List<ExtCommand> extCommands, Login login)
         {
-            List<SendData> sds = new List<SendData>();
-            var pStat = run.GetPost_queue();
+            List<SendData> queued = new List<SendData>();
+            var previous = run.GetPost_queue();
             // At most one entry of each type waits for the same purpose. Setting Get replaces a
             // waiting Time, and Statistic Add replaces a waiting Info; the first entry is the one
             // in flight and stays until its reply.
             foreach (SendData send in run.GetPost_queue())
             {
-                sds.Add(send);
+                queued.Add(send);
                 if (sd.ToImm().Type == send.ToImm().Type)
                 {
                     if (sd.IsSetting() && sd.AsSetting().IsGet() && send.AsSetting().IsTime())
                     {
-                        if (sds.Count > 1) sds.Remove(send);
+                        if (queued.Count > 1) queued.Remove(send);
                     }
                     else
                         if (sd.IsStatistic() && sd.AsStatistic().IsAdd() && send.AsStatistic().IsInfo())
                         {
-                            if (sds.Count > 1) sds.Remove(send);
+                            if (queued.Count > 1) queued.Remove(send);
                         }
                         else
                             if (!sd.IsSchedule() || sd.AsSchedule().GetDate().ToString() == send.AsSchedule().GetDate().ToString())
@@ -311,13 +311,13 @@ namespace TALVERIO.calraro
                             }
                 }
             }
-            sds.Add(sd);
-            run = State_run.Mk(run.GetTimery(), PostQueue.Mk(sds.ToArray()));
+            queued.Add(sd);
+            run = State_run.Mk(run.GetTimery(), PostQueue.Mk(queued.ToArray()));
 
             // A send is only started when the queue was empty before. Otherwise it waits for the
             // sends already in flight.
-            if(pStat.Length==0)
-                Ext.Add(ExtCommand.MkPost(ExtCommandpost.Mk(sd, l)));
+            if(previous.Length==0)
+                extCommands.Add(ExtCommand.MkPost(ExtCommandpost.Mk(sd, login)));
         }
 
         /// <summary>
