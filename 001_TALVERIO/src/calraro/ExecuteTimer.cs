@@ -22,48 +22,48 @@ namespace TALVERIO.calraro {
     /// <param name="command">komenda Timer typy do wykonania</param>
     /// <param name="time_now">obeny czas w sekundach</param>
     public static CommandResult executeCommand(State stan, TypTimer command, long time_now) {
-      State_run stan0 = stan.GetRun();
+      State_run run = stan.GetRun();
 
       List<ExtCommand> extCommands = new List<ExtCommand>();
 
       if (command.IsActive()) {
         SendData sendData = SendData.MkPing();
-        function.sendPost(sendData, ref stan0, extCommands, function.getNetLogin(stan));
+        function.sendPost(sendData, ref run, extCommands, function.getNetLogin(stan));
         // The ping repeats itself every 2 seconds by queueing the same timer again.
-        extCommands.Add(ExtCommand.MkTimer(ExtCommandtimer.Mk((PTDDouble)2, TypTimer.MkActive())));
+        extCommands.Add(ExtCommand.MkTimer(ExtCommandtimer.Mk(2, TypTimer.MkActive())));
       } else if (command.IsStatistic()) {
         SendData sendData = SendData.MkStatistic(SendDatastatistic.MkInfo());
-        function.sendPost(sendData, ref stan0, extCommands, function.getNetLogin(stan));
-        extCommands.Add(ExtCommand.MkTimer(ExtCommandtimer.Mk((PTDDouble)5, TypTimer.MkStatistic())));
+        function.sendPost(sendData, ref run, extCommands, function.getNetLogin(stan));
+        extCommands.Add(ExtCommand.MkTimer(ExtCommandtimer.Mk(5, TypTimer.MkStatistic())));
       } else if (command.IsSetting()) {
         SendData sendData = SendData.MkSetting(SendDatasetting.MkTime());
-        function.sendPost(sendData, ref stan0, extCommands, function.getNetLogin(stan));
-        extCommands.Add(ExtCommand.MkTimer(ExtCommandtimer.Mk((PTDDouble)5, TypTimer.MkSetting())));
+        function.sendPost(sendData, ref run, extCommands, function.getNetLogin(stan));
+        extCommands.Add(ExtCommand.MkTimer(ExtCommandtimer.Mk(5, TypTimer.MkSetting())));
       } else if (command.IsSchedule()) {
         // Repeats every 5 seconds and queries both today and the next day.
-        extCommands.Add(ExtCommand.MkTimer(ExtCommandtimer.Mk((PTDDouble)5, TypTimer.MkSchedule())));
+        extCommands.Add(ExtCommand.MkTimer(ExtCommandtimer.Mk(5, TypTimer.MkSchedule())));
         OptionalTime start = OptionalTime.MkNone();
         OptionalTime finish = OptionalTime.MkNone();
         String sDateNow = function.FormatDateForNet(time_now);
         String sDateNext = function.FormatDateForNet(function.addOneDay(time_now));
         // start and finish stay None unless a schedule is playing.
         if (stan.GetSchedule().IsPlay()) {
-          play play0 = stan.GetSchedule().AsPlay();
-          start = function.getTimeForDay(sDateNow, play0, time_now);
-          finish = function.getTimeForDay(sDateNext, play0, time_now);
+          play playing = stan.GetSchedule().AsPlay();
+          start = function.getTimeForDay(sDateNow, playing, time_now);
+          finish = function.getTimeForDay(sDateNext, playing, time_now);
         }
-        SendData sendData1 = SendData.MkSchedule(SendDataschedule.Mk((PTDString)sDateNow, start));
-        function.sendPost(sendData1, ref stan0, extCommands, function.getNetLogin(stan));
-        SendData sendData2 = SendData.MkSchedule(SendDataschedule.Mk((PTDString)sDateNext, finish));
-        function.sendPost(sendData2, ref stan0, extCommands, function.getNetLogin(stan));
+        SendData sendToday = SendData.MkSchedule(SendDataschedule.Mk(sDateNow, start));
+        function.sendPost(sendToday, ref run, extCommands, function.getNetLogin(stan));
+        SendData sendNextDay = SendData.MkSchedule(SendDataschedule.Mk(sDateNext, finish));
+        function.sendPost(sendNextDay, ref run, extCommands, function.getNetLogin(stan));
       } else if (command.IsMaterial()) {
         return executeTimerMaterial(stan, command, time_now);
       } else if (command.IsRss()) {
-        TimeNumber tn1 = stan0.GetTimery().GetRss();
+        TimeNumber timeNumber = run.GetTimery().GetRss();
         // Only the timer whose number matches the current wait number acts. Timers left over from
         // earlier rescheduling arrive with an older number and are ignored here.
-        if ((int)command.AsRss() != (int)tn1.AsWait()) {
-          Deb.print("pominięcie Timera od Rss "+tn1.AsWait()+"  "+command.AsRss());
+        if ((int)command.AsRss() != (int)timeNumber.AsWait()) {
+          Deb.print("pominięcie Timera od Rss "+timeNumber.AsWait()+"  "+command.AsRss());
           return CommandResult.Mk(stan, CommandResult_extCommands.Mk(extCommands.ToArray()));
         }
         if (!stan.GetSchedule().IsPlay()) {
@@ -92,11 +92,11 @@ namespace TALVERIO.calraro {
           // the list is shorter than the elapsed time.
           double secondsFromStart = function.getSecondFromStart(time_now);
           Deb.print("secondsFromStart:" + secondsFromStart + "s.GetRss().Length" + sch.GetRss().Length);
-          foreach (rss_entity rss_entiti in sch.GetRss()) {
-            if (rss_entiti.IsBlack()) {
-              secondsFromStart -= (Double)rss_entiti.AsBlack();
+          foreach (rss_entity entry in sch.GetRss()) {
+            if (entry.IsBlack()) {
+              secondsFromStart -= (Double)entry.AsBlack();
             } else {
-              secondsFromStart -= (Double)rss_entiti.AsContent().GetT();
+              secondsFromStart -= (Double)entry.AsContent().GetT();
             }
             if (secondsFromStart < 0) {
               break;
@@ -109,34 +109,34 @@ namespace TALVERIO.calraro {
         }
 
         //wybranie rss
-        rss_entity erss = rss_entity.MkBlack((PTDDouble)60);
+        rss_entity rss = rss_entity.MkBlack(60);
         if (sch.GetRss().Length > index) {
-          erss = sch.GetRss()[index];
+          rss = sch.GetRss()[index];
         }
-        iRss = ScheduleIndex.MkIndex((PTDInt)index);
+        iRss = ScheduleIndex.MkIndex(index);
 
         material mat = material.Mk(new Dictionary<String, PTDString>());
         double time_rss = 0;
         string key_file_old = "";
-        if (erss.IsContent()) {
-          time_rss = (Double)erss.AsContent().GetT();
-          mat = sch.GetIndex()[erss.AsContent().GetM().ToString()];
+        if (rss.IsContent()) {
+          time_rss = (Double)rss.AsContent().GetT();
+          mat = sch.GetIndex()[rss.AsContent().GetM().ToString()];
           string newRssFile = (String)mat["id"] + "\\rss.txt";
-          var file1 = player.GetFiles()[newRssFile];
-          extCommands.Add(ExtCommand.MkDownload(ExtCommanddownload.Mk(file1, function.getNetLogin(stan))));
-          key_file_old = (String)file1.GetState().AsRss();
+          var rssFile = player.GetFiles()[newRssFile];
+          extCommands.Add(ExtCommand.MkDownload(ExtCommanddownload.Mk(rssFile, function.getNetLogin(stan))));
+          key_file_old = (String)rssFile.GetState().AsRss();
         } else {
-          time_rss = (Double)erss.AsBlack();
+          time_rss = (Double)rss.AsBlack();
         }
 
-        extCommands.Add(ExtCommand.MkTimer(ExtCommandtimer.Mk((PTDDouble)time_rss, command)));
+        extCommands.Add(ExtCommand.MkTimer(ExtCommandtimer.Mk(time_rss, command)));
 
-        Deb.print("Odtwazanie nastepny rss: " + erss);
+        Deb.print("Odtwazanie nastepny rss: " + rss);
         // A pipe command is sent for black entries, or for content only when the file state
         // carries a non-empty rss key. Content with an empty key still gets its download and
         // timer.
-        if (erss.IsBlack() || key_file_old != "") {
-          extCommands.Add(ExtCommand.MkPipe(ExtCommandpipe.MkRss(ExtCommandpiperss.Mk((PTDBool)newFile, (PTDString)key_file_old, erss, mat))));
+        if (rss.IsBlack() || key_file_old != "") {
+          extCommands.Add(ExtCommand.MkPipe(ExtCommandpipe.MkRss(ExtCommandpiperss.Mk(newFile, key_file_old, rss, mat))));
         }
 
         stan = stan.SetSchedule(State_schedule.MkPlay(player.SetRssIndex(iRss)));
@@ -155,9 +155,9 @@ namespace TALVERIO.calraro {
       } else {
         Deb.die("nie znana komenda ExecuteTimer: " + command);
       }
-      // stan0 gathers the changes sendPost makes through ref and is written back once here. The
+      // run gathers the changes sendPost makes through ref and is written back once here. The
       // material branch returns earlier with its own state.
-      stan = stan.SetRun(stan0);
+      stan = stan.SetRun(run);
       return CommandResult.Mk(stan, CommandResult_extCommands.Mk(extCommands.ToArray()));
     }
 
@@ -172,7 +172,7 @@ namespace TALVERIO.calraro {
       level = 1;
       // With no points for this solar month, level stays 1.
       if (points.Length == 0) {
-        return ExtCommandpipebrightness.Mk((PTDInt)bri, (PTDInt)gam, (PTDInt)con);
+        return ExtCommandpipebrightness.Mk(bri, gam, con);
       }
       double secondFromStart = function.getSecondFromStart(time_now);
       var lpoints = new List<KeyValuePair<double, double>>();
@@ -193,25 +193,25 @@ namespace TALVERIO.calraro {
             // percent J into a fraction. Example: points at 21600 s (J=20) and 64800 s (J=80); at
             // 43200 s, (21600*20 + 21600*80)/100/43200 = 0.5.
             level = ((lpoints[i + 1].Key - secondFromStart) * lpoints[i].Value + (secondFromStart - lpoints[i].Key) * lpoints[i + 1].Value) / 100 / (lpoints[i + 1].Key - lpoints[i].Key);
-            return ExtCommandpipebrightness.Mk((PTDInt)bri, (PTDInt)gam, (PTDInt)con);
+            return ExtCommandpipebrightness.Mk(bri, gam, con);
           }
         }
       }
       Deb.die("nie wybrano żadnego przedziału jasności w danym dniu");
-      return ExtCommandpipebrightness.Mk((PTDInt)bri, (PTDInt)gam, (PTDInt)con);
+      return ExtCommandpipebrightness.Mk(bri, gam, con);
     }
 
     public static CommandResult executeTimerMaterial(State stan, TypTimer command, long time_now) {
-      State_run stan0 = stan.GetRun();
+      State_run run = stan.GetRun();
 
       List<ExtCommand> extCommands = new List<ExtCommand>();
 
 
-      TimeNumber tn1 = stan0.GetTimery().GetMaterial();
+      TimeNumber timeNumber = run.GetTimery().GetMaterial();
       // Same stale-timer check as for Rss. Only the newest material timer, whose number was set by
       // getMaterialTimeNumber, continues.
-      if ((int)command.AsMaterial() != (int)tn1.AsWait()) {
-        Deb.print("pominięcie Timera od Materiału " + tn1.AsWait() + "  " + command.AsMaterial());
+      if ((int)command.AsMaterial() != (int)timeNumber.AsWait()) {
+        Deb.print("pominięcie Timera od Materiału " + timeNumber.AsWait() + "  " + command.AsMaterial());
         return CommandResult.Mk(stan, CommandResult_extCommands.Mk(extCommands.ToArray()));
       }
 
@@ -234,7 +234,7 @@ namespace TALVERIO.calraro {
       int index = 0;
 
       play_cache cache = player.GetCache();
-      entity juz_odtwazane = entity.MkNone();
+      entity nextEntity = entity.MkNone();
       var create_cache = new List<Cache_entity>();
       //odczytanie nastepnego elementu do odtworzenia
       if (player.GetIndex().IsIndex()) {
@@ -243,9 +243,9 @@ namespace TALVERIO.calraro {
         index = (int)player.GetIndex().AsIndex() + 1;
         if (index >= player.GetSchedule().AsSchedule().GetPl().Length) {
           Deb.print(index + "koniec harmonogramu ","W");
-          juz_odtwazane = entity.MkBlack((PTDDouble)3);
+          nextEntity = entity.MkBlack(3);
         } else {
-          juz_odtwazane = player.GetSchedule().AsSchedule().GetPl()[index];
+          nextEntity = player.GetSchedule().AsSchedule().GetPl()[index];
         }
 
         // The head of the cache has just finished playing. It moves to create_cache so its form is
@@ -268,7 +268,7 @@ namespace TALVERIO.calraro {
           //zrobienie black dla wolnych elementow w kolejce
           for (int i = 0; i < cache.Length; i++) {
             if (cache[i].GetEntity().IsBlack()) {
-              cache=cache.SetAt(i, cache[i].SetEntity(entity.MkBlack((PTDDouble)3)));
+              cache=cache.SetAt(i, cache[i].SetEntity(entity.MkBlack(3)));
               secondsFromStart+=3;
             } else {
                 secondsFromStart+=(Double)cache[i].GetMat().AsContent().GetLength();
@@ -286,61 +286,61 @@ namespace TALVERIO.calraro {
           if (cache.Length == 0) {
             // A placeholder with id -1 and a None entity. The dispose loop skips None entities, so
             // it never gets a kill or dispose command.
-            cache = cache.Append(Cache_entity.Mk((PTDInt)(-1), entity.MkNone(), Cache_entity_mat.MkBlack( Coordinate.Mk((PTDInt)0,(PTDInt)0))));
+            cache = cache.Append(Cache_entity.Mk((-1), entity.MkNone(), Cache_entity_mat.MkBlack( Coordinate.Mk(0,0))));
           } else if (cache[0].GetEntity().IsBlack()) {
-            cache=cache.SetAt(0,cache[0].SetEntity(entity.MkBlack((PTDDouble)3)));
+            cache=cache.SetAt(0,cache[0].SetEntity(entity.MkBlack(3)));
           }
         }
         // On return, secondsFromStart is negative: minus the time left in the chosen entry.
         index = getEntityIndexFromTime(player, ref secondsFromStart);
-        juz_odtwazane = player.GetSchedule().AsSchedule().GetPl()[index];
+        nextEntity = player.GetSchedule().AsSchedule().GetPl()[index];
         //ograniczenie gdy poza czasem harmonogramu
         if (secondsFromStart>-3) {
           secondsFromStart=-3;
         }
-        if (juz_odtwazane.IsBlack()) {
+        if (nextEntity.IsBlack()) {
           // The black entry lasts only the time left until the next entry is due.
-          juz_odtwazane=entity.MkBlack((PTDDouble)(-secondsFromStart));
+          nextEntity=entity.MkBlack((-secondsFromStart));
         }
       }
       //wysłanie Timera, Play,Statistic
-      Cache_entity cache1 = cache[0];
-      if (cache1.GetEntity().IsContent()) {
-        extCommands.Add(ExtCommand.MkPipe(ExtCommandpipe.MkPlay(cache1.GetUnic_id())));
-        entitycontent ec = cache1.GetEntity().AsContent();
+      Cache_entity current = cache[0];
+      if (current.GetEntity().IsContent()) {
+        extCommands.Add(ExtCommand.MkPipe(ExtCommandpipe.MkPlay(current.GetUnic_id())));
+        entitycontent ec = current.GetEntity().AsContent();
         int st_number = function.getStatNumber(setup, out setup);
         int st_max_serwer = function.getMaxSerwerNumber(setup);
-        extCommands.Add(ExtCommand.MkStatistics(ExtCommandstatistics.MkAdd(ExtCommandstatisticsadd.Mk(Statistic_row.Mk( ec.GetL(),(PTDInt)st_number, (PTDString)time_now.ToString(), ec.GetM()),(PTDInt)st_max_serwer))));
+        extCommands.Add(ExtCommand.MkStatistics(ExtCommandstatistics.MkAdd(ExtCommandstatisticsadd.Mk(Statistic_row.Mk( ec.GetL(),st_number, time_now.ToString(), ec.GetM()),st_max_serwer))));
 
         double level;
         var brightness = getBrightness(setting, time_now,  out level);
         extCommands.Add(ExtCommand.MkPipe(ExtCommandpipe.MkBrightness(brightness )));
-        extCommands.Add(ExtCommand.MkPipe(ExtCommandpipe.MkCabinets(ExtCommandpipecabinets.Mk(setting.GetCabinets(), cache1.GetMat().AsContent().GetInfo().GetBlack(), (PTDDouble)level))));
+        extCommands.Add(ExtCommand.MkPipe(ExtCommandpipe.MkCabinets(ExtCommandpipecabinets.Mk(setting.GetCabinets(), current.GetMat().AsContent().GetInfo().GetBlack(), level))));
         if (player.GetSchedule().AsSchedule().GetAudio().ContainsKey(ec.GetL().ToString())) {
           extCommands.Add(ExtCommand.MkForm(ExtCommandform.MkAudio(player.GetSchedule().AsSchedule().GetAudio()[ec.GetL().ToString()])));
         }
-        extCommands.Add(ExtCommand.MkForm(ExtCommandform.MkBackgroud(cache1.GetMat().AsContent().GetInfo().GetBlack())));
-      } else if (cache1.GetEntity().IsBlack()) {
-        extCommands.Add(ExtCommand.MkPipe(ExtCommandpipe.MkPlay(cache1.GetUnic_id())));
+        extCommands.Add(ExtCommand.MkForm(ExtCommandform.MkBackgroud(current.GetMat().AsContent().GetInfo().GetBlack())));
+      } else if (current.GetEntity().IsBlack()) {
+        extCommands.Add(ExtCommand.MkPipe(ExtCommandpipe.MkPlay(current.GetUnic_id())));
         // A black screen always uses the fixed values 127 for brightness, gamma and contrast,
         // whatever the settings say.
-        extCommands.Add(ExtCommand.MkPipe(ExtCommandpipe.MkBrightness(ExtCommandpipebrightness.Mk((PTDInt)127, (PTDInt)127, (PTDInt)127))));
-        extCommands.Add(ExtCommand.MkPipe(ExtCommandpipe.MkCabinets(ExtCommandpipecabinets.Mk(setting.GetCabinets(),cache1.GetMat().AsBlack(), (PTDDouble)1))));
-        extCommands.Add(ExtCommand.MkForm(ExtCommandform.MkBackgroud(cache1.GetMat().AsBlack())));
+        extCommands.Add(ExtCommand.MkPipe(ExtCommandpipe.MkBrightness(ExtCommandpipebrightness.Mk(127, 127, 127))));
+        extCommands.Add(ExtCommand.MkPipe(ExtCommandpipe.MkCabinets(ExtCommandpipecabinets.Mk(setting.GetCabinets(),current.GetMat().AsBlack(), 1))));
+        extCommands.Add(ExtCommand.MkForm(ExtCommandform.MkBackgroud(current.GetMat().AsBlack())));
       }
 
       //wybranie nastepnego elementu i wysłanie do Form
-      int czy_w_czasie = function.getUnicInt(setup, out setup);
+      int unicInt = function.getUnicInt(setup, out setup);
 
-      var create_item = ExecuteTimer.getCacheEntityForForm(player, juz_odtwazane, setting, czy_w_czasie);
+      var create_item = ExecuteTimer.getCacheEntityForForm(player, nextEntity, setting, unicInt);
       cache =cache.Append(create_item);
       extCommands.Add(ExtCommand.MkPipe(ExtCommandpipe.MkLoad(create_item)));
 
 
 
       player = play.Mk(
-              ScheduleIndex.MkIndex((PTDInt)index),
-              cache1.GetEntity(),
+              ScheduleIndex.MkIndex(index),
+              current.GetEntity(),
               player.GetFiles(),
               player.GetNext_schedules(),
               player.GetRssIndex(),
@@ -351,23 +351,23 @@ namespace TALVERIO.calraro {
       // The timer length matches what plays now: the black duration, the content length, or 3 s
       // for the placeholder.
       double time = 0;
-      if (cache1.GetEntity().IsBlack()) {
-        time = (Double)cache1.GetEntity().AsBlack();
-      } else if (cache1.GetEntity().IsContent()) {
-        time = (Double)cache1.GetMat().AsContent().GetLength();
+      if (current.GetEntity().IsBlack()) {
+        time = (Double)current.GetEntity().AsBlack();
+      } else if (current.GetEntity().IsContent()) {
+        time = (Double)current.GetMat().AsContent().GetLength();
       } else {
         time = 3;
       }
       Deb.print("przerwa: " + time);
-      // getMaterialTimeNumber updates the wait number in stan0 through ref, so earlier material
+      // getMaterialTimeNumber updates the wait number in run through ref, so earlier material
       // timers are skipped at the check above.
-      extCommands.Add(ExtCommand.MkTimer(ExtCommandtimer.Mk((PTDDouble)time, function.getMaterialTimeNumber(ref stan0))));
+      extCommands.Add(ExtCommand.MkTimer(ExtCommandtimer.Mk(time, function.getMaterialTimeNumber(ref run))));
 
       // The kill comes 1 second later, so the old form closes after the next one has started.
-      foreach (var rrr in create_cache) {
-        if (!rrr.GetEntity().IsNone()) {
-          extCommands.Add(ExtCommand.MkTimer(ExtCommandtimer.Mk((PTDDouble)1, TypTimer.MkFormKill(rrr.GetUnic_id()))));
-          extCommands.Add(ExtCommand.MkPipe(ExtCommandpipe.MkDispose(rrr.GetUnic_id())));
+      foreach (var old in create_cache) {
+        if (!old.GetEntity().IsNone()) {
+          extCommands.Add(ExtCommand.MkTimer(ExtCommandtimer.Mk(1, TypTimer.MkFormKill(old.GetUnic_id()))));
+          extCommands.Add(ExtCommand.MkPipe(ExtCommandpipe.MkDispose(old.GetUnic_id())));
         }
       }
 
@@ -376,7 +376,7 @@ namespace TALVERIO.calraro {
       extCommands.Add(ExtCommand.MkLoadsave(ExtCommandloadsave.MkSave(ExtCommandloadsavesave.MkSetup(setup))));
 
       stan = State.Mk(
-               stan0,
+               run,
                 State_setup.MkSetup(setup),
                 stan.GetSetting(),
                 State_schedule.MkPlay(player));
@@ -394,15 +394,15 @@ namespace TALVERIO.calraro {
     /// time, the last index is returned and secondsFromStart stays non-negative.
     /// </summary>
     public static int getEntityIndexFromTime(play p, ref double secondsFromStart) {
-      schedule sh = p.GetSchedule().AsSchedule();
+      schedule sched = p.GetSchedule().AsSchedule();
 
       int index = 0;
-      foreach (entity entiti in sh.GetPl()) {
-        if (entiti.IsBlack()) {
-          secondsFromStart = secondsFromStart - (Double)entiti.AsBlack();
-        } else if (entiti.IsContent()) {
-          int numer_materialu = (int)entiti.AsContent().GetM();
-          material material = sh.GetIndex()[numer_materialu.ToString()];
+      foreach (entity entry in sched.GetPl()) {
+        if (entry.IsBlack()) {
+          secondsFromStart = secondsFromStart - (Double)entry.AsBlack();
+        } else if (entry.IsContent()) {
+          int numer_materialu = (int)entry.AsContent().GetM();
+          material material = sched.GetIndex()[numer_materialu.ToString()];
           string time_str = (String)material["czas_trwania"];
           double time_mat = Common.getFloat(time_str);
           secondsFromStart = secondsFromStart - time_mat;
@@ -415,9 +415,9 @@ namespace TALVERIO.calraro {
         index++;
       }
 
-      if (index >= sh.GetPl().Length) {
+      if (index >= sched.GetPl().Length) {
         Deb.print("za krótki harmonogram w stosunku do długości dnia"+secondsFromStart,"W");
-        return sh.GetPl().Length - 1;
+        return sched.GetPl().Length - 1;
       } else {
         return index;
       }
@@ -429,18 +429,18 @@ namespace TALVERIO.calraro {
 
       Coordinate viewsize = function.getViewSize(sett);
       // dopasowanie_kontentu is a percent. For example, 10 becomes 0.1, an extra 10% stretch.
-      double percent = Common.getFloat((String)sett.GetInfo()["dopasowanie_kontentu"]) / 100;
+      double percent = Common.getFloat(sett.GetInfo()["dopasowanie_kontentu"]) / 100;
       int scr_w = (int)viewsize.GetX();
-      int scf_h = (int)viewsize.GetY();
+      int scr_h = (int)viewsize.GetY();
 
       if (e.IsBlack()) {
-        return Cache_entity.Mk((PTDInt)unicInt, e, Cache_entity_mat.MkBlack(Coordinate.Mk((PTDInt)scf_h,(PTDInt)scr_w)));
+        return Cache_entity.Mk(unicInt, e, Cache_entity_mat.MkBlack(Coordinate.Mk(scr_h,scr_w)));
       }
       entitycontent ec = e.AsContent();
       String plik = "";
       schedule sched = p.GetSchedule().AsSchedule();
       material mat = sched.GetIndex()[ec.GetM().ToString()];
-      View_info view_info = View_info.Mk(Coordinate.Mk((PTDInt)scf_h, (PTDInt)scr_w), Coordinate.Mk((PTDInt)0, (PTDInt)0), Coordinate.Mk((PTDInt)scf_h, (PTDInt)scr_w));
+      View_info view_info = View_info.Mk(Coordinate.Mk(scr_h, scr_w), Coordinate.Mk(0, 0), Coordinate.Mk(scr_h, scr_w));
 
       if ((String)mat["typ_pliku"] == "video"
         || (String)mat["typ_pliku"] == "image"
@@ -453,8 +453,8 @@ namespace TALVERIO.calraro {
         double diff = 100;
         for (int i = 0; i < 5; i++) {
           if ((String)mat["plik" + i] != "") {
-            double width = Common.getFloat((String)mat["szerokosc" + i]) / Common.getFloat((String)mat["wysokosc" + i]);
-            double wdiff = 1 - width / ((double)scr_w / (double)scf_h);
+            double width = Common.getFloat(mat["szerokosc" + i]) / Common.getFloat(mat["wysokosc" + i]);
+            double wdiff = 1 - width / ((double)scr_w / (double)scr_h);
             if (wdiff < 0) {
               wdiff = -wdiff;
             }
@@ -471,84 +471,48 @@ namespace TALVERIO.calraro {
 
         /*  ograniczanie
          */
-        double oraginalWdivH = Common.getFloat(((String)mat["szerokosc" + index])) / Common.getFloat(((String)mat["wysokosc" + index]));
+        double originalWdivH = Common.getFloat((mat["szerokosc" + index])) / Common.getFloat((mat["wysokosc" + index]));
         // Coordinates are (height, width). A variant narrower than the screen is fitted to the
         // height and widened by the percent, capped at the screen width and centred horizontally.
         // Example: h=1080, ratio 1.333, percent 0.1 gives width 1584 and offset (1920-1584)/2 =
         // 168.
-        if (oraginalWdivH < (double)scr_w / (double)scf_h) {
-          Coordinate crop = Coordinate.Mk((PTDInt)scf_h, (PTDInt)(int)(scf_h * oraginalWdivH * (1 + percent)));
+        if (originalWdivH < (double)scr_w / (double)scr_h) {
+          Coordinate crop = Coordinate.Mk(scr_h, (int)(scr_h * originalWdivH * (1 + percent)));
           if ((int)crop.GetY() > scr_w) {
-            crop = crop.SetY((PTDInt)scr_w);
+            crop = crop.SetY(scr_w);
           }
-          view_info = View_info.Mk(Coordinate.Mk((PTDInt)scf_h, (PTDInt)scr_w), Coordinate.Mk((PTDInt)0, (PTDInt)((scr_w - (int)crop.GetY()) / 2)), crop);
+          view_info = View_info.Mk(Coordinate.Mk(scr_h, scr_w), Coordinate.Mk(0, ((scr_w - (int)crop.GetY()) / 2)), crop);
         } else {
           // A wider variant is fitted to the width, with its height widened by the percent, capped
           // and centred vertically.
-          Coordinate crop = Coordinate.Mk((PTDInt)(int)(scr_w / oraginalWdivH * (1 + percent)), (PTDInt)scr_w);
-          if ((int)crop.GetX() > scf_h) {
-            crop = crop.SetX((PTDInt)scf_h);
+          Coordinate crop = Coordinate.Mk((int)(scr_w / originalWdivH * (1 + percent)), scr_w);
+          if ((int)crop.GetX() > scr_h) {
+            crop = crop.SetX(scr_h);
           }
-          view_info = View_info.Mk(Coordinate.Mk((PTDInt)scf_h, (PTDInt)scr_w), Coordinate.Mk((PTDInt)((scf_h - (int)crop.GetX()) / 2), (PTDInt)0), crop);
+          view_info = View_info.Mk(Coordinate.Mk(scr_h, scr_w), Coordinate.Mk(((scr_h - (int)crop.GetX()) / 2), 0), crop);
 
         }
 
-        String key_file = (String)mat["id"] + "\\" + function.GetFileName((String)mat["plik" + index]);
+        String key_file = (String)mat["id"] + "\\" + function.GetFileName(mat["plik" + index]);
         plik = (String)p.GetFiles()[key_file].GetDest();
       } else if ((String)mat["typ_pliku"] == "www") {
         plik = (String)mat["plik0"];
-        view_info = View_info.Mk(Coordinate.Mk((PTDInt)scf_h, (PTDInt)scr_w), Coordinate.Mk((PTDInt)0, (PTDInt)0), Coordinate.Mk((PTDInt)scf_h, (PTDInt)scr_w));
+        view_info = View_info.Mk(Coordinate.Mk(scr_h, scr_w), Coordinate.Mk(0, 0), Coordinate.Mk(scr_h, scr_w));
       } else if ((String)mat["typ_pliku"] == "ppt") {
-        String key_file = (String)mat["id"] + "\\" + function.GetFileName((String)mat["plik0"]);
+        String key_file = (String)mat["id"] + "\\" + function.GetFileName(mat["plik0"]);
         plik = (String)p.GetFiles()[key_file].GetDest();
-        view_info = View_info.Mk(Coordinate.Mk((PTDInt)scf_h, (PTDInt)scr_w), Coordinate.Mk((PTDInt)0, (PTDInt)0), Coordinate.Mk((PTDInt)scf_h, (PTDInt)scr_w));
+        view_info = View_info.Mk(Coordinate.Mk(scr_h, scr_w), Coordinate.Mk(0, 0), Coordinate.Mk(scr_h, scr_w));
       } else {
         Deb.die("nie właściwy typ materiału");
       }
 
       Deb.print("wybrano plik:" + plik + " o vi: " + view_info);
 
-      Cache_mat cache_material = Cache_mat.Mk((PTDString)plik, view_info, (PTDDouble)Common.getFloat((String)mat["czas_trwania"]), mat["typ_pliku"]);
+      Cache_mat cache_material = Cache_mat.Mk(plik, view_info, Common.getFloat(mat["czas_trwania"]), mat["typ_pliku"]);
 
       Cache_entity_mat cm=Cache_entity_mat.MkContent(cache_material);
 
-      return Cache_entity.Mk((PTDInt)unicInt, e, cm);
-    }
-  }
-
-}
-
-namespace TALVERIO {
-
-  public class CommQueue<T> {
-
-
-    public Queue<T> queue;
-    private readonly Object queueLock = new Object();
-
-    public CommQueue() {
-      queue = new Queue<T>();
-      queueLock = new Object();
-    }
-    public void Enqueue(T comm) {
-      lock (queueLock) {
-        queue.Enqueue(comm);
-        // Wakes one thread waiting in Dequeue; the lock is held, as Pulse requires.
-        Monitor.Pulse(queueLock);
-      }
-    }
-    public T Dequeue() {
-
-      T comm;
-      lock (queueLock) {
-        // A loop rather than an if, because Wait can return while the queue is still empty.
-        // Dequeue blocks until an item arrives.
-        while (queue.Count == 0) {
-          Monitor.Wait(queueLock);
-        }
-        comm = queue.Dequeue();
-      }
-      return comm;
+      return Cache_entity.Mk(unicInt, e, cm);
     }
   }
 
