@@ -1,5 +1,5 @@
 using thislib = Calraro;
-using imc = Calraro.PTD;
+using PTD = Calraro.PTD;
 
 namespace TALVERIO {
 	/// <summary>
@@ -26,7 +26,7 @@ namespace TALVERIO {
 			if (imm.Is("getLogin")) { anyTest=true; }
 			else if (imm.Is("offline")) {
 				anyTest = true;
-				imc.PTDString.Ensure(imm.As("offline"));
+				PTD.PTDString.Ensure(imm.As("offline"));
 			}
 			else if (imm.Is("setLogin")) {
 				anyTest = true;
@@ -36,7 +36,7 @@ namespace TALVERIO {
 			}
 			else if (imm.Is("closing")) {
 				anyTest = true;
-				imc.PTDInt.Ensure(imm.As("closing"));
+				PTD.PTDInt.Ensure(imm.As("closing"));
 			}
 			if (!anyTest) { throw new thislib.PTDTypeErrorException(); }
 		
@@ -48,13 +48,13 @@ namespace TALVERIO {
 		/// </summary>
 		public static Commandform MkGetLogin(){ return new Commandform(thislib.Imm.Variant("getLogin")); }
 		public bool IsOffline(){ return this.imm.Is("offline"); }
-		public static Commandform MkOffline(imc.PTDString var){ return new Commandform(thislib.Imm.Variant("offline",var.ToImm())); }
-		public imc.PTDString AsOffline(){ return imc.PTDString.FromImm(this.imm.As("offline")); }
+		public static Commandform MkOffline(PTD.PTDString var){ return new Commandform(thislib.Imm.Variant("offline",var.ToImm())); }
+		public PTD.PTDString AsOffline(){ return PTD.PTDString.FromImm(this.imm.As("offline")); }
 		public bool IsSetLogin(){ return this.imm.Is("setLogin"); }
 		public static Commandform MkSetLogin(Login var){ return new Commandform(thislib.Imm.Variant("setLogin",var.ToImm())); }
 		public Login AsSetLogin(){ return Login.FromImm(this.imm.As("setLogin")); }
 		public bool IsClosing(){ return this.imm.Is("closing"); }
-		public static Commandform MkClosing(imc.PTDInt var){ return new Commandform(thislib.Imm.Variant("closing",var.ToImm())); }
-		public imc.PTDInt AsClosing(){ return imc.PTDInt.FromImm(this.imm.As("closing")); }
+		public static Commandform MkClosing(PTD.PTDInt var){ return new Commandform(thislib.Imm.Variant("closing",var.ToImm())); }
+		public PTD.PTDInt AsClosing(){ return PTD.PTDInt.FromImm(this.imm.As("closing")); }
 	}
 }

@@ -1,5 +1,5 @@
 using thislib = Calraro;
-using imc = Calraro.PTD;
+using PTD = Calraro.PTD;
 
 namespace TALVERIO {
 	/// <summary>
@@ -36,7 +36,7 @@ namespace TALVERIO {
 			}
 			else if (imm.Is("play")) {
 				anyTest = true;
-				imc.PTDInt.Ensure(imm.As("play"));
+				PTD.PTDInt.Ensure(imm.As("play"));
 			}
 			else if (imm.Is("load")) {
 				anyTest = true;
@@ -44,11 +44,11 @@ namespace TALVERIO {
 			}
 			else if (imm.Is("dispose")) {
 				anyTest = true;
-				imc.PTDInt.Ensure(imm.As("dispose"));
+				PTD.PTDInt.Ensure(imm.As("dispose"));
 			}
 			else if (imm.Is("kill")) {
 				anyTest = true;
-				imc.PTDInt.Ensure(imm.As("kill"));
+				PTD.PTDInt.Ensure(imm.As("kill"));
 			}
 			// An Imm with none of the seven tags is rejected.
 			if (!anyTest) { throw new thislib.PTDTypeErrorException(); }
@@ -69,16 +69,16 @@ namespace TALVERIO {
 		public static ExtCommandpipe MkRss(ExtCommandpiperss var){ return new ExtCommandpipe(thislib.Imm.Variant("rss",var.ToImm())); }
 		public ExtCommandpiperss AsRss(){ return ExtCommandpiperss.FromImm(this.imm.As("rss")); }
 		public bool IsPlay(){ return this.imm.Is("play"); }
-		public static ExtCommandpipe MkPlay(imc.PTDInt var){ return new ExtCommandpipe(thislib.Imm.Variant("play",var.ToImm())); }
-		public imc.PTDInt AsPlay(){ return imc.PTDInt.FromImm(this.imm.As("play")); }
+		public static ExtCommandpipe MkPlay(PTD.PTDInt var){ return new ExtCommandpipe(thislib.Imm.Variant("play",var.ToImm())); }
+		public PTD.PTDInt AsPlay(){ return PTD.PTDInt.FromImm(this.imm.As("play")); }
 		public bool IsLoad(){ return this.imm.Is("load"); }
 		public static ExtCommandpipe MkLoad(Cache_entity var){ return new ExtCommandpipe(thislib.Imm.Variant("load",var.ToImm())); }
 		public Cache_entity AsLoad(){ return Cache_entity.FromImm(this.imm.As("load")); }
 		public bool IsDispose(){ return this.imm.Is("dispose"); }
-		public static ExtCommandpipe MkDispose(imc.PTDInt var){ return new ExtCommandpipe(thislib.Imm.Variant("dispose",var.ToImm())); }
-		public imc.PTDInt AsDispose(){ return imc.PTDInt.FromImm(this.imm.As("dispose")); }
+		public static ExtCommandpipe MkDispose(PTD.PTDInt var){ return new ExtCommandpipe(thislib.Imm.Variant("dispose",var.ToImm())); }
+		public PTD.PTDInt AsDispose(){ return PTD.PTDInt.FromImm(this.imm.As("dispose")); }
 		public bool IsKill(){ return this.imm.Is("kill"); }
-		public static ExtCommandpipe MkKill(imc.PTDInt var){ return new ExtCommandpipe(thislib.Imm.Variant("kill",var.ToImm())); }
-		public imc.PTDInt AsKill(){ return imc.PTDInt.FromImm(this.imm.As("kill")); }
+		public static ExtCommandpipe MkKill(PTD.PTDInt var){ return new ExtCommandpipe(thislib.Imm.Variant("kill",var.ToImm())); }
+		public PTD.PTDInt AsKill(){ return PTD.PTDInt.FromImm(this.imm.As("kill")); }
 	}
 }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 using thislib = Calraro;
-using imc = Calraro.PTD;
+using PTD = Calraro.PTD;
 
 namespace TALVERIO {
 	/// <summary>
@@ -25,9 +25,9 @@ namespace TALVERIO {
 		public static void Ensure2(thislib.Imm imm){
 			Login_servers.Ensure2(imm["servers"])
 		;
-			imc.PTDString.Ensure2(imm["id"])
+			PTD.PTDString.Ensure2(imm["id"])
 		;
-			imc.PTDString.Ensure2(imm["installation"])
+			PTD.PTDString.Ensure2(imm["installation"])
 		;
 		
 		}
@@ -41,14 +41,14 @@ namespace TALVERIO {
 			d["servers"] = value.ToImm();
 			return new Login(new thislib.Imm(d));
 		}
-		public imc.PTDString GetId(){ return imc.PTDString.FromImm(this.imm["id"]); }
-		public Login SetId(imc.PTDString value){
+		public PTD.PTDString GetId(){ return PTD.PTDString.FromImm(this.imm["id"]); }
+		public Login SetId(PTD.PTDString value){
 			Dictionary<string,thislib.Imm> d = this.imm.AsDict();
 			d["id"] = value.ToImm();
 			return new Login(new thislib.Imm(d));
 		}
-		public imc.PTDString GetInstallation(){ return imc.PTDString.FromImm(this.imm["installation"]); }
-		public Login SetInstallation(imc.PTDString value){
+		public PTD.PTDString GetInstallation(){ return PTD.PTDString.FromImm(this.imm["installation"]); }
+		public Login SetInstallation(PTD.PTDString value){
 			Dictionary<string,thislib.Imm> d = this.imm.AsDict();
 			d["installation"] = value.ToImm();
 			return new Login(new thislib.Imm(d));
@@ -56,7 +56,7 @@ namespace TALVERIO {
 		/// <summary>
 		/// Every argument must be non-null; ToImm is called on each while the dictionary is built.
 		/// </summary>
-		public static Login Mk(Login_servers servers,imc.PTDString id,imc.PTDString installation){
+		public static Login Mk(Login_servers servers,PTD.PTDString id,PTD.PTDString installation){
 			Dictionary<string,thislib.Imm> d = new Dictionary<string,thislib.Imm>(){
 				{"servers",servers.ToImm()},
 				{"id",id.ToImm()},

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 using thislib = Calraro;
-using imc = Calraro.PTD;
+using PTD = Calraro.PTD;
 
 namespace TALVERIO {
 	/// <summary>
@@ -23,18 +23,18 @@ namespace TALVERIO {
 		/// decides which values it accepts.
 		/// </summary>
 		public static void Ensure2(thislib.Imm imm){
-			imc.PTDString.Ensure(imm["date"])
+			PTD.PTDString.Ensure(imm["date"])
 		;
 			OptionalTime.Ensure(imm["time"])
 		;
 		
 		}
 		public override string ToString(){ return this.imm.ToString(); }
-		public imc.PTDString GetDate(){ return imc.PTDString.FromImm(this.imm["date"]); }
+		public PTD.PTDString GetDate(){ return PTD.PTDString.FromImm(this.imm["date"]); }
 		/// <summary>
 		/// Setters copy through AsDict, so the original request is left as it was.
 		/// </summary>
-		public SendDataschedule SetDate(imc.PTDString value){
+		public SendDataschedule SetDate(PTD.PTDString value){
 			Dictionary<string,thislib.Imm> d = this.imm.AsDict();
 			d["date"] = value.ToImm();
 			return new SendDataschedule(new thislib.Imm(d));
@@ -48,7 +48,7 @@ namespace TALVERIO {
 		/// <summary>
 		/// Both values are stored under fixed keys; neither can be null.
 		/// </summary>
-		public static SendDataschedule Mk(imc.PTDString date,OptionalTime time){
+		public static SendDataschedule Mk(PTD.PTDString date,OptionalTime time){
 			Dictionary<string,thislib.Imm> d = new Dictionary<string,thislib.Imm>(){
 				{"date",date.ToImm()},
 				{"time",time.ToImm()}

@@ -1,5 +1,5 @@
 using thislib = Calraro;
-using imc = Calraro.PTD;
+using PTD = Calraro.PTD;
 
 namespace TALVERIO {
 	/// <summary>

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 using thislib = Calraro;
-using imc = Calraro.PTD;
+using PTD = Calraro.PTD;
 
 namespace TALVERIO {
 	/// <summary>
@@ -27,33 +27,33 @@ namespace TALVERIO {
 		/// is rejected here rather than on first Get.
 		/// </summary>
 		public static void Ensure2(thislib.Imm imm){
-			imc.PTDInt.Ensure2(imm["stat"])
+			PTD.PTDInt.Ensure2(imm["stat"])
 		;
-			imc.PTDInt.Ensure2(imm["servStat"])
+			PTD.PTDInt.Ensure2(imm["servStat"])
 		;
-			imc.PTDInt.Ensure2(imm["unicInt"])
+			PTD.PTDInt.Ensure2(imm["unicInt"])
 		;
 		
 		}
 		public override string ToString(){ return this.imm.ToString(); }
-		public imc.PTDInt GetStat(){ return imc.PTDInt.FromImm(this.imm["stat"]); }
+		public PTD.PTDInt GetStat(){ return PTD.PTDInt.FromImm(this.imm["stat"]); }
 		/// <summary>
 		/// Setters edit a dictionary from AsDict and wrap it in a new instance, so the receiver's
 		/// Imm stays as it was.
 		/// </summary>
-		public Setup_numbers SetStat(imc.PTDInt value){
+		public Setup_numbers SetStat(PTD.PTDInt value){
 			Dictionary<string,thislib.Imm> d = this.imm.AsDict();
 			d["stat"] = value.ToImm();
 			return new Setup_numbers(new thislib.Imm(d));
 		}
-		public imc.PTDInt GetServStat(){ return imc.PTDInt.FromImm(this.imm["servStat"]); }
-		public Setup_numbers SetServStat(imc.PTDInt value){
+		public PTD.PTDInt GetServStat(){ return PTD.PTDInt.FromImm(this.imm["servStat"]); }
+		public Setup_numbers SetServStat(PTD.PTDInt value){
 			Dictionary<string,thislib.Imm> d = this.imm.AsDict();
 			d["servStat"] = value.ToImm();
 			return new Setup_numbers(new thislib.Imm(d));
 		}
-		public imc.PTDInt GetUnicInt(){ return imc.PTDInt.FromImm(this.imm["unicInt"]); }
-		public Setup_numbers SetUnicInt(imc.PTDInt value){
+		public PTD.PTDInt GetUnicInt(){ return PTD.PTDInt.FromImm(this.imm["unicInt"]); }
+		public Setup_numbers SetUnicInt(PTD.PTDInt value){
 			Dictionary<string,thislib.Imm> d = this.imm.AsDict();
 			d["unicInt"] = value.ToImm();
 			return new Setup_numbers(new thislib.Imm(d));
@@ -62,7 +62,7 @@ namespace TALVERIO {
 		/// Builds a fresh dictionary; all three values must be non-null because ToImm is called on
 		/// each.
 		/// </summary>
-		public static Setup_numbers Mk(imc.PTDInt stat,imc.PTDInt servStat,imc.PTDInt unicInt){
+		public static Setup_numbers Mk(PTD.PTDInt stat,PTD.PTDInt servStat,PTD.PTDInt unicInt){
 			Dictionary<string,thislib.Imm> d = new Dictionary<string,thislib.Imm>(){
 				{"stat",stat.ToImm()},
 				{"servStat",servStat.ToImm()},

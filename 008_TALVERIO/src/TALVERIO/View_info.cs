@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 using thislib = Calraro;
-using imc = Calraro.PTD;
+using PTD = Calraro.PTD;
 
 namespace TALVERIO {
 	/// <summary>

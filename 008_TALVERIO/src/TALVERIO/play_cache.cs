@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using thislib = Calraro;
-using imc = Calraro.PTD;
+using PTD = Calraro.PTD;
 
 namespace TALVERIO {
 	/// <summary>

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 using thislib = Calraro;
-using imc = Calraro.PTD;
+using PTD = Calraro.PTD;
 
 namespace TALVERIO {
 	/// <summary>
@@ -23,32 +23,32 @@ namespace TALVERIO {
 		/// PTDDouble.Ensure, not by the integer check.
 		/// </summary>
 		public static void Ensure2(thislib.Imm imm){
-			imc.PTDInt.Ensure(imm["l"])
+			PTD.PTDInt.Ensure(imm["l"])
 		;
-			imc.PTDInt.Ensure(imm["m"])
+			PTD.PTDInt.Ensure(imm["m"])
 		;
-			imc.PTDDouble.Ensure(imm["t"])
+			PTD.PTDDouble.Ensure(imm["t"])
 		;
 		
 		}
 		public override string ToString(){ return this.imm.ToString(); }
-		public imc.PTDInt GetL(){ return imc.PTDInt.FromImm(this.imm["l"]); }
+		public PTD.PTDInt GetL(){ return PTD.PTDInt.FromImm(this.imm["l"]); }
 		/// <summary>
 		/// Each setter returns a new instance and leaves the current one as it was.
 		/// </summary>
-		public rss_entitycontent SetL(imc.PTDInt value){
+		public rss_entitycontent SetL(PTD.PTDInt value){
 			Dictionary<string,thislib.Imm> d = this.imm.AsDict();
 			d["l"] = value.ToImm();
 			return new rss_entitycontent(new thislib.Imm(d));
 		}
-		public imc.PTDInt GetM(){ return imc.PTDInt.FromImm(this.imm["m"]); }
-		public rss_entitycontent SetM(imc.PTDInt value){
+		public PTD.PTDInt GetM(){ return PTD.PTDInt.FromImm(this.imm["m"]); }
+		public rss_entitycontent SetM(PTD.PTDInt value){
 			Dictionary<string,thislib.Imm> d = this.imm.AsDict();
 			d["m"] = value.ToImm();
 			return new rss_entitycontent(new thislib.Imm(d));
 		}
-		public imc.PTDDouble GetT(){ return imc.PTDDouble.FromImm(this.imm["t"]); }
-		public rss_entitycontent SetT(imc.PTDDouble value){
+		public PTD.PTDDouble GetT(){ return PTD.PTDDouble.FromImm(this.imm["t"]); }
+		public rss_entitycontent SetT(PTD.PTDDouble value){
 			Dictionary<string,thislib.Imm> d = this.imm.AsDict();
 			d["t"] = value.ToImm();
 			return new rss_entitycontent(new thislib.Imm(d));
@@ -56,7 +56,7 @@ namespace TALVERIO {
 		/// <summary>
 		/// Arguments are in the order l, m, t and must be non-null.
 		/// </summary>
-		public static rss_entitycontent Mk(imc.PTDInt l,imc.PTDInt m,imc.PTDDouble t){
+		public static rss_entitycontent Mk(PTD.PTDInt l,PTD.PTDInt m,PTD.PTDDouble t){
 			Dictionary<string,thislib.Imm> d = new Dictionary<string,thislib.Imm>(){
 				{"l",l.ToImm()},
 				{"m",m.ToImm()},
