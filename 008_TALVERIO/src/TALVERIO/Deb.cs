@@ -20,12 +20,12 @@ namespace TALVERIO
 		/// </summary>
 		static Deb()
 		{
-			var reg = Registry.CurrentUser;
-			var reg2 = reg.CreateSubKey(@"Software\VelmeZo\TALVERIO\Settings");
-			Object dm = reg2.GetValue("debug");
-			if (dm != null)
+			var currentUser = Registry.CurrentUser;
+			var settings = currentUser.CreateSubKey(@"Software\VelmeZo\TALVERIO\Settings");
+			Object debug = settings.GetValue("debug");
+			if (debug != null)
 			{
-				DebugMode = Boolean.Parse((String)dm);
+				DebugMode = Boolean.Parse((String)debug);
 			}
 		}
 
@@ -55,19 +55,19 @@ namespace TALVERIO
 		{
 			// Stack frame 4 is used as the caller tag. If the trace has five lines or fewer, the
 			// tag stays empty.
-			var s = Environment.StackTrace.Split('\n');
-			var f = "";
-			if (s.Length > 4)
+			var frames = Environment.StackTrace.Split('\n');
+			var caller = "";
+			if (frames.Length > 4)
 			{
-				f = s[4];
+				caller = frames[4];
 			}
 			// Only a 19-character slice near the end of the frame is kept. For a 50-character
 			// frame that is characters 30 to 48.
-			if (f.Length > 20)
+			if (caller.Length > 20)
 			{
-				f = f.Substring(f.Length - 20, 19);
+				caller = caller.Substring(caller.Length - 20, 19);
 			}
-			var message = "[" + t + "][" + DateTime.Now.ToString() + "]{" + f + "}" + "\n          " + l + "\n";
+			var message = "[" + t + "][" + DateTime.Now.ToString() + "]{" + caller + "}" + "\n          " + l + "\n";
 			// Debug ("D") lines go only to the file, never to the console.
 			if (t != "D")
 			{
@@ -101,19 +101,19 @@ namespace TALVERIO
 			die(m.ToString());
 		}
 
-		internal static void die(String p, String p_2)
+		internal static void die(String message, String detail)
 		{
-			die(p + p_2.ToString());
+			die(message + detail);
 		}
 
-		internal static void die(String p, Exception p_2)
+		internal static void die(String message, Exception exception)
 		{
-			die(p + p_2.ToString());
+			die(message + exception.ToString());
 		}
 
-		internal static void die(Exception p, String p_2)
+		internal static void die(Exception exception, String message)
 		{
-			die(p_2 + p.ToString());
+			die(message + exception.ToString());
 		}
 	}
 }

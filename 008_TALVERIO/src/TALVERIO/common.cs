@@ -37,10 +37,10 @@ namespace TALVERIO
                 if (servers[i].GetCount() > 20 && serwerindex == -1)
                 {
                     serwerindex = i;
-                    servers = servers.SetAt(i, servers[i].SetCount((PTDInt)10));
+                    servers = servers.SetAt(i, servers[i].SetCount(10));
                 }
                 else
-                    servers = servers.SetAt(i, servers[i].SetCount((PTDInt)(((int)servers[i].GetCount())+1)));
+                    servers = servers.SetAt(i, servers[i].SetCount(((int)servers[i].GetCount())+1));
             }
             if (serwerindex == -1)
             {
@@ -69,14 +69,14 @@ namespace TALVERIO
 									string odp = reader.ReadToEnd();
                                     for (int i=serwerindex; i<servers.Length; i++)
                                     {
-                                        servers = servers.SetAt(i, servers[i].SetCount((PTDInt)0));
+                                        servers = servers.SetAt(i, servers[i].SetCount(0));
                                     }
 									return odp;
 								}
 							}
 						}
 			} catch(Exception) {
-                servers = servers.SetAt(serwerindex, servers[serwerindex].SetCount((PTDInt)((int)servers[serwerindex].GetCount()+1)));
+                servers = servers.SetAt(serwerindex, servers[serwerindex].SetCount((int)servers[serwerindex].GetCount()+1));
 				return null;
 			} finally {
                 login = login.SetServers(servers);
@@ -90,7 +90,7 @@ namespace TALVERIO
 			foreach (var key in dict.Keys)
 			{
 				if (!pierwszy) output += "&";
-				output += Uri.EscapeDataString(key) + "=" + Uri.EscapeDataString(((string)dict[key]));
+				output += Uri.EscapeDataString(key) + "=" + Uri.EscapeDataString(dict[key]);
 				pierwszy=false;
 			}
 			return output;
@@ -106,7 +106,7 @@ namespace TALVERIO
             Setting ustawienia = null;
             string path = getUserDir() + "settings\\";
             string[] files = System.IO.Directory.GetFiles(path);
-            Array.Sort(files, (string user1, string user2) => { return -user1.CompareTo(user2); });
+            Array.Sort(files, (string a, string b) => { return -a.CompareTo(b); });
             foreach (string file in files)
             {
                 if (Path.GetExtension(file) != ".setting") continue;
@@ -131,7 +131,7 @@ namespace TALVERIO
             bool loaded = false;
             string path = getUserDir() + "settings\\";
             string[] files = System.IO.Directory.GetFiles(path);
-            Array.Sort(files, (string user1, string user2) => { return -user1.CompareTo(user2); });
+            Array.Sort(files, (string a, string b) => { return -a.CompareTo(b); });
              foreach (string file in files)
              {
                  if (Path.GetExtension(file) != ".setting") continue;
@@ -176,7 +176,7 @@ namespace TALVERIO
             {
                 if (x.Key == "ostatni_dostep")
                 {
-                    lastdostep = OptionalTime.MkOld((PTDString)x.Value.Value<string>());
+                    lastdostep = OptionalTime.MkOld(x.Value.Value<string>());
                     continue;
                 }
                 if (x.Key == "brightness_points")
@@ -188,12 +188,12 @@ namespace TALVERIO
                 {
                     int cabinetsx = (int)GetNumber(jobj["cabinety_x"]);
                     int cabinetsy = (int)GetNumber(jobj["cabinety_y"]);
-                    PTDDouble[][] cabinets2 = new PTDDouble[cabinetsx][];
-                    for (int x3=0; x3<cabinetsx; x3++)
+                    PTDDouble[][] levels = new PTDDouble[cabinetsx][];
+                    for (int i=0; i<cabinetsx; i++)
                     {
-                        cabinets2[x3] = new PTDDouble[cabinetsy];
-                        for (int y3 = 0; y3 < cabinetsy; y3++)
-                            cabinets2[x3][y3] = 1;
+                        levels[i] = new PTDDouble[cabinetsy];
+                        for (int j = 0; j < cabinetsy; j++)
+                            levels[i][j] = 1;
                     }
                     foreach (JToken znaczniki in x.Value)
                     {
@@ -202,16 +202,16 @@ namespace TALVERIO
                             double value = GetNumber(znaczniki["jasnosc"]) / 100;
                             if (value > 1) value = 1;
                             if (value < 0) value = 0;
-                            cabinets2[(int)GetNumber(znaczniki["x"])][(int)GetNumber(znaczniki["y"])] = (PTDDouble)value;
+                            levels[(int)GetNumber(znaczniki["x"])][(int)GetNumber(znaczniki["y"])] = value;
                         }
                     }
-                    for(int x2=0; x2<cabinetsx; x2++)
+                    for(int i=0; i<cabinetsx; i++)
                     {
-                        cabinets.Add(Cabinets_PTDArray.Mk(cabinets2[x2]));
+                        cabinets.Add(Cabinets_PTDArray.Mk(levels[i]));
                     }
                     continue;
                 }
-                setting_info_dict.Add(x.Key, (PTDString)x.Value.Value<string>());
+                setting_info_dict.Add(x.Key, x.Value.Value<string>());
             }
 
             List<List<Point>> points_month = new List<List<Point>>();
@@ -223,7 +223,7 @@ namespace TALVERIO
                     if (x.Value<string>("template_id") != (string)setting_info_dict["brightness_template_id"]) continue;
                     if (x.Value<string>("is_active") != "1") continue;
                     int miesiac = int.Parse(x.Value<string>("month")) - 1;
-                    Point nowypoint = Point.Mk((PTDString)x.Value<string>("hour"), (PTDDouble)getFloat(x.Value<string>("brightness_percent")));
+                    Point nowypoint = Point.Mk(x.Value<string>("hour"), getFloat(x.Value<string>("brightness_percent")));
                     bool ten_sam = false;
                     foreach (Point old in points_month[miesiac])
                     {
@@ -242,20 +242,20 @@ namespace TALVERIO
             
 
                 List<Address> adresy = new List<Address>();
-                 adresy.Add(Address.Mk((PTDInt)0, setting_info_dict["main_address"]));
+                 adresy.Add(Address.Mk(0, setting_info_dict["main_address"]));
                 {
                     int i=1;
                     while (setting_info_dict.ContainsKey("zapasowy"+i))
                     {
-                        adresy.Add(Address.Mk((PTDInt)0,setting_info_dict["zapasowy"+i]));
+                        adresy.Add(Address.Mk(0,setting_info_dict["zapasowy"+i]));
                         i++;
                     }
 
                     Login_servers servers = Login_servers.Mk(adresy.ToArray());
                     Login login = Login.Mk(servers, setting_info_dict["id"], setting_info_dict["installation"]);
 
-                    Setting_brightness jasnosc = Setting_brightness.Mk( (PTDInt)int.Parse((string)setting_info_dict["calosc_gamma"]), (PTDInt)int.Parse((string)setting_info_dict["calosc_jasnosc"]), (PTDInt)int.Parse((string)setting_info_dict["calosc_kontrast"]));
-                    Coordinate screensize = Coordinate.Mk((PTDInt)int.Parse(jobj.Value<string>("rozdzielczosc_y")), (PTDInt)int.Parse(jobj.Value<string>("rozdzielczosc_x")));
+                    Setting_brightness jasnosc = Setting_brightness.Mk( int.Parse(setting_info_dict["calosc_gamma"]), int.Parse(setting_info_dict["calosc_jasnosc"]), int.Parse(setting_info_dict["calosc_kontrast"]));
+                    Coordinate screensize = Coordinate.Mk(int.Parse(jobj.Value<string>("rozdzielczosc_y")), int.Parse(jobj.Value<string>("rozdzielczosc_x")));
                     Setting s = Setting.Mk(Setting_info.Mk(setting_info_dict), jasnosc, lastdostep, Cabinets.Mk(cabinets.ToArray()), Points.Mk(points.ToArray()), login, screensize);
                     return Setting_var.MkSetting(s);
                 }
@@ -266,9 +266,9 @@ namespace TALVERIO
         public static Setting_var json2settings(string json_data)
         {
             JObject jobj = null;
-            try { jobj = (JObject)JObject.Parse(json_data); } catch (Newtonsoft.Json.JsonReaderException) { }
+            try { jobj = JObject.Parse(json_data); } catch (Newtonsoft.Json.JsonReaderException) { }
             if (jobj == null)
-                return Setting_var.MkIncorrect((PTDString)("nie można sparsować ustawień: " + json_data));
+                return Setting_var.MkIncorrect("nie można sparsować ustawień: " + json_data);
             return json2settings(jobj);
         }
         public static schedule_var json2schedule(JObject jobj, string date)
@@ -281,7 +281,7 @@ namespace TALVERIO
                 {
                     string value = x.Value.Value<string>();
                     if (value == null) value = "";
-                    material_uni.Add(x.Key, (PTDString)value);
+                    material_uni.Add(x.Key, value);
                 }
                 if (!index.ContainsKey((string)material_uni["id"]))
                     index.Add((string)material_uni["id"], material.Mk(material_uni));
@@ -295,11 +295,11 @@ namespace TALVERIO
             {
                 if (token.Type == JTokenType.Integer || token.Type == JTokenType.Float || token.Type == JTokenType.String)
                 {
-                    pl.Add(entity.MkBlack((PTDDouble)(-GetNumber(token))));
+                    pl.Add(entity.MkBlack(-GetNumber(token)));
                 }
                 else
                 {
-                    pl.Add(entity.MkContent(entitycontent.Mk((PTDInt)token.Value<int>("l"), (PTDInt)token.Value<int>("m"))));
+                    pl.Add(entity.MkContent(entitycontent.Mk(token.Value<int>("l"), token.Value<int>("m"))));
                 }
             }
             ld ld = ld.Mk(pl.ToArray());
@@ -310,11 +310,11 @@ namespace TALVERIO
             {
                 if (token.Type == JTokenType.Integer || token.Type == JTokenType.Float || token.Type == JTokenType.String)
                 {
-                    rss.Add(rss_entity.MkBlack((PTDDouble)(-GetNumber(token))));
+                    rss.Add(rss_entity.MkBlack(-GetNumber(token)));
                 }
                 else
                 {
-                    rss.Add(rss_entity.MkContent(rss_entitycontent.Mk((PTDInt)token.Value<int>("l"), (PTDInt)token.Value<int>("m"), (PTDDouble)token.Value<double>("t"))));
+                    rss.Add(rss_entity.MkContent(rss_entitycontent.Mk(token.Value<int>("l"), token.Value<int>("m"), token.Value<double>("t"))));
                 }
             }
             schedule_rss ld_rss = schedule_rss.Mk(rss.ToArray());
@@ -322,11 +322,11 @@ namespace TALVERIO
             Dictionary<string, PTDDouble> audios = new Dictionary<string, PTDDouble>();
             foreach (var s in jobj.Value<JObject>("glosnosc"))
             {
-                audios.Add(s.Key, (PTDDouble)GetNumber(s.Value));
+                audios.Add(s.Key, GetNumber(s.Value));
             }
             schedule_audio audio = schedule_audio.Mk(audios);
 
-            schedule schedule = schedule.Mk(audio, schedule_index, OptionalTime.MkOld((PTDString)jobj["time"].Value<string>()), (PTDString)date, ld, ld_rss);
+            schedule schedule = schedule.Mk(audio, schedule_index, OptionalTime.MkOld(jobj["time"].Value<string>()), date, ld, ld_rss);
             return schedule_var.MkSchedule(schedule);
         }
         public static schedule_var json2schedule(string json_data, string date)
@@ -336,16 +336,16 @@ namespace TALVERIO
                 if (json_data == "\"-1\"")
                     return schedule_var.MkNone();
 
-                JObject jobj = (JObject)JObject.Parse(json_data);
+                JObject jobj = JObject.Parse(json_data);
                 if (jobj == null)
-                    return schedule_var.MkIncorrect((PTDString)("nie można sparsować harmonogramu: " + json_data));
+                    return schedule_var.MkIncorrect("nie można sparsować harmonogramu: " + json_data);
                 return json2schedule(jobj, date);
             }
             catch (Exception e)
             {
                 Deb.print(e);
                 Deb.print("błąd przy przetwarzaniu jsona na schedule_var: " + json_data);
-                return schedule_var.MkIncorrect((PTDString)"błąd przy przetwarzaniu jsona na schedule_var");
+                return schedule_var.MkIncorrect("błąd przy przetwarzaniu jsona na schedule_var");
             }
         }
 
