@@ -63,9 +63,9 @@ namespace TALVERIO
 
                         var schedulePaths = Directory.GetFiles(schedulesDir);
                         Array.Sort(schedulePaths,
-                            delegate(string user1, string user2)
+                            delegate(string a, string b)
                             {
-                                return -user1.CompareTo(user2);
+                                return -a.CompareTo(b);
                             });
 
                         var nowString = calraro.function.FormatDateForNet(calraro.function.ConvertToTimestamp(DateTime.Now));
