@@ -286,7 +286,7 @@ namespace TALVERIO.calraro {
           if (cache.Length == 0) {
             // A placeholder with id -1 and a None entity. The dispose loop skips None entities, so
             // it never gets a kill or dispose command.
-            cache = cache.Append(Cache_entity.Mk((-1), entity.MkNone(), Cache_entity_mat.MkBlack( Coordinate.Mk(0,0))));
+            cache = cache.Append(Cache_entity.Mk(-1, entity.MkNone(), Cache_entity_mat.MkBlack( Coordinate.Mk(0,0))));
           } else if (cache[0].GetEntity().IsBlack()) {
             cache=cache.SetAt(0,cache[0].SetEntity(entity.MkBlack(3)));
           }
@@ -300,7 +300,7 @@ namespace TALVERIO.calraro {
         }
         if (nextEntity.IsBlack()) {
           // The black entry lasts only the time left until the next entry is due.
-          nextEntity=entity.MkBlack((-secondsFromStart));
+          nextEntity=entity.MkBlack(-secondsFromStart);
         }
       }
       //wysłanie Timera, Play,Statistic
@@ -471,7 +471,7 @@ namespace TALVERIO.calraro {
 
         /*  ograniczanie
          */
-        double originalWdivH = Common.getFloat((mat["szerokosc" + index])) / Common.getFloat((mat["wysokosc" + index]));
+        double originalWdivH = Common.getFloat(mat["szerokosc" + index]) / Common.getFloat(mat["wysokosc" + index]);
         // Coordinates are (height, width). A variant narrower than the screen is fitted to the
         // height and widened by the percent, capped at the screen width and centred horizontally.
         // Example: h=1080, ratio 1.333, percent 0.1 gives width 1584 and offset (1920-1584)/2 =
@@ -481,7 +481,7 @@ namespace TALVERIO.calraro {
           if ((int)crop.GetY() > scr_w) {
             crop = crop.SetY(scr_w);
           }
-          view_info = View_info.Mk(Coordinate.Mk(scr_h, scr_w), Coordinate.Mk(0, ((scr_w - (int)crop.GetY()) / 2)), crop);
+          view_info = View_info.Mk(Coordinate.Mk(scr_h, scr_w), Coordinate.Mk(0, (scr_w - (int)crop.GetY()) / 2), crop);
         } else {
           // A wider variant is fitted to the width, with its height widened by the percent, capped
           // and centred vertically.
@@ -489,7 +489,7 @@ namespace TALVERIO.calraro {
           if ((int)crop.GetX() > scr_h) {
             crop = crop.SetX(scr_h);
           }
-          view_info = View_info.Mk(Coordinate.Mk(scr_h, scr_w), Coordinate.Mk(((scr_h - (int)crop.GetX()) / 2), 0), crop);
+          view_info = View_info.Mk(Coordinate.Mk(scr_h, scr_w), Coordinate.Mk((scr_h - (int)crop.GetX()) / 2, 0), crop);
 
         }
 
